@@ -8,7 +8,6 @@
  * between paisa and rupees. SetTargetWin must run before any search, because the search paths read
  * and drive the window's UserCombo.
  */
-using DevExpress.Xpf.Bars;
 using DevExpress.Xpf.Editors;
 using NorenPlugin;
 using OmsProtos;

@@ -1,0 +1,277 @@
+/*
+ * Stand-in for the DevExpress grid (DevExpress.Xpf.Grid): a GridControl that shows its rows in a
+ * plain WPF DataGrid, columns addressed by field name with an auto-filter value, and a TableView
+ * that raises RowDoubleClick and answers hit tests.
+ */
+using System;
+using System.Collections;
+using System.Collections.ObjectModel;
+using System.Collections.Specialized;
+using System.ComponentModel;
+using System.Linq;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Controls.Primitives;
+using System.Windows.Data;
+using System.Windows.Input;
+using System.Windows.Markup;
+using System.Windows.Media;
+
+namespace DevExpress.Xpf.Grid
+{
+    /// <summary>
+    /// One grid column, bound to the row property named FieldName.
+    /// </summary>
+    public class GridColumn : FrameworkContentElement
+    {
+        internal DataGridColumn Column;
+        internal GridControl Owner;
+
+        public string FieldName { get; set; }
+        public object Header { get; set; }
+        public bool ReadOnly { get; set; }
+
+        /// <summary>
+        /// Rows whose FieldName value differs from this are hidden; null shows all.
+        /// </summary>
+        public object AutoFilterValue
+        {
+            get => p_AutoFilterValue;
+            set
+            {
+                p_AutoFilterValue = value;
+                Owner?.ApplyFilter();
+            }
+        }
+        private object p_AutoFilterValue;
+
+        /// <summary>
+        /// The column's place among the shown columns.
+        /// </summary>
+        public int ActualVisibleIndex => Column?.DisplayIndex ?? -1;
+
+        internal virtual DataGridColumn CreateColumn()
+        {
+            var binding = new Binding(FieldName) { Mode = ReadOnly ? BindingMode.OneWay : BindingMode.TwoWay };
+            return new DataGridTextColumn { Binding = binding, Header = Header ?? FieldName, IsReadOnly = ReadOnly };
+        }
+    }
+
+    /// <summary>
+    /// The grid's columns, also found by field name.
+    /// </summary>
+    public class GridColumnCollection : ObservableCollection<GridColumn>
+    {
+        public GridColumn this[string fieldName] => this.FirstOrDefault(c => c.FieldName == fieldName);
+    }
+
+    public enum TableViewHitTest
+    {
+        None,
+        RowIndicator,
+        RowCell,
+        ColumnHeader
+    }
+
+    /// <summary>
+    /// What lies under a point of the grid.
+    /// </summary>
+    public class TableViewHitInfo
+    {
+        public TableViewHitTest HitTest { get; internal set; }
+        public GridColumn Column { get; internal set; }
+        public int RowHandle { get; internal set; } = -1;
+    }
+
+    public class RowDoubleClickEventArgs : RoutedEventArgs
+    {
+        public TableViewHitInfo HitInfo { get; internal set; }
+    }
+
+    public delegate void RowDoubleClickEventHandler(object sender, RowDoubleClickEventArgs e);
+
+    /// <summary>
+    /// The grid's table view: row double-clicks and hit tests.
+    /// </summary>
+    public class TableView : FrameworkContentElement
+    {
+        internal GridControl Grid;
+
+        public event RowDoubleClickEventHandler RowDoubleClick;
+
+        public bool AutoWidth { get; set; }
+        public bool ShowGroupPanel { get; set; }
+        public bool AllowEditing { get; set; } = true;
+
+        /// <summary>
+        /// Walks up from the element to the cell or row header it lies in.
+        /// </summary>
+        public TableViewHitInfo CalcHitInfo(DependencyObject d)
+        {
+            var info = new TableViewHitInfo();
+            for (; d != null; d = d is Visual || d is System.Windows.Media.Media3D.Visual3D ? VisualTreeHelper.GetParent(d) : LogicalTreeHelper.GetParent(d))
+            {
+                if (d is DataGridCell cell)
+                {
+                    info.HitTest = TableViewHitTest.RowCell;
+                    info.Column = Grid?.Columns.FirstOrDefault(c => c.Column == cell.Column);
+                    break;
+                }
+                if (d is DataGridRowHeader)
+                {
+                    info.HitTest = TableViewHitTest.RowIndicator;
+                    info.Column = Grid?.Columns.OrderBy(c => c.ActualVisibleIndex).FirstOrDefault();
+                    break;
+                }
+                if (d is DataGridColumnHeader)
+                {
+                    info.HitTest = TableViewHitTest.ColumnHeader;
+                    break;
+                }
+                if (d is DataGridRow row)
+                {
+                    info.RowHandle = row.GetIndex();
+                }
+            }
+            if (info.HitTest != TableViewHitTest.None && info.RowHandle < 0)
+            {
+                var row = FindParent<DataGridRow>(d);
+                info.RowHandle = row?.GetIndex() ?? -1;
+            }
+            return info;
+        }
+
+        /// <summary>
+        /// Sizes every column to its content.
+        /// </summary>
+        public void BestFitColumns()
+        {
+            foreach (var c in Grid?.Inner.Columns ?? Enumerable.Empty<DataGridColumn>())
+                c.Width = DataGridLength.Auto;
+        }
+
+        internal void RaiseRowDoubleClick(TableViewHitInfo hit)
+        {
+            RowDoubleClick?.Invoke(this, new RowDoubleClickEventArgs { HitInfo = hit });
+        }
+
+        private static T FindParent<T>(DependencyObject d) where T : DependencyObject
+        {
+            while (d != null && !(d is T))
+                d = d is Visual ? VisualTreeHelper.GetParent(d) : null;
+            return d as T;
+        }
+    }
+
+    /// <summary>
+    /// A data grid: rows from ItemsSource, columns by field name, one table view.
+    /// </summary>
+    [ContentProperty("Columns")]
+    public class GridControl : ContentControl
+    {
+        internal readonly DataGrid Inner = new DataGrid { AutoGenerateColumns = false, CanUserAddRows = false, SelectionMode = DataGridSelectionMode.Extended };
+
+        public static readonly DependencyProperty ItemsSourceProperty =
+            DependencyProperty.Register("ItemsSource", typeof(IEnumerable), typeof(GridControl), new PropertyMetadata(null, (d, e) => ((GridControl)d).OnItemsSource()));
+        public static readonly DependencyProperty SelectedItemProperty =
+            DependencyProperty.Register("SelectedItem", typeof(object), typeof(GridControl), new FrameworkPropertyMetadata(null, FrameworkPropertyMetadataOptions.BindsTwoWayByDefault));
+        public static readonly DependencyProperty CurrentItemProperty =
+            DependencyProperty.Register("CurrentItem", typeof(object), typeof(GridControl), new FrameworkPropertyMetadata(null, FrameworkPropertyMetadataOptions.BindsTwoWayByDefault));
+
+        public GridControl()
+        {
+            Content = Inner;
+            Columns.CollectionChanged += OnColumnsChanged;
+            Inner.SetBinding(DataGrid.SelectedItemProperty, new Binding("SelectedItem") { Source = this, Mode = BindingMode.TwoWay });
+            Inner.SetBinding(DataGrid.CurrentItemProperty, new Binding("CurrentItem") { Source = this, Mode = BindingMode.TwoWay });
+            Inner.MouseDoubleClick += (s, e) =>
+            {
+                var hit = View?.CalcHitInfo(e.OriginalSource as DependencyObject);
+                if (hit != null && hit.RowHandle >= 0)
+                    View.RaiseRowDoubleClick(hit);
+            };
+        }
+
+        public IEnumerable ItemsSource
+        {
+            get => (IEnumerable)GetValue(ItemsSourceProperty);
+            set => SetValue(ItemsSourceProperty, value);
+        }
+
+        public object SelectedItem
+        {
+            get => GetValue(SelectedItemProperty);
+            set => SetValue(SelectedItemProperty, value);
+        }
+
+        public object CurrentItem
+        {
+            get => GetValue(CurrentItemProperty);
+            set => SetValue(CurrentItemProperty, value);
+        }
+
+        /// <summary>
+        /// The rows the user has selected.
+        /// </summary>
+        public IList SelectedItems => Inner.SelectedItems;
+
+        /// <summary>
+        /// Shows one column per public row property when no columns are given.
+        /// </summary>
+        public bool AutoGenerateColumns
+        {
+            get => Inner.AutoGenerateColumns;
+            set => Inner.AutoGenerateColumns = value;
+        }
+
+        public GridColumnCollection Columns { get; } = new GridColumnCollection();
+
+        public TableView View
+        {
+            get => p_View;
+            set
+            {
+                p_View = value;
+                if (value != null)
+                {
+                    value.Grid = this;
+                    AddLogicalChild(value);
+                    Inner.IsReadOnly = !value.AllowEditing;
+                }
+            }
+        }
+        private TableView p_View;
+
+        private void OnItemsSource()
+        {
+            Inner.ItemsSource = ItemsSource;
+            ApplyFilter();
+        }
+
+        private void OnColumnsChanged(object sender, NotifyCollectionChangedEventArgs e)
+        {
+            foreach (GridColumn c in e.OldItems ?? new GridColumn[0])
+                Inner.Columns.Remove(c.Column);
+            foreach (GridColumn c in e.NewItems ?? new GridColumn[0])
+            {
+                c.Owner = this;
+                AddLogicalChild(c);
+                c.Column = c.CreateColumn();
+                Inner.Columns.Add(c.Column);
+            }
+        }
+
+        /// <summary>
+        /// Shows only the rows whose column values equal every column's AutoFilterValue.
+        /// </summary>
+        internal void ApplyFilter()
+        {
+            if (ItemsSource == null)
+                return;
+            var filters = Columns.Where(c => c.AutoFilterValue != null).ToList();
+            ICollectionView view = CollectionViewSource.GetDefaultView(ItemsSource);
+            view.Filter = filters.Count == 0 ? null : new Predicate<object>(row =>
+                filters.All(c => Equals(row?.GetType().GetProperty(c.FieldName)?.GetValue(row), c.AutoFilterValue)));
+        }
+    }
+}
