@@ -13,7 +13,7 @@ using System.Windows;
 
 namespace SoldeNix
 {
-    internal static class NorenNORRELIXUtils
+    public static class NorenNORRELIXUtils
     {
         /// <summary>
         /// A null record, or any serialization exception, gives null, which callers then send as
