@@ -18,10 +18,10 @@ namespace Tests
             rules.OrderRuleIds.AddRange(new uint[] { 1, 2 });
             rules.OrderRuleNames.AddRange(new[] { "Max qty", "Max value" });
             rules.OrderRuleSubTags.AddRange(new[] { "QTY", "VAL" });
-            rules.OrderRuleHelps.AddRange(new[] { "", "" });
+            rules.OrderRuleHelps.AddRange(new[] { "", "Per order" });
             rules.PositionRuleIds.Add(1);
             rules.PositionRuleNames.Add("Net position");
-            rules.PositionRuleSubTags.Add("POS");
+            rules.PositionRuleSubTags.Add(" ");
             rules.PositionRuleHelps.Add("");
             var store = new NORRELIXProfileRuleStore();
 
@@ -30,6 +30,8 @@ namespace Tests
 
             Assert.Equal(3, store.AllRedRules.Count);
             Assert.Equal(new[] { "Net position" }, store.AllRedRules.Where(r => r.bCheck).Select(r => r.RuleName));
+            Assert.Equal(new[] { "QTY Rules", "VAL Rules", "Other Rules" }, store.AllRedRules.Select(r => r.RuleSubTag));
+            Assert.Equal("Max value\nHint: Per order", store.AllRedRules[1].RuleHint);
         }
 
         [Fact]

@@ -74,6 +74,10 @@ namespace AlgoPlugin
         public const string REQ_CREATE_DISTRIB    = "nddCrtDist";
         public const string REQ_DELETE_DISTRIB    = "tnDlDis";
         public const string REQ_GET_SCRIPGRPS     = "nddGtDistGrp";
+        /// <summary>
+        /// Index names and tokens per exchange segment, read into indexList and indexMap.
+        /// </summary>
+        public const string REQ_GET_INDEX_LIST    = "tnGtIdxLst";
 
         /// <summary>
         /// Declared internal rather than public, so only code in this assembly can use these two
@@ -501,6 +505,10 @@ namespace AlgoPlugin
             Required = 0,
             Optional = 1,
             Fixed = 2,
+            /// <summary>
+            /// A field that must carry a value, which is what Required means.
+            /// </summary>
+            AlwaysPresent = Required,
         }
 
         public enum prefGroup

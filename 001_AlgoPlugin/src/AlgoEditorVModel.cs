@@ -16,7 +16,6 @@ using AlgoPlugin.Store;
 using NorenPlugin;
 using OmsProtos;
 using DevExpress.Mvvm.DataAnnotations;
-using DevExpress.Mvvm.Native;
 
 namespace AlgoPlugin
 {
@@ -2248,7 +2247,7 @@ namespace AlgoPlugin
                     UpdateFieldRequirement(ref fielSetValues, 15, algoExeSettings["Start Time"]);
                     if (IsAlgoFieldRequired(algoExeSettings["Start Time"]))
                     {
-                        DateTime? dateTime = AlgoDataHelper.GetDateTimeFromStr(algoExeSettings["Start Time"].fieldValue);
+                        DateTime? dateTime = (DateTime?)AlgoDataHelper.GetDateTimeFromStr(algoExeSettings["Start Time"].fieldValue);
                         // Converting the DateTime to DateTimeOffset treats a time of Local or
                         // Unspecified kind as local time. The Unix seconds therefore depend on the
                         // machine's UTC offset.
@@ -2263,7 +2262,7 @@ namespace AlgoPlugin
                     UpdateFieldRequirement(ref fielSetValues, 16, algoExeSettings["End Time"]);
                     if (IsAlgoFieldRequired(algoExeSettings["End Time"]))
                     {
-                        DateTime? dateTime = AlgoDataHelper.GetDateTimeFromStr(algoExeSettings["End Time"].fieldValue);
+                        DateTime? dateTime = (DateTime?)AlgoDataHelper.GetDateTimeFromStr(algoExeSettings["End Time"].fieldValue);
                         executorData.EndTime = (ulong)((DateTimeOffset)(DateTime)dateTime).ToUnixTimeSeconds();
                     }
                     else

@@ -4,7 +4,6 @@
  * function. ViewModelBase adds a bindable IsBackgroundOperator flag.
  */
 using DevExpress.Mvvm;
-using DevExpress.Xpf.Mvvm;
 using System;
 using System.Collections.Generic;
 using System.Windows.Input;

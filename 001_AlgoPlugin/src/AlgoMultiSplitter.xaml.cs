@@ -86,7 +86,7 @@ namespace AlgoPlugin
             targetWin = win;
 
             // Bound to the Split & Load button; the command parameter is ignored.
-            cmdSplit = new RelayCommand((x) =>
+            cmdSplit = new RelayCommand(() =>
             {
                 OnClickSplit();
             });

@@ -13,7 +13,7 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Windows;
 using NorenPlugin;
-using NorenPlugin.ApiConstants;
+using static NorenPlugin.ApiConstants;
 using OmsProtos;
 using Microsoft.Win32;
 using System.IO;
@@ -21,7 +21,6 @@ using System.Windows.Forms;
 using System.Linq;
 
 using AlgoPlugin.Store;
-using NorenPlugin.AlgoProtoDefinitions;
 
 namespace AlgoPlugin
 {
@@ -366,7 +365,7 @@ namespace AlgoPlugin
 
             if (!bDontAsk &&
                 (AlgoPluginStore.uftactions.ShowMessageBoxDailog(null, "Confirmation", "Do you want to Clear Basket List",
-                    MsgBoxButtons.OkCancel) != MsgBoxResult.Ok))
+                    MsgBoxButtons.OkCancel) != 1))
             {
                 return;
             }
@@ -709,7 +708,7 @@ namespace AlgoPlugin
                             // whatever it finds. Only a non-empty ValidationErr keeps a row out of
                             // the totals and out of placing.
                             importItems.Add(curData);
-                            AlgoDataHelper.ValidateUserInput(curData, curData.curBluInfo, curData.AlgoName);
+                            AlgoDataHelper.ValidateUserInput(curData, curData.curBluInfo, curData.AlgoName, false);
                         }
                     }
 
@@ -1486,9 +1485,9 @@ namespace AlgoPlugin
             if (bWarningShown)
             {
                 string msgText = "AlgoBaskets with Validation Errors will be excluded from Place.\n Do you want to continue?";
-                MsgBoxResult mbRes = AlgoPluginStore.uftactions.ShowMessageBoxDailog(null, "Confirmation", msgText, MsgBoxButtons.OkCancel);
+                int mbRes = AlgoPluginStore.uftactions.ShowMessageBoxDailog(null, "Confirmation", msgText, MsgBoxButtons.OkCancel);
 
-                if (mbRes != MsgBoxResult.Ok)
+                if (mbRes != 1)
                 {
                     return;
                 }

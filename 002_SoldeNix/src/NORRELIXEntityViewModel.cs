@@ -36,7 +36,7 @@ namespace SoldeNix
         public string _entitytype;
         /// <summary>
         /// Keyed by the prefixed id, so an account and a dealer with the same bare id stay apart.
-        /// In this class an entry is only ever added when its key is new, never replaced.
+        /// Each server row replaces the entry of its id.
         /// </summary>
         public Dictionary<string, OmsProtos.BluParam> EntityDict;
         public ObservableCollection<string> _accountlist;
@@ -141,6 +141,7 @@ namespace SoldeNix
                 {
                     this.IsProfile = false;
                 }
+                OnPropertyChanged("selectedEntityType");
             }
         }
 
@@ -319,8 +320,9 @@ namespace SoldeNix
         /// <summary>
         /// Applies one BluParam row: the prefixed id becomes the cache key and the object's own id
         /// is stripped (key "C-AB12", shown "AB12"). The row becomes bluentitydata, its values are
-        /// copied into EntityProperties with paisa turned into rupees, and SelectedProfile follows
-        /// the profile named in the row.
+        /// copied into EntityProperties with paisa turned into rupees (the basket limits, which the
+        /// grid does not show, in the row itself), and SelectedProfile follows the profile named in
+        /// the row.
         /// </summary>
         public void AddParamsLimitstoList(OmsProtos.BluParam LimitData)
         {
@@ -331,12 +333,7 @@ namespace SoldeNix
                 return;
             }
             this.bluentitydata = LimitData;
-            // An existing entry is kept, so a reload replaces bluentitydata but not the cached
-            // object.
-            if (!EntityDict.ContainsKey(key))
-            {
-                EntityDict.Add(key, bluentitydata);
-            }
+            EntityDict[key] = bluentitydata;
             EntityProperties.bluentitydata = this.bluentitydata;
             EntityProperties.EntityId = LimitData.Limits.EntityId;
             SelectedProfile = LimitData.Profile.ProfileName;
@@ -347,14 +344,16 @@ namespace SoldeNix
             EntityProperties.PendingOrderLimitSoft = NorenNORRELIXUtils.dConvertPaisaToRupees(LimitData.Limits.PendingOrderLimitSoft, 100);
             EntityProperties.IssueCaptitalPerc = LimitData.Limits.IssueCapitalPerc;
             EntityProperties.IssueCaptitalPercSoft = LimitData.Limits.IssueCapitalPercSoft;
+            LimitData.Limits.BasketLimit = NorenNORRELIXUtils.dConvertPaisaToRupees(LimitData.Limits.BasketLimit, 100);
+            LimitData.Limits.BasketLimitSoft = NorenNORRELIXUtils.dConvertPaisaToRupees(LimitData.Limits.BasketLimitSoft, 100);
             OnPropertyChanged("EntityProperties");
         }
 
         /// <summary>
         /// Runs at the end of every limits response with the echoed prefixed id. If no cache entry
-        /// exists for that id, the limits in bluentitydata are zeroed under the bare id and that
-        /// object is cached. If an entry exists, it becomes bluentitydata again with its id
-        /// re-stripped.
+        /// exists for that id, a new BluParam with zeroed limits under the bare id becomes
+        /// bluentitydata and is cached. If an entry exists, it becomes bluentitydata again with
+        /// its id re-stripped.
         /// </summary>
         public void BuildDefaultLimitItems(string EntityId)
         {
@@ -365,6 +364,7 @@ namespace SoldeNix
                 // "D-AB12" becomes "AB12" here; the unstripped strtempEntityId stays the cache
                 // key.
                 EntityId = EntityId.Remove(0, 2);
+                this.bluentitydata = new OmsProtos.BluParam();
                 if (this.bluentitydata.Limits == null)
                 {
                     this.bluentitydata.Limits = new OmsProtos.BluLimits();

@@ -4,8 +4,9 @@
  * the shared rule store. It creates, updates or copies profiles from the rules the user has
  * ticked. Server answers come back through OnResponse callbacks that run on the UI thread and
  * write into SoldeNixStores, which the grid and combo read through AllRules and ProfileNames.
- * bluprofiledata holds the last loaded profile and is the object sent on save, so its other
- * settings travel with any save.
+ * Properties.bluprofiledata, the profile in the grid (the last loaded one, or the values typed in),
+ * is the object sent on save, with its order values back in paisa, so its other settings travel
+ * with any save.
  */
 using System;
 using System.Collections.Generic;
@@ -87,8 +88,34 @@ namespace SoldeNix
 
 		// the check filter section
 		public bool p_bShowAll = true;
-		public string strApplied { get; set; } = "Applied";
-		public string strNotApplied { get; set; } = "Not Applied";
+		public string p_strApplied = "Applied";
+		/// <summary>
+		/// Caption of the Applied filter, recounted by UpdateCheckCount.
+		/// </summary>
+		public string strApplied
+		{
+			get { return this.p_strApplied; }
+			set
+			{
+				if (this.p_strApplied == value) return;
+				this.p_strApplied = value;
+				OnPropertyChanged("strApplied");
+			}
+		}
+		public string p_strNotApplied = "Not Applied";
+		/// <summary>
+		/// Caption of the Not Applied filter, recounted by UpdateCheckCount.
+		/// </summary>
+		public string strNotApplied
+		{
+			get { return this.p_strNotApplied; }
+			set
+			{
+				if (this.p_strNotApplied == value) return;
+				this.p_strNotApplied = value;
+				OnPropertyChanged("strNotApplied");
+			}
+		}
 		/// <summary>
 		/// The three show toggles work like radio buttons: only setting one to true changes the
 		/// grid filter, and setting one to false does nothing.
@@ -197,7 +224,7 @@ namespace SoldeNix
 			this.OnAddUpdateProfile(false);
 		}
 		/// <summary>
-		/// Validates, asks for confirmation, then sends bluprofiledata renamed to the target name,
+		/// Validates, asks for confirmation, then sends the grid's profile renamed to the target name,
 		/// with its rule ids rebuilt from the ticked rules. In update mode the target is the
 		/// selected profile: if it equals the loaded one this is an update, otherwise the loaded
 		/// settings are copied under the selected name. In create mode the typed name must not
@@ -253,7 +280,7 @@ namespace SoldeNix
 			{
 				bluprofiledata = new BluProfile();
 			}
-			var profile = bluprofiledata;
+			var profile = Properties.bluprofiledata;
 
 			profile.ProfileName = strTemp;
 			
@@ -273,7 +300,11 @@ namespace SoldeNix
 			profile.OrderRuleIds = lOrds.ToArray();
 			profile.PositionRuleIds = lPos.ToArray();
 
-            ReqHandler.SendUpdateProfilElse(profile);
+			// The grid shows the order values in rupees; they go out in paisa, as they came in.
+			var sent = Serializer.DeepClone(profile);
+			sent.SingleOrderValue = NorenNORRELIXUtils.dConvertRupeesToPaisa(profile.SingleOrderValue, 100);
+			sent.SingleOrderValueSoft = NorenNORRELIXUtils.dConvertRupeesToPaisa(profile.SingleOrderValueSoft, 100);
+            ReqHandler.SendUpdateProfilElse(sent);
 			
 			// The profile list is requested again after the delay of 500 given to
 			// ExecuteWithDelay, so a newly saved name can appear in ProfileNames.
@@ -321,7 +352,7 @@ namespace SoldeNix
 
 		/// <summary>
 		/// Rebuilds the two filter captions. For example, 12 rules with 5 ticked give "Applied (5)"
-		/// and "Not Applied (7)". These properties raise no change notification.
+		/// and "Not Applied (7)".
 		/// </summary>
 		public void UpdateCheckCount()
 		{
@@ -444,10 +475,11 @@ namespace SoldeNix
 		}
 
 		/// <summary>
-		/// Makes the received profile the current bluprofiledata. Quantities and percentages are
-		/// copied as they are, and the two order values are converted from paisa to rupees. Order
-		/// rule ids go to CheckRules with true and position rule ids with false, then the captions
-		/// are recounted. A null profile is ignored, and null or empty id arrays are skipped.
+		/// Makes the received profile the current bluprofiledata and the one the grid edits, so
+		/// quantities and percentages stay as they are, and the two order values are converted in
+		/// it from paisa to rupees. Order rule ids go to CheckRules with true and position rule
+		/// ids with false, then the captions are recounted. A null profile is ignored, and null or
+		/// empty id arrays are skipped.
 		/// </summary>
 		public void LoadProfileInfo(BluProfile ProfileInfo)
 		{
@@ -456,6 +488,7 @@ namespace SoldeNix
 				return;
 			}
 			bluprofiledata = ProfileInfo;
+			Properties.bluprofiledata = bluprofiledata;
 
 			viewProfileName = ProfileInfo.ProfileName;
 			this.Properties.SingleOrderQty = bluprofiledata.SingleOrderQty;
@@ -466,7 +499,6 @@ namespace SoldeNix
 			this.Properties.LtpChangePercSoft = bluprofiledata.LtpChangePercSoft;
 			this.Properties.IntrinsicPerc = bluprofiledata.IntrinsicPerc;
 			this.Properties.IntrinsicPercSoft = bluprofiledata.IntrinsicPercSoft;
-			Properties.bluprofiledata = bluprofiledata;
 
 			if (bluprofiledata.OrderRuleIds != null && bluprofiledata.OrderRuleIds.Length > 0)
 			{
@@ -483,20 +515,20 @@ namespace SoldeNix
 		}
 
 		/// <summary>
-		/// Requests one fixed profile, "BLU_ACCT" when IsUserProfile is true and "BLU_USER"
-		/// otherwise. Properties is reset to an empty BluProfileData first, and the answer is
-		/// loaded through OnProfileInfo.
+		/// Requests one fixed profile, "BLU_USER" when IsUserProfile is true and "BLU_ACCT"
+		/// otherwise, as the user/account toggle does. Properties is reset to an empty
+		/// BluProfileData first, and the answer is loaded through OnProfileInfo.
 		/// </summary>
 		public void RefreshProfile()
 		{
 			BluProfileList profileInputs = new BluProfileList();
 			if (this.IsUserProfile)
 			{
-				profileInputs.ProfileNames.Add("BLU_ACCT");
+				profileInputs.ProfileNames.Add("BLU_USER");
 			}
 			else
 			{
-				profileInputs.ProfileNames.Add("BLU_USER");
+				profileInputs.ProfileNames.Add("BLU_ACCT");
 			}
 			this.Properties = new BluProfileData();
 			ReqHandler.GetProfileInfo(new OnResponse(OnProfileInfo), profileInputs);

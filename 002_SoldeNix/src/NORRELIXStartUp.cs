@@ -257,10 +257,10 @@ namespace SoldeNix
         [DevExpress.Mvvm.DataAnnotations.NumericMask(Mask = "n")]
         public double IntrinsicPercSoft
         {
-            get => bluprofiledata.IntrinsicPerc;
+            get => bluprofiledata.IntrinsicPercSoft;
             set
             {
-                bluprofiledata.IntrinsicPerc = value;
+                bluprofiledata.IntrinsicPercSoft = value;
                 RaisePropertyChangedEvent("IntrinsicPercSoft");
             }
         }

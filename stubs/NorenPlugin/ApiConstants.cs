@@ -41,5 +41,57 @@ namespace NorenPlugin
             ERROR = Error,
             Alert
         }
+
+        /// <summary>
+        /// A dialog's answer as ShowMessageBoxDailog returns it: 1 for Yes or OK.
+        /// </summary>
+        public enum MsgBoxResult
+        {
+            Cancel = 0,
+            Ok = 1
+        }
+
+        /// <summary>
+        /// How the algo entry is opened: the window's mode, or where the order came from.
+        /// </summary>
+        public enum AlgoEntryMode
+        {
+            SELF,
+            CREATEALGO,
+            PLACEALGO,
+            MODIFY,
+            DISPLAY,
+            SUBMIT,
+            SUBMIT_BKT,
+            LIB,
+            FromWatch,
+            FromWatch_AlgoRetry,
+            FromBlb,
+            FromRetry,
+            FromExitRetry
+        }
+
+        /// <summary>
+        /// The level of a basket order: the basket, one of its lines, or a line's sub-line.
+        /// </summary>
+        public enum BluType
+        {
+            NONE,
+            Basket,
+            BasketLine,
+            Line = BasketLine,
+            BasketSubLine,
+            UnderLine = BasketSubLine
+        }
+
+        /// <summary>
+        /// The form GetWatchProperty returns a market value in: a number, or text.
+        /// </summary>
+        public enum DataType
+        {
+            NumberValue,
+            Double,
+            String
+        }
     }
 }

@@ -41,4 +41,34 @@ namespace NorenPlugin
             callBack(msg, IsEndofResp, EchoBack, Payload);
         }
     }
+
+    /// <summary>
+    /// A subscription handler, whatever message type it decodes.
+    /// </summary>
+    public abstract class NorenApiPublish
+    {
+        /// <summary>
+        /// data is one encoded pushed message; keys are the keys it was published under.
+        /// </summary>
+        public abstract void OnMessage(byte[] data, string[] keys);
+    }
+
+    /// <summary>
+    /// Decodes pushed messages as T.
+    /// </summary>
+    public class NorenApiPublish<T> : NorenApiPublish where T : IExtensible
+    {
+        private readonly OnPublish callBack;
+
+        public NorenApiPublish(OnPublish callBack)
+        {
+            this.callBack = callBack;
+        }
+
+        public override void OnMessage(byte[] data, string[] keys)
+        {
+            using var stream = new MemoryStream(data ?? new byte[0]);
+            callBack(Serializer.Deserialize<T>(stream), keys);
+        }
+    }
 }

@@ -170,7 +170,7 @@ namespace AlgoPlugin.Store
         /// for a SOR scrip that cannot be resolved, or when FillChildParams fails, so callers send
         /// nothing partial.
         /// </summary>
-        public static OmsProtos.AlgoExecutor FillExecutionParam(AlgoItemData itemData, NorenPlugin.AlgoBasketOrderInfo bluInfo, string errPrefix, bool bIsUpload = false)
+        public static OmsProtos.AlgoExecutor FillExecutionParam(AlgoItemData itemData, NorenPlugin.AlgoBasketOrderInfo bluInfo, string errPrefix = "", bool bIsUpload = false)
         {
             if (itemData == null || bluInfo == null)
                 return null;
@@ -595,7 +595,7 @@ namespace AlgoPlugin.Store
         /// inputs, a missing extAlgoInfo, an empty field marked AlwaysPresent, or an unparsable
         /// time.
         /// </summary>
-        public static OmsProtos.teaAlgoExecutor FillExtExecutionParam(AlgoItemData itemData, NorenPlugin.AlgoBasketOrderInfo bluInfo, string errPrefix)
+        public static OmsProtos.teaAlgoExecutor FillExtExecutionParam(AlgoItemData itemData, NorenPlugin.AlgoBasketOrderInfo bluInfo, string errPrefix = "")
         {
             if (itemData == null || bluInfo == null)
                 return null;
@@ -1935,7 +1935,7 @@ namespace AlgoPlugin.Store
         /// empty string. An empty format falls back to GetTimeFormat, so the result follows the
         /// user's clock setting.
         /// </summary>
-        public static string algoUtil_GetTimeFromUnixTime(long lValue, string strFormt) {
+        public static string algoUtil_GetTimeFromUnixTime(long lValue, string strFormt = null) {
             
             string strTime = string.Empty;
             if (lValue <= 0) return strTime;
@@ -2272,7 +2272,7 @@ namespace AlgoPlugin.Store
         /// so users see basic errors first. Errors go to a message box or, when bShowErr is false,
         /// into the item's ValidationErr. An algo with no definition passes unchecked.
         /// </summary>
-        public static bool ValidateUserInput(AlgoItemData itemData, NorenPlugin.AlgoBasketOrderInfo bluInfo, string strUIAlgoName, bool bShowErr)
+        public static bool ValidateUserInput(AlgoItemData itemData, NorenPlugin.AlgoBasketOrderInfo bluInfo, string strUIAlgoName, bool bShowErr = true)
         {
             if (itemData == null || bluInfo == null)
                 return false;
@@ -3803,7 +3803,7 @@ namespace AlgoPlugin.Store
         /// InitAlgoChildParamsForUpload has loaded them. Algos without a definition or FieldSet are
         /// skipped, and any failure stops the export without the success toast.
         /// </summary>
-        public static void CreateAlgoDefTemplate(string strSelAlgo)
+        public static void CreateAlgoDefTemplate(string strSelAlgo = "")
         {
             List<string> lstAlgo = new List<string>();
 

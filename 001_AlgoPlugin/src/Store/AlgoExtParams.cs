@@ -35,7 +35,7 @@ namespace AlgoPlugin.Store
         public AlgoExtParams()
         {
         }
-        public AlgoExtParams(string field,string grp,string strValue ,extFieldType type, extFieldDataType dType,List<string> srcUI, List<string> srcLIB)
+        public AlgoExtParams(string field,string grp,string strValue ,extFieldType type, extFieldDataType dType,List<string> srcUI = null, List<string> srcLIB = null)
         {
             fieldName = field;
             fieldGrp = grp;

@@ -6,7 +6,6 @@
  * fully valid file is stored, in extAlgoInfoMap and myAlgoNames under its file name.
  * GetExtAlgoParams reads extAlgoInfoMap, so it finds nothing until LoadExtAlgos has run.
  */
-using AlgoPlugin.Util.Store;
 using NorenPlugin;
 using OmsProtos;
 using System;

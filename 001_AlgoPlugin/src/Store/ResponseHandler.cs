@@ -8,8 +8,6 @@
  * leads to a fetch of default values, a created distribution to a refetch of names, and an added
  * algorithm to a fetch of its definition.
  */
-using AlgoPlugin.Model;
-using AlgoPlugin.Util.Store;
 using NorenPlugin;
 using OmsProtos;
 using ProtoBuf;

@@ -1,8 +1,11 @@
 /*
  * Stand-in for DevExpress core (DevExpress.Xpf.Core): the theme attached property the plug-ins'
- * styles set. Themes are not drawn by the stand-in; the name is only kept.
+ * styles set (themes are not drawn by the stand-in; the name is only kept), a drop-down button and
+ * a background panel.
  */
 using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Controls.Primitives;
 
 namespace DevExpress.Xpf.Core
 {
@@ -17,5 +20,29 @@ namespace DevExpress.Xpf.Core
         public static string GetThemeName(DependencyObject d) => (string)d.GetValue(ThemeNameProperty);
 
         public static void SetThemeName(DependencyObject d, string value) => d.SetValue(ThemeNameProperty, value);
+    }
+
+    /// <summary>
+    /// A button that opens its context menu below itself when clicked.
+    /// </summary>
+    public class DropDownButton : Button
+    {
+        protected override void OnClick()
+        {
+            base.OnClick();
+            if (ContextMenu != null)
+            {
+                ContextMenu.PlacementTarget = this;
+                ContextMenu.Placement = PlacementMode.Bottom;
+                ContextMenu.IsOpen = true;
+            }
+        }
+    }
+
+    /// <summary>
+    /// A panel painting the background behind its content.
+    /// </summary>
+    public class BackgroundPanel : ContentControl
+    {
     }
 }

@@ -29,7 +29,39 @@ namespace DevExpress.Xpf.Grid
 
         public string FieldName { get; set; }
         public object Header { get; set; }
-        public bool ReadOnly { get; set; }
+
+        /// <summary>
+        /// A read-only column shows its values without letting them be edited.
+        /// </summary>
+        public bool ReadOnly
+        {
+            get => p_ReadOnly;
+            set
+            {
+                p_ReadOnly = value;
+                if (Column is DataGridBoundColumn bound)
+                {
+                    bound.IsReadOnly = value;
+                    bound.Binding = MakeBinding();
+                }
+            }
+        }
+        private bool p_ReadOnly;
+
+        /// <summary>
+        /// Whether the column is shown.
+        /// </summary>
+        public bool Visible
+        {
+            get => p_Visible;
+            set
+            {
+                p_Visible = value;
+                if (Column != null)
+                    Column.Visibility = value ? Visibility.Visible : Visibility.Collapsed;
+            }
+        }
+        private bool p_Visible = true;
 
         /// <summary>
         /// Rows whose FieldName value differs from this are hidden; null shows all.
@@ -50,10 +82,14 @@ namespace DevExpress.Xpf.Grid
         /// </summary>
         public int ActualVisibleIndex => Column?.DisplayIndex ?? -1;
 
+        private Binding MakeBinding()
+        {
+            return new Binding(FieldName) { Mode = ReadOnly ? BindingMode.OneWay : BindingMode.TwoWay };
+        }
+
         internal virtual DataGridColumn CreateColumn()
         {
-            var binding = new Binding(FieldName) { Mode = ReadOnly ? BindingMode.OneWay : BindingMode.TwoWay };
-            return new DataGridTextColumn { Binding = binding, Header = Header ?? FieldName, IsReadOnly = ReadOnly };
+            return new DataGridTextColumn { Binding = MakeBinding(), Header = Header ?? FieldName, IsReadOnly = ReadOnly, Visibility = Visible ? Visibility.Visible : Visibility.Collapsed };
         }
     }
 

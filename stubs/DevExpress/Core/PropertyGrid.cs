@@ -1,7 +1,8 @@
 /*
  * Stand-in for the DevExpress property grid (DevExpress.Xpf.PropertyGrid): a plain WPF DataGrid
  * listing the browsable properties of SelectedObject by category and display name, with an
- * editable value column written back through the property's type converter.
+ * editable value column written back through the property's type converter and read again when
+ * the object reports a change.
  */
 using System;
 using System.ComponentModel;
@@ -19,10 +20,15 @@ namespace DevExpress.Xpf.PropertyGrid
         private readonly object owner;
         private readonly PropertyDescriptor prop;
 
+        /// <summary>
+        /// The value is read again whenever the owner reports a change of any of its properties.
+        /// </summary>
         public PropertyRow(object owner, PropertyDescriptor prop)
         {
             this.owner = owner;
             this.prop = prop;
+            if (owner is INotifyPropertyChanged notifying)
+                notifying.PropertyChanged += (s, e) => PropertyChanged?.Invoke(this, new PropertyChangedEventArgs("Value"));
         }
 
         public event PropertyChangedEventHandler PropertyChanged;
