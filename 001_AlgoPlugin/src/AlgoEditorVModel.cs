@@ -2284,12 +2284,12 @@ namespace AlgoPlugin
                 UpdateFieldRequirement(ref fielSetValues, 13, algoExeSettings["Max Partc %"]);
                 if (IsAlgoFieldRequired(algoExeSettings["Max Partc %"]))
                 {
-                    executorData.MaxPov = (double)GeneralConvertor.GetLongValue(algoExeSettings["Max Partc %"].fieldValue);
+                    executorData.MaxPov = GeneralConvertor.GetDoubleValue(algoExeSettings["Max Partc %"].fieldValue);
                 }
                 UpdateFieldRequirement(ref fielSetValues, 14, algoExeSettings["Min Partc %"]);
                 if (IsAlgoFieldRequired(algoExeSettings["Min Partc %"]))
                 {
-                    executorData.MinPov = (double)GeneralConvertor.GetLongValue(algoExeSettings["Min Partc %"].fieldValue);
+                    executorData.MinPov = GeneralConvertor.GetDoubleValue(algoExeSettings["Min Partc %"].fieldValue);
                 }
                 UpdateFieldRequirement(ref fielSetValues, 9, algoExeSettings["Modify Partc1 %"]);
                 if (IsAlgoFieldRequired(algoExeSettings["Modify Partc1 %"]))

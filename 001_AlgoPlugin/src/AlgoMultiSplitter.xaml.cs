@@ -402,6 +402,13 @@ namespace AlgoPlugin
                 //If there is more than 1, then only the multi-line grid will be visible
                 if (overAllBlu.Count > 1)
                     AlgoPluginStore.algoOrdEntryVm.SetSingleOrMultiMode(false);
+                else
+                {
+                    // A single line stays in single mode, so the panel and the place follow it
+                    // rather than the original it replaced.
+                    AlgoPluginStore.algoOrdEntryVm.algoInfo = overAllBlu[0];
+                    AlgoPluginStore.algoOrdEntryVm.curBluInfo = overAllBlu[0].curBluInfo;
+                }
 
                 // Selects the top row of the grid before the dialog closes.
                 AlgoPluginStore.algoOrdEntryVm.selectedMLineItem = overAllBlu[0];
@@ -607,6 +614,9 @@ namespace AlgoPlugin
             itm.BLU_Id = ParentItem.BLU_Id;
             itm.TrdSymOrUKey = ParentItem.TrdSymOrUKey;
             itm.bSplitDone = true;
+            // Copy leaves an external algo's fields out, and FillExtExecutionParam needs them;
+            // the splits share the parent's, as they are edited in the panel.
+            itm.extAlgoInfo = ParentItem.extAlgoInfo;
 
             itm.LinePrice = ParentItem.LinePrice;
             itm.selectedExeVenue = Exch;
@@ -622,8 +632,9 @@ namespace AlgoPlugin
             itm.ResidualQty = lQty.ToString();
 
             //Copying to itm.curBluInfo only the few properties required for Basket Place..
-            //Will all other required properties be copied later in the Function: SetupBasketRequest
+            //with the parent's basket params (args), which creating a split basket reuses.
             itm.curBluInfo = new AlgoBasketOrderInfo();
+            itm.curBluInfo.args = ParentItem.curBluInfo.args;
             itm.curBluInfo.AlgoVariant = ParentItem.curBluInfo.AlgoVariant;
             itm.curBluInfo.BasketLogic = ParentItem.curBluInfo.BasketLogic;
             itm.curBluInfo.OrdSrc = ParentItem.curBluInfo.OrdSrc;

@@ -3608,6 +3608,10 @@ namespace AlgoPlugin
                 {
                     foreach (teaAlgoExecutor executor in execParam)
                     {
+                        // The extern overloads read the BLU type and basket info from the window,
+                        // so each executor is sent with its own line's (execParam is in line order).
+                        curBluInfo = multiLineItems[execParam.IndexOf(executor)].curBluInfo;
+                        algoBluType = curBluInfo.bluType;
                         if (algoEntryMode == AlgoEntryMode.CREATEALGO)
                         {
                             if (algoBluType == BluType.Basket)

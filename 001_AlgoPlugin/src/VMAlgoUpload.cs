@@ -1525,6 +1525,7 @@ namespace AlgoPlugin
             {
                 importItems.Remove(curBasket);
             }
+            RefreshStatusbar();
 
             // The toast appears only when at least one row was submitted.
             if (bBasketPlaced)

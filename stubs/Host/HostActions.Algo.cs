@@ -155,9 +155,9 @@ namespace Host
         /// A WindowBase gets the arguments first; the window is then shown, or brought back to the
         /// front when it is already open.
         /// </summary>
-        public void InvokeWindow(Window win, bool bModal, params object[] args)
+        public void InvokeWindow(object view, bool bModal, params object[] args)
         {
-            if (win == null)
+            if (!(view is Window win))
                 return;
             (win as WindowBase)?.OnInvokeWindow(args);
             if (bModal)

@@ -45,11 +45,14 @@ namespace Host
             Db = new HostDb(data);
             AddBluAnswers();
             AddAlgoAnswers();
+            AddBasketAnswers();
         }
 
         partial void AddBluAnswers();
 
         partial void AddAlgoAnswers();
+
+        partial void AddBasketAnswers();
 
         public RequestEndPoint GetRequestEndPoint()
         {

@@ -1,7 +1,8 @@
 /*
  * Stand-in for the trading terminal that loads the plug-ins: a small WPF program. It finds every
  * IUFTPlugin exported by the assemblies beside it through MEF, hands each the host APIs, calls
- * GetPlugger and shows what comes back: a window is opened, any other view goes into a tab.
+ * GetPlugger and shows what comes back: a window is opened, any other view goes into a tab. The
+ * order entry's tab also opens it for basket lines, as the terminal does (HostOrderEntry).
  */
 using System;
 using System.ComponentModel.Composition;
@@ -42,8 +43,8 @@ namespace Host
         }
 
         /// <summary>
-        /// A tab with a button that opens the plug-in: the APIs are set first, then GetPlugger runs
-        /// and its window is shown, or its view fills the tab.
+        /// A tab with a button that opens the plug-in: its window is shown, or its view fills the
+        /// tab. The order entry's tab can also open it for basket lines.
         /// </summary>
         private static void AddPlugin(TabControl tabs, IUFTPlugin plugin, HostNorenApi api)
         {
@@ -51,12 +52,7 @@ namespace Host
             var open = new Button { Content = "Open " + plugin.PluggerName, Margin = new Thickness(8) };
             open.Click += (s, e) =>
             {
-                plugin.uftActions = api.Actions;
-                plugin.GetNorenApi = api;
-                plugin.GetRequestApi = api.ReqApi;
-                plugin.GetOrderApi = api.OrderApi;
-                plugin.uftDb = api.Db;
-                object view = plugin.GetPlugger();
+                object view = Plug(plugin, api);
                 if (view is Window w)
                 {
                     w.Show();
@@ -67,8 +63,21 @@ namespace Host
                     tab.Content = view;
                 }
             };
-            tab.Content = open;
+            tab.Content = plugin is AlgoPlugin.AlgoPluginApp ? HostOrderEntry.Panel(plugin, api, open) : open;
             tabs.Items.Add(tab);
+        }
+
+        /// <summary>
+        /// Sets the plug-in's APIs, then returns what its GetPlugger gives.
+        /// </summary>
+        public static object Plug(IUFTPlugin plugin, HostNorenApi api)
+        {
+            plugin.uftActions = api.Actions;
+            plugin.GetNorenApi = api;
+            plugin.GetRequestApi = api.ReqApi;
+            plugin.GetOrderApi = api.OrderApi;
+            plugin.uftDb = api.Db;
+            return plugin.GetPlugger();
         }
     }
 }

@@ -141,9 +141,11 @@ namespace NorenPlugin
         bool IsSenderCompoIdIsValid(string senderCompId);
 
         /// <summary>
-        /// Shows a plug-in window (modal when bModal), handing args to a WindowBase first.
+        /// Shows a plug-in window (modal when bModal), handing args to a WindowBase first. The
+        /// window is typed object so that the interface names no WPF type and can be implemented
+        /// where WPF does not load (the tests' fakes on .NET 10).
         /// </summary>
-        void InvokeWindow(Window win, bool bModal, params object[] args);
+        void InvokeWindow(object win, bool bModal, params object[] args);
 
         /// <summary>
         /// Shows a plug-in view as a document of the terminal's main window.

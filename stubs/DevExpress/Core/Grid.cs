@@ -27,8 +27,35 @@ namespace DevExpress.Xpf.Grid
         internal DataGridColumn Column;
         internal GridControl Owner;
 
-        public string FieldName { get; set; }
-        public object Header { get; set; }
+        /// <summary>
+        /// XAML builds a column top-down: it joins the grid before its attributes are set, so the
+        /// field name and header are passed on to the shown column when they arrive.
+        /// </summary>
+        public string FieldName
+        {
+            get => p_FieldName;
+            set
+            {
+                p_FieldName = value;
+                if (Column is DataGridBoundColumn bound)
+                    bound.Binding = MakeBinding();
+                if (Column != null && p_Header == null)
+                    Column.Header = value;
+            }
+        }
+        private string p_FieldName;
+
+        public object Header
+        {
+            get => p_Header;
+            set
+            {
+                p_Header = value;
+                if (Column != null)
+                    Column.Header = value ?? FieldName;
+            }
+        }
+        private object p_Header;
 
         /// <summary>
         /// A read-only column shows its values without letting them be edited.
