@@ -5,7 +5,7 @@
  * per venue, and an external algo's .algo layout parsed and its values read back.
  * FillExecutionParam, ValidateUserInput, FillExtExecutionParam and the view model name the window
  * or its view model, whose types need WPF, so they are reached through the helpers they call.
- * Internal members are reached by reflection.
+ * Private members are reached by reflection.
  */
 using System;
 using System.Collections.Generic;
@@ -94,7 +94,7 @@ namespace Tests
         /// </summary>
         private static AlgoDefinition Definition(params (OMSAlgoParams Slot, string Flag)[] slots)
         {
-            var fieldSet = Enumerable.Repeat("0", 56).ToArray();
+            var fieldSet = Enumerable.Repeat("0", AlgoConstant.MAX_EXE_PARAMS).ToArray();
             foreach (var (slot, flag) in slots)
                 fieldSet[(int)slot] = flag;
             return new AlgoDefinition { AlgoName = "TWAP_0", FieldSet = string.Join(",", fieldSet) };
@@ -108,21 +108,13 @@ namespace Tests
             return algoExe;
         }
 
-        private static void Copy(AlgoItemData to, AlgoItemData from, bool bCopyVar, bool bSkipPov, bool bAllSameScrips, bool bSkipSliceQty, long lPauseOffSet, bool bSkipPausePrice)
-        {
-            Call(to, "Copy", new[] { typeof(AlgoItemData), typeof(bool), typeof(bool), typeof(bool), typeof(bool), typeof(long), typeof(bool) },
-                from, bCopyVar, bSkipPov, bAllSameScrips, bSkipSliceQty, lPauseOffSet, bSkipPausePrice);
-        }
-
         /// <summary>
         /// The errors IsExeParamValid, as ValidateUserInput runs it for one field, adds.
         /// </summary>
         private static List<string> FieldErrors(AlgoDefinition algoDef, OMSAlgoParams slot, string value, AlgoConstant.extFieldDataType dataType, string label)
         {
             var errors = new List<string>();
-            Call(typeof(AlgoDataHelper), "IsExeParamValid",
-                new[] { typeof(string[]), typeof(int), typeof(object), typeof(List<string>), typeof(AlgoConstant.extFieldDataType), typeof(ScripData), typeof(string) },
-                algoDef.FieldSet.Split(','), (int)slot, value, errors, dataType, cash, label);
+            AlgoDataHelper.IsExeParamValid(algoDef.FieldSet.Split(','), (int)slot, value, errors, dataType, cash, label);
             return errors;
         }
 
@@ -136,11 +128,9 @@ namespace Tests
                 parent, dPerc, lBase, strVenue, lUnAloc);
         }
 
-        private static object AlgoHndl => typeof(AlgoPluginStore).GetField("algoHndl", AnyMember).GetValue(null);
-
         private static List<AlgoExtParams> ParseLayout(params string[] lines)
         {
-            return (List<AlgoExtParams>)Call(AlgoHndl, "FormAlgoExeFromFileData", new[] { typeof(List<string>).MakeByRefType(), typeof(string) }, lines.ToList(), "Iceberg");
+            return (List<AlgoExtParams>)Call(AlgoPluginStore.algoHndl, "FormAlgoExeFromFileData", new[] { typeof(List<string>).MakeByRefType(), typeof(string) }, lines.ToList(), "Iceberg");
         }
 
         [Fact]
@@ -215,7 +205,7 @@ namespace Tests
             var from = new AlgoItemData { PovPerc = "5", SliceQty = "7", PausePrice = "99.5", DiscQtyPerc = "10" };
             var to = new AlgoItemData();
 
-            Copy(to, from, false, true, false, true, 0, true);
+            to.Copy(from, false, true, false, true, 0, true);
 
             Assert.Equal(new string[] { null, null, null, "10" }, new[] { to.PovPerc, to.SliceQty, to.PausePrice, to.DiscQtyPerc });
         }
@@ -226,7 +216,7 @@ namespace Tests
             var from = new AlgoItemData { PovPerc = "5", SliceQty = "7", PausePrice = "99.5" };
             var to = new AlgoItemData();
 
-            Copy(to, from, false, false, false, false, 0, false);
+            to.Copy(from, false, false, false, false, 0, false);
 
             Assert.Equal(new[] { "5", "7", "99.5" }, new[] { to.PovPerc, to.SliceQty, to.PausePrice });
         }
@@ -237,7 +227,7 @@ namespace Tests
             var from = new AlgoItemData { PauseOrdQty = "40" };
             var to = new AlgoItemData { PauseOrdQty = "25" };
 
-            Copy(to, from, false, false, false, false, 2, false);
+            to.Copy(from, false, false, false, false, 2, false);
 
             Assert.Equal("25", to.PauseOrdQty);
         }
@@ -248,9 +238,9 @@ namespace Tests
             var from = new AlgoItemData { SoftPrice = "101", selectedExeType = "Passive" };
             var to = new AlgoItemData { SoftPrice = "99", selectedExeType = "Aggressive" };
 
-            Copy(to, from, false, false, false, false, 0, false);
+            to.Copy(from, false, false, false, false, 0, false);
             Assert.Equal(("99", "Aggressive"), (to.SoftPrice, to.selectedExeType));
-            Copy(to, from, true, false, true, false, 0, false);
+            to.Copy(from, true, false, true, false, 0, false);
             Assert.Equal(("101", "Passive"), (to.SoftPrice, to.selectedExeType));
         }
 
@@ -260,7 +250,7 @@ namespace Tests
             var blu = new AlgoBasketOrderInfo();
             var item = new AlgoItemData { OrdQty = "500", SoftPrice = "101", SliceQty = "50", PovPerc = "5", PriceUpDown2 = true, curBluInfo = blu };
 
-            Call(item, "Reset", new[] { typeof(bool) }, false);
+            item.Reset(false);
 
             Assert.Equal(("500", "101", "", "", false), (item.OrdQty, item.SoftPrice, item.SliceQty, item.PovPerc, item.PriceUpDown2));
             Assert.Same(blu, item.curBluInfo);
@@ -271,7 +261,7 @@ namespace Tests
         {
             var item = new AlgoItemData { OrdQty = "500", SoftPrice = "101", selectedUser = "DEMO2", selectedExeType = "Passive", curBluInfo = new AlgoBasketOrderInfo() };
 
-            Call(item, "Reset", new[] { typeof(bool) }, true);
+            item.Reset(true);
 
             Assert.Equal(("0", "", "DEMO1", "Normal"), (item.OrdQty, item.SoftPrice, item.selectedUser, item.selectedExeType));
             Assert.Null(item.curBluInfo);
@@ -282,9 +272,8 @@ namespace Tests
         {
             long[] rounded = new long[] { 30, 120, 150 }.Select(q =>
             {
-                object[] args = { q, lots };
-                Call(typeof(AlgoDataHelper), "RoundOffToLotSize", new[] { typeof(long).MakeByRefType(), typeof(ScripData) }, args);
-                return (long)args[0];
+                AlgoDataHelper.RoundOffToLotSize(ref q, lots);
+                return q;
             }).ToArray();
 
             Assert.Equal(new long[] { 50, 100, 150 }, rounded);
@@ -362,7 +351,7 @@ namespace Tests
             tea.Pairs.Add(new Pairs { Key = "DisclosedQty", Value = "150" });
             var item = new AlgoItemData();
 
-            Call(AlgoHndl, "GetExtAlgoParams", new[] { typeof(teaAlgoExecutor), typeof(AlgoItemData), typeof(ScripData) }, tea, item, lots);
+            AlgoPluginStore.algoHndl.GetExtAlgoParams(tea, item, lots);
             AlgoPluginStore.extAlgoInfoMap.Remove("Iceberg");
 
             Assert.Equal(new[] { ("LimitPrice", "10125.5"), ("DisclosedQty", "3") }, item.extAlgoInfo.Select(f => (f.fieldName, f.fieldValue)));

@@ -51,7 +51,8 @@ namespace Tests
             Assert.Empty(AlgoPluginStore.GetAvailVarForAlgo("NONE"));
             Assert.True(AlgoPluginStore.IsAlgoExist("VWAP"));
             Assert.False(AlgoPluginStore.IsAlgoExist("VWAP_1"));
-            Assert.True(AlgoPluginStore.IsValidAlgoVar("VWAP", " passive "));
+            Assert.True(AlgoPluginStore.IsValidAlgoVar("VWAP", "passive"));
+            Assert.False(AlgoPluginStore.IsValidAlgoVar("VWAP", " Passive "));
             Assert.False(AlgoPluginStore.IsValidAlgoVar("VWAP", "Normal"));
         }
 

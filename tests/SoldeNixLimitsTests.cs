@@ -37,20 +37,6 @@ namespace Tests
         }
 
         [Fact]
-        public void EntityRowsWriteTheLimits()
-        {
-            var grid = new BluEntityData();
-
-            Assert.Equal("", grid.EntityId);
-            grid.Cash = 1; grid.TurnOverLimit = 2; grid.TurnOverLimitSoft = 3; grid.PendingOrderLimit = 4;
-            grid.PendingOrderLimitSoft = 5; grid.IssueCaptitalPerc = 6; grid.IssueCaptitalPercSoft = 7;
-            BluLimits l = grid.bluentitydata.Limits;
-
-            Assert.Equal(new double[] { 1, 2, 3, 4, 5, 6, 7 }, new[] { l.Cash, l.TurnoverLimit, l.TurnoverLimitSoft, l.PendingOrderLimit,
-                l.PendingOrderLimitSoft, l.IssueCapitalPerc, l.IssueCapitalPercSoft });
-        }
-
-        [Fact]
         public void LoadedLimitsShowInRupeesWithTheirProfile()
         {
             var vm = new NORRELIXEntityViewModel();

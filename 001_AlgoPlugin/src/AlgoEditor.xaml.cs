@@ -21,19 +21,15 @@ namespace AlgoPlugin
     public partial class AlgoEditor : UFT_DocumentPanel
     {
         /// <summary>
-        /// The only AlgoEditorVModel ever made: its execution-parameter rows register themselves in
-        /// the static AlgoEditorVModel.algoExeSettings, so a second one would throw.
+        /// Made once, with the one editor AlgoPluginApp creates: its execution-parameter rows
+        /// register themselves in the static AlgoEditorVModel.algoExeSettings.
         /// </summary>
-        private static AlgoEditorVModel editorVm;
-
         public AlgoEditorVModel vModel;
 
         public AlgoEditor()
         {
             InitializeComponent();
-            if (editorVm == null)
-                editorVm = new AlgoEditorVModel();
-            this.DataContext = vModel = editorVm;
+            this.DataContext = vModel = new AlgoEditorVModel();
 
             CollectionViewSource.GetDefaultView(vModel.algoChildParams).GroupDescriptions.Add(new PropertyGroupDescription("fieldGrp"));
 

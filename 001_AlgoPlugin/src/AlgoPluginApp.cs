@@ -1,12 +1,13 @@
 /*
  * The three plug-ins the host finds through MEF as IUFTPlugin exports: the algo order entry
  * ("AlgoPlugin"), the algo editor ("AlgoEditor") and the basket upload ("AlgoBasket Upload"). The
- * host sets the API properties and calls GetPlugger, which copies them into AlgoPluginStore and
- * makes sure the order entry and the editor exist, whichever plug-in comes first, since each part
- * reaches the others through the store. The first call also starts the loading: the pushed default
- * values, the algo list (whose reply asks for the default values), the distribution names, the
- * config, the index list and the external .algo files. GetPlugger then returns the plug-in's own
- * view; a window that was closed is made again.
+ * host sets the API properties and calls GetPlugger, which copies them into AlgoPluginStore. The
+ * first call, whichever plug-in makes it, creates the order entry and the editor, since each part
+ * reaches the others through the store (closing the order entry only hides it, so they are kept),
+ * and starts the loading: the pushed default values, the algo list (whose reply asks for the
+ * default values), the distribution names, the config, the index list and the external .algo
+ * files. GetPlugger then returns the plug-in's own view; the upload window, closed for real, is
+ * made again.
  */
 using System;
 using System.ComponentModel.Composition;
@@ -22,11 +23,6 @@ namespace AlgoPlugin
     /// </summary>
     public abstract class AlgoPluginBase : IUFTPlugin
     {
-        /// <summary>
-        /// Set by the first GetPlugger, so the loading starts once per process.
-        /// </summary>
-        private static bool bLoadStarted;
-
         protected AlgoPluginBase(string strName, string strRole)
         {
             PluggerName = strName;
@@ -68,10 +64,9 @@ namespace AlgoPlugin
             AlgoPluginStore.NorenApi = GetNorenApi;
             AlgoPluginStore.uftDb = uftDb;
 
-            CreateWindows();
-            if (!bLoadStarted)
+            if (!AlgoPluginStore.bWindowsCreated)
             {
-                bLoadStarted = true;
+                CreateWindows();
                 StartLoading();
             }
             return GetView();
@@ -84,30 +79,13 @@ namespace AlgoPlugin
         protected abstract object GetView();
 
         /// <summary>
-        /// Makes the order entry when there is none (at first, or after it was closed) and the
-        /// editor once. A new order entry gets the algo names listed so far, and builds its input
-        /// map once it has loaded.
+        /// Makes the order entry, which builds its input map once it has loaded, and the editor.
         /// </summary>
         private static void CreateWindows()
         {
-            if (AlgoPluginStore.algoOrdEntry == null)
-            {
-                AlgoOrdEntry ordEntry = new AlgoOrdEntry();
-                ordEntry.Loaded += OnOrdEntryLoaded;
-                ordEntry.Closed += (sender, e) =>
-                {
-                    if (AlgoPluginStore.algoOrdEntry == ordEntry)
-                        AlgoPluginStore.algoOrdEntry = null;
-                };
-                foreach (string algoName in AlgoPluginStore.algoNames)
-                    ordEntry.vModel.srcAlgoName.Add(algoName);
-                AlgoPluginStore.algoOrdEntry = ordEntry;
-                ShowExtToggle();
-            }
-
-            if (AlgoPluginStore.algoEditor == null)
-                AlgoPluginStore.algoEditor = new AlgoEditor();
-
+            AlgoPluginStore.algoOrdEntry = new AlgoOrdEntry();
+            AlgoPluginStore.algoOrdEntry.Loaded += OnOrdEntryLoaded;
+            AlgoPluginStore.algoEditor = new AlgoEditor();
             AlgoPluginStore.bWindowsCreated = true;
         }
 
@@ -119,13 +97,9 @@ namespace AlgoPlugin
         }
 
         /// <summary>
-        /// The order entry offers the switch to external algos only when some are loaded.
+        /// Sends the start-up requests and loads the external algos; the order entry offers the
+        /// switch to them only when some are loaded.
         /// </summary>
-        private static void ShowExtToggle()
-        {
-            AlgoPluginStore.algoOrdEntryVm.ShowExtTogle = AlgoPluginStore.myAlgoNames.Count > 0 ? Visibility.Visible : Visibility.Collapsed;
-        }
-
         private static void StartLoading()
         {
             AlgoRequestHndler.SubscribeAlgoDefValues();
@@ -133,8 +107,7 @@ namespace AlgoPlugin
             AlgoRequestHndler.GetDistributionNames();
             AlgoRequestHndler.GetAlgoConfig();
             AlgoRequestHndler.GetIndexList();
-            AlgoPluginStore.algoHndl.LoadExtAlgos();
-            ShowExtToggle();
+            AlgoPluginStore.algoOrdEntryVm.ShowExtTogle = AlgoPluginStore.algoHndl.LoadExtAlgos() ? Visibility.Visible : Visibility.Collapsed;
         }
     }
 

@@ -187,12 +187,12 @@ namespace AlgoPlugin
         }
 
         /// <summary>
-        /// Whether the text names a listed variant of the algo, ignoring case and outer spaces, as
-        /// an upload file may spell it.
+        /// Whether the text names a listed variant of the algo, ignoring case as
+        /// AlgoDataHelper.LibExecutionType does when the upload keeps the variant.
         /// </summary>
         public static bool IsValidAlgoVar(string algoName, string variant)
         {
-            return GetAvailVarForAlgo(algoName).Exists(v => string.Equals(v, variant?.Trim(), StringComparison.OrdinalIgnoreCase));
+            return GetAvailVarForAlgo(algoName).Exists(v => string.Equals(v, variant, StringComparison.OrdinalIgnoreCase));
         }
 
         /// <summary>

@@ -2,9 +2,9 @@
  * The "AlgoBasket Upload" window: a grid of the basket rows imported from CSV files, the buttons
  * for VMAlgoUpload's commands and the buy/sell totals. It makes its own VMAlgoUpload as vModel and
  * DataContext, and copies the grid's selected rows into vModel.SelectedBsktItems, which the delete
- * command reads. A row is imported only when its algo's definition is loaded, so once shown, and
- * each time it comes to the front, the window asks for the definitions of the listed algos that
- * have none.
+ * command reads. A row is imported only when its algo's definition is loaded, so each time it
+ * comes to the front (first shown included), the window asks for the definitions of the listed
+ * algos that have none.
  */
 using System.Windows;
 using System.Windows.Controls;
@@ -22,7 +22,6 @@ namespace AlgoPlugin
         {
             InitializeComponent();
             this.DataContext = vModel = new VMAlgoUpload(this);
-            this.Loaded += (sender, e) => AlgoPluginStore.InitAlgoChildParamsForUpload();
             this.Activated += (sender, e) => AlgoPluginStore.InitAlgoChildParamsForUpload();
         }
 

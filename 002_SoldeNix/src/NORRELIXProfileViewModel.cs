@@ -276,10 +276,6 @@ namespace SoldeNix
 					return;
 				}
 			}
-			if (bluprofiledata == null)
-			{
-				bluprofiledata = new BluProfile();
-			}
 			var profile = Properties.bluprofiledata;
 
 			profile.ProfileName = strTemp;

@@ -3,8 +3,9 @@
  * debug messages go to the log; settings are kept in memory, starting from the data file's
  * AlgoSettings; the logged-in user, online users, order types, enabled exchanges, roles, sender
  * comp ids, accounts, scrips and their market values (attributes of each Scrip element) come from
- * the data file; watches are only kept; windows are shown and views become tabs of the main window;
- * what the algo entry hands back for the terminal's baskets is kept and logged.
+ * the data file; watches are taken and dropped with no quotes pushed; windows are shown and views
+ * become tabs of the main window; what the algo entry hands back for the terminal's baskets is
+ * logged.
  */
 using System;
 using System.Collections.Generic;
@@ -23,21 +24,6 @@ namespace Host
     public partial class HostActions
     {
         private Dictionary<string, object> settings;
-
-        /// <summary>
-        /// Watches the plug-ins hold, as "exchange|token|owner".
-        /// </summary>
-        public HashSet<string> Watches { get; } = new HashSet<string>();
-
-        /// <summary>
-        /// Executors handed back by algoPlugin_SubmitCallBack, with their order, newest last.
-        /// </summary>
-        public List<KeyValuePair<AlgoExecutor, object>> SubmittedExecutors { get; } = new List<KeyValuePair<AlgoExecutor, object>>();
-
-        /// <summary>
-        /// Baskets accepted through algoPlugin_Accept_FIXWO, newest last.
-        /// </summary>
-        public List<string> AcceptedFixBaskets { get; } = new List<string>();
 
         public void ShowToastMessage(string msg, int level = 0, bool bAutoHide = true)
         {
@@ -133,12 +119,10 @@ namespace Host
 
         public void AddWatchFromPlugin(object listener, string exch, string token, int owner, bool bPluginWatch)
         {
-            Watches.Add(exch + "|" + token + "|" + owner);
         }
 
         public void RemoveWatchFromPlugin(string exch, string token, int owner, bool bPluginWatch)
         {
-            Watches.Remove(exch + "|" + token + "|" + owner);
         }
 
         public List<ScripData> GetScripInfoFrmUniqueKey(string uniqueKey)
@@ -198,13 +182,11 @@ namespace Host
 
         public void algoPlugin_SubmitCallBack(AlgoExecutor executor, object args)
         {
-            SubmittedExecutors.Add(new KeyValuePair<AlgoExecutor, object>(executor, args));
             AddLog("Algo executor " + executor?.AlgoName + " handed back for basket " + executor?.BasketOrderId, "ALGO", LogMsgType.Info);
         }
 
         public void algoPlugin_Accept_FIXWO(string basketId)
         {
-            AcceptedFixBaskets.Add(basketId);
             AddLog("FIX work order basket " + basketId + " accepted", "ALGO", LogMsgType.Info);
         }
 

@@ -6,9 +6,9 @@
  * deleted one, the default values, the distribution names and a created distribution. The scrip
  * groups, the exchanges whose algo ID is mandatory (Config) and the index list (Indexes) come from
  * the data file. A seeded message is written as an element named after its type whose attributes
- * are its properties. Subscriptions to pushed messages are kept by key so the host can publish to
- * them; nothing here changes the default values, so none is pushed. The region is the data file's
- * AlgoRegion. At start the user's exchanges traded in lots are applied.
+ * are its properties. Nothing here changes the default values, so a subscription to them gets no
+ * pushes. The region is the data file's AlgoRegion. At start the user's exchanges traded in lots
+ * are applied.
  */
 using System;
 using System.Collections.Generic;
@@ -25,8 +25,6 @@ namespace Host
 {
     public partial class HostNorenApi
     {
-        private readonly Dictionary<string, List<NorenApiPublish>> subscribers = new Dictionary<string, List<NorenApiPublish>>();
-
         /// <summary>
         /// Algo definitions by wire name, in the order first stored.
         /// </summary>
@@ -130,28 +128,12 @@ namespace Host
             return (string)Data.Root.Element("AlgoRegion")?.Attribute("Id") ?? "";
         }
 
+        /// <summary>
+        /// Nothing is pushed, so the handler is not kept.
+        /// </summary>
         public bool NorenApi_Subscribe(string key, NorenApiPublish handler, RequestEndPoint endPoint)
         {
-            if (!subscribers.TryGetValue(key, out var list))
-                subscribers[key] = list = new List<NorenApiPublish>();
-            list.Add(handler);
             return true;
-        }
-
-        /// <summary>
-        /// Pushes msg to every handler subscribed under key.
-        /// </summary>
-        public void Publish(string key, IExtensible msg)
-        {
-            if (!subscribers.TryGetValue(key, out var list))
-                return;
-            byte[] data = Encode(msg);
-            string[] keys = { key };
-            Post(() =>
-            {
-                foreach (NorenApiPublish handler in list.ToArray())
-                    handler.OnMessage(data, keys);
-            });
         }
     }
 }

@@ -2,8 +2,8 @@
  * Stand-in for the terminal's server connection (INorenApi). It keeps in memory what the plug-ins
  * send and answers each request from it, or from the host's data file, through the handler the
  * plug-in registered under the request's key: one call per reply message, then a closing call with
- * IsEndofResp set. Replies are posted to the thread that made the API, as a network reply would
- * arrive later. The answers of each plug-in are added by its own part of this class.
+ * IsEndofResp set. Replies are posted to the calling thread's dispatcher, as a network reply
+ * would arrive later. The answers of each plug-in are added by its own part of this class.
  */
 using System;
 using System.Collections.Generic;
@@ -19,7 +19,6 @@ namespace Host
         private readonly Dictionary<string, NorenApiResponse> handlers = new Dictionary<string, NorenApiResponse>();
         private readonly Dictionary<string, Func<byte[], byte[], IEnumerable<IExtensible>>> answers = new Dictionary<string, Func<byte[], byte[], IEnumerable<IExtensible>>>();
         private readonly Dictionary<string, Action<byte[]>> keepers = new Dictionary<string, Action<byte[]>>();
-        private readonly SynchronizationContext context = SynchronizationContext.Current;
 
         /// <summary>
         /// The result code closing a reply that went well.
@@ -31,11 +30,6 @@ namespace Host
         public HostReqApi ReqApi { get; }
         public HostOrderApi OrderApi { get; } = new HostOrderApi();
         public HostDb Db { get; }
-
-        /// <summary>
-        /// Every line sent, newest last.
-        /// </summary>
-        public List<string> SentLog { get; } = new List<string>();
 
         public HostNorenApi(HostData data)
         {
@@ -70,7 +64,6 @@ namespace Host
         /// </summary>
         public bool NorenApi_SendRequest(string description, RequestEndPoint endPoint, string key, byte[] data, byte[] echoBack)
         {
-            SentLog.Add(key + ": " + description);
             IEnumerable<IExtensible> reply = answers.TryGetValue(key, out var answer) ? answer(data, echoBack) : new IExtensible[0];
             Reply(key, reply, echoBack, SuccessCode);
             return true;
@@ -83,7 +76,6 @@ namespace Host
         {
             foreach (string key in keys)
             {
-                SentLog.Add(key + ": " + description);
                 if (keepers.TryGetValue(key, out var keep))
                     keep(data);
             }
@@ -109,10 +101,12 @@ namespace Host
         }
 
         /// <summary>
-        /// Runs the action on the API's thread, or at once where it has none.
+        /// Runs the action later on the calling thread's context, or at once where it has none. The
+        /// context is read at each call, as the API is made in Main before the application runs.
         /// </summary>
         public void Post(Action action)
         {
+            SynchronizationContext context = SynchronizationContext.Current;
             if (context == null)
                 action();
             else

@@ -28,7 +28,7 @@ namespace Host
         }
 
         /// <summary>
-        /// The ids containing the text, ignoring case, then the closing call.
+        /// The ids containing the text, ignoring case.
         /// </summary>
         public EntityList Find(string list, string item, string searchText)
         {

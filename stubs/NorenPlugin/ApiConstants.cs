@@ -43,15 +43,6 @@ namespace NorenPlugin
         }
 
         /// <summary>
-        /// A dialog's answer as ShowMessageBoxDailog returns it: 1 for Yes or OK.
-        /// </summary>
-        public enum MsgBoxResult
-        {
-            Cancel = 0,
-            Ok = 1
-        }
-
-        /// <summary>
         /// How the algo entry is opened: the window's mode, or where the order came from.
         /// </summary>
         public enum AlgoEntryMode

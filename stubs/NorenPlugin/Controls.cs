@@ -73,9 +73,6 @@ namespace NorenPlugin
     /// </summary>
     public class UFT_Window : Window
     {
-        public UFT_Window() : base()
-        {
-        }
     }
 
     /// <summary>

@@ -5,7 +5,6 @@
  */
 using System.Windows;
 using System.Windows.Controls;
-using System.Windows.Controls.Primitives;
 
 namespace DevExpress.Xpf.Core
 {
@@ -23,20 +22,10 @@ namespace DevExpress.Xpf.Core
     }
 
     /// <summary>
-    /// A button that opens its context menu below itself when clicked.
+    /// A button that would drop down a menu; the plug-ins give it none, so it is a plain button.
     /// </summary>
     public class DropDownButton : Button
     {
-        protected override void OnClick()
-        {
-            base.OnClick();
-            if (ContextMenu != null)
-            {
-                ContextMenu.PlacementTarget = this;
-                ContextMenu.Placement = PlacementMode.Bottom;
-                ContextMenu.IsOpen = true;
-            }
-        }
     }
 
     /// <summary>

@@ -17,11 +17,7 @@ namespace DevExpress.Xpf.Layout.Core
     /// </summary>
     public enum DockType
     {
-        None,
-        Left,
-        Top,
         Right,
-        Bottom,
         Fill
     }
 }
@@ -56,22 +52,17 @@ namespace DevExpress.Xpf.Docking
     }
 
     /// <summary>
-    /// Docks items into a target group.
-    /// </summary>
-    public interface IDockController
-    {
-        bool Dock(BaseLayoutItem item, BaseLayoutItem target, DockType type);
-    }
-
-    /// <summary>
     /// The root of a docking layout; its content is the document group panels are docked into.
     /// </summary>
-    public class DockLayoutManager : ContentControl, IDockController
+    public class DockLayoutManager : ContentControl
     {
-        public IDockController DockController => this;
+        /// <summary>
+        /// Docks items into a target group.
+        /// </summary>
+        public DockLayoutManager DockController => this;
 
         /// <summary>
-        /// Side panels go before the fill panels, so the DockPanel gives the rest to the last fill.
+        /// Right panels go before the fill panels, so the DockPanel gives the rest to the last fill.
         /// </summary>
         public bool Dock(BaseLayoutItem item, BaseLayoutItem target, DockType type)
         {
@@ -83,10 +74,7 @@ namespace DevExpress.Xpf.Docking
                 group.Host.Children.Add(item);
                 return true;
             }
-            System.Windows.Controls.Dock side = type == DockType.Left ? System.Windows.Controls.Dock.Left
-                : type == DockType.Top ? System.Windows.Controls.Dock.Top
-                : type == DockType.Bottom ? System.Windows.Controls.Dock.Bottom : System.Windows.Controls.Dock.Right;
-            DockPanel.SetDock(item, side);
+            DockPanel.SetDock(item, System.Windows.Controls.Dock.Right);
             group.Host.Children.Insert(0, item);
             return true;
         }

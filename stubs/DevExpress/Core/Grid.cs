@@ -148,7 +148,6 @@ namespace DevExpress.Xpf.Grid
 
     public class RowDoubleClickEventArgs : RoutedEventArgs
     {
-        public TableViewHitInfo HitInfo { get; internal set; }
     }
 
     public delegate void RowDoubleClickEventHandler(object sender, RowDoubleClickEventArgs e);
@@ -162,9 +161,20 @@ namespace DevExpress.Xpf.Grid
 
         public event RowDoubleClickEventHandler RowDoubleClick;
 
-        public bool AutoWidth { get; set; }
-        public bool ShowGroupPanel { get; set; }
-        public bool AllowEditing { get; set; } = true;
+        /// <summary>
+        /// XAML joins the view to its grid before setting this, so the grid is told here too.
+        /// </summary>
+        public bool AllowEditing
+        {
+            get => p_AllowEditing;
+            set
+            {
+                p_AllowEditing = value;
+                if (Grid != null)
+                    Grid.Inner.IsReadOnly = !value;
+            }
+        }
+        private bool p_AllowEditing = true;
 
         /// <summary>
         /// Walks up from the element to the cell or row header it lies in.
@@ -213,9 +223,9 @@ namespace DevExpress.Xpf.Grid
                 c.Width = DataGridLength.Auto;
         }
 
-        internal void RaiseRowDoubleClick(TableViewHitInfo hit)
+        internal void RaiseRowDoubleClick()
         {
-            RowDoubleClick?.Invoke(this, new RowDoubleClickEventArgs { HitInfo = hit });
+            RowDoubleClick?.Invoke(this, new RowDoubleClickEventArgs());
         }
 
         private static T FindParent<T>(DependencyObject d) where T : DependencyObject
@@ -232,26 +242,23 @@ namespace DevExpress.Xpf.Grid
     [ContentProperty("Columns")]
     public class GridControl : ContentControl
     {
-        internal readonly DataGrid Inner = new DataGrid { AutoGenerateColumns = false, CanUserAddRows = false, SelectionMode = DataGridSelectionMode.Extended };
+        internal readonly DataGrid Inner = new DataGrid { AutoGenerateColumns = false, CanUserAddRows = false };
 
         public static readonly DependencyProperty ItemsSourceProperty =
             DependencyProperty.Register("ItemsSource", typeof(IEnumerable), typeof(GridControl), new PropertyMetadata(null, (d, e) => ((GridControl)d).OnItemsSource()));
         public static readonly DependencyProperty SelectedItemProperty =
             DependencyProperty.Register("SelectedItem", typeof(object), typeof(GridControl), new FrameworkPropertyMetadata(null, FrameworkPropertyMetadataOptions.BindsTwoWayByDefault));
-        public static readonly DependencyProperty CurrentItemProperty =
-            DependencyProperty.Register("CurrentItem", typeof(object), typeof(GridControl), new FrameworkPropertyMetadata(null, FrameworkPropertyMetadataOptions.BindsTwoWayByDefault));
 
         public GridControl()
         {
             Content = Inner;
             Columns.CollectionChanged += OnColumnsChanged;
             Inner.SetBinding(DataGrid.SelectedItemProperty, new Binding("SelectedItem") { Source = this, Mode = BindingMode.TwoWay });
-            Inner.SetBinding(DataGrid.CurrentItemProperty, new Binding("CurrentItem") { Source = this, Mode = BindingMode.TwoWay });
             Inner.MouseDoubleClick += (s, e) =>
             {
                 var hit = View?.CalcHitInfo(e.OriginalSource as DependencyObject);
                 if (hit != null && hit.RowHandle >= 0)
-                    View.RaiseRowDoubleClick(hit);
+                    View.RaiseRowDoubleClick();
             };
         }
 
@@ -265,26 +272,6 @@ namespace DevExpress.Xpf.Grid
         {
             get => GetValue(SelectedItemProperty);
             set => SetValue(SelectedItemProperty, value);
-        }
-
-        public object CurrentItem
-        {
-            get => GetValue(CurrentItemProperty);
-            set => SetValue(CurrentItemProperty, value);
-        }
-
-        /// <summary>
-        /// The rows the user has selected.
-        /// </summary>
-        public IList SelectedItems => Inner.SelectedItems;
-
-        /// <summary>
-        /// Shows one column per public row property when no columns are given.
-        /// </summary>
-        public bool AutoGenerateColumns
-        {
-            get => Inner.AutoGenerateColumns;
-            set => Inner.AutoGenerateColumns = value;
         }
 
         public GridColumnCollection Columns { get; } = new GridColumnCollection();

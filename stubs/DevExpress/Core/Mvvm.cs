@@ -12,24 +12,18 @@ using System.Windows.Input;
 namespace DevExpress.Mvvm
 {
     /// <summary>
-    /// Raises PropertyChanged.
+    /// Keeps each property's value under the property's name, as the expression naming it gives.
     /// </summary>
-    public abstract class BindableBase : INotifyPropertyChanged
+    public abstract class ViewModelBase : INotifyPropertyChanged
     {
+        private readonly Dictionary<string, object> values = new Dictionary<string, object>();
+
         public event PropertyChangedEventHandler PropertyChanged;
 
         protected void RaisePropertyChanged(string propertyName)
         {
             PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(propertyName));
         }
-    }
-
-    /// <summary>
-    /// Keeps each property's value under the property's name, as the expression naming it gives.
-    /// </summary>
-    public abstract class ViewModelBase : BindableBase
-    {
-        private readonly Dictionary<string, object> values = new Dictionary<string, object>();
 
         private static string NameOf<T>(Expression<Func<T>> expression)
         {
@@ -64,23 +58,17 @@ namespace DevExpress.Mvvm
     public class DelegateCommand<T> : ICommand
     {
         private readonly Action<T> execute;
-        private readonly Func<T, bool> canExecute;
 
-        public DelegateCommand(Action<T> execute, Func<T, bool> canExecute = null)
+        public DelegateCommand(Action<T> execute)
         {
             this.execute = execute;
-            this.canExecute = canExecute;
         }
 
-        public event EventHandler CanExecuteChanged
-        {
-            add => CommandManager.RequerySuggested += value;
-            remove => CommandManager.RequerySuggested -= value;
-        }
+        public event EventHandler CanExecuteChanged;
 
         public bool CanExecute(object parameter)
         {
-            return canExecute == null || canExecute(parameter is T t ? t : default(T));
+            return true;
         }
 
         public void Execute(object parameter)
