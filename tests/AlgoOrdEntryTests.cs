@@ -2,7 +2,8 @@
  * The order entry's logic that runs without WPF: the executor FillExecutionParam has
  * FillChildParams build from a line and its algo's FieldSet, the per-field checks ValidateUserInput
  * runs, AlgoItemData's Copy and Reset, the lot rounding behind the percentage fields, a line split
- * per venue, and an external algo's .algo layout parsed and its values read back.
+ * per venue, an external algo's .algo layout parsed and its values read back, and a reply's
+ * failure code read.
  * FillExecutionParam, ValidateUserInput, FillExtExecutionParam and the view model name the window
  * or its view model, whose types need WPF, so they are reached through the helpers they call.
  * Private members are reached by reflection.
@@ -13,6 +14,7 @@ using System.Collections.ObjectModel;
 using System.Linq;
 using System.Reflection;
 using System.Runtime.CompilerServices;
+using System.Text;
 using AlgoPlugin;
 using AlgoPlugin.Store;
 using NorenPlugin;
@@ -355,6 +357,16 @@ namespace Tests
             AlgoPluginStore.extAlgoInfoMap.Remove("Iceberg");
 
             Assert.Equal(new[] { ("LimitPrice", "10125.5"), ("DisclosedQty", "3") }, item.extAlgoInfo.Select(f => (f.fieldName, f.fieldValue)));
+        }
+
+        [Fact]
+        public void AReplyClosingOnAFailureCodeShowsItsReasonOrTheCodesText()
+        {
+            Assert.True(AlgoDataHelper.CheckForErrCode(Encoding.ASCII.GetBytes("0")));
+            Assert.False(AlgoDataHelper.CheckForErrCode(Encoding.ASCII.GetBytes("2[Unknown algo POV_1]")));
+            Assert.False(AlgoDataHelper.CheckForErrCode(Encoding.ASCII.GetBytes("2")));
+
+            Assert.Equal(new[] { "Unknown algo POV_1", "Unknown algo POV_1", "Invalid Input", "Invalid Input" }, actions.Log);
         }
     }
 }

@@ -1,6 +1,6 @@
 /*
- * Stand-in for the terminal's actions (IUFTActions), the part the algo plug-in needs: toasts and
- * debug messages go to the log; settings are kept in memory, starting from the data file's
+ * Stand-in for the terminal's actions (IUFTActions), the part the algo plug-in needs: toasts show
+ * at the foot of the main window and go to the log with debug messages; settings are kept in memory, starting from the data file's
  * AlgoSettings; the logged-in user, online users, order types, enabled exchanges, roles, sender
  * comp ids, accounts, scrips and their market values (attributes of each Scrip element) come from
  * the data file; watches are taken and dropped with no quotes pushed; windows are shown and views
@@ -14,6 +14,7 @@ using System.Globalization;
 using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
+using System.Windows.Media;
 using System.Xml.Linq;
 using NorenPlugin;
 using OmsProtos;
@@ -25,8 +26,22 @@ namespace Host
     {
         private Dictionary<string, object> settings;
 
+        /// <summary>
+        /// The line at the foot of the host's main window where toasts show.
+        /// </summary>
+        public TextBlock ToastLine;
+
+        /// <summary>
+        /// Shows the toast in the main window's foot line, a warning (level 3 or more) in red, and
+        /// logs it.
+        /// </summary>
         public void ShowToastMessage(string msg, int level = 0, bool bAutoHide = true)
         {
+            if (ToastLine != null)
+            {
+                ToastLine.Text = DateTime.Now.ToString("HH:mm:ss") + "  " + msg;
+                ToastLine.Foreground = level >= 3 ? Brushes.Red : Brushes.Black;
+            }
             AddLog(msg, "TOAST", level >= 3 ? LogMsgType.Warning : LogMsgType.Info);
         }
 

@@ -2,8 +2,8 @@
  * Stand-in for the terminal's server connection (INorenApi), the part the algo plug-in needs. It
  * keeps the algo definitions (by wire name), their default values and the distributions (name to
  * scrip group) in memory, seeded from the data file's AlgoDefinitions and Distributions, and
- * answers from them: the algo list, definitions by name, a created or updated definition, a
- * deleted one, the default values, the distribution names and a created distribution. The scrip
+ * answers from them: the algo list, definitions by name (an unknown name is refused), a created
+ * or updated definition (refused without a name), a deleted one, the default values, the distribution names and a created distribution. The scrip
  * groups, the exchanges whose algo ID is mandatory (Config) and the index list (Indexes) come from
  * the data file. A seeded message is written as an element named after its type whose attributes
  * are its properties. Nothing here changes the default values, so a subscription to them gets no
@@ -55,13 +55,24 @@ namespace Host
                 distributions[(string)d.Attribute("Name")] = (string)d.Attribute("ScripGroup");
 
             answers["tnGtAlgDefLst"] = (data, echo) => new IExtensible[] { KeysOf(algoDefs.Keys) };
+            // The known definitions asked for; a name not held refuses the request.
             answers["tnGtAlgDefInf"] = (data, echo) =>
-                Decode<KeyFields>(data).Keys.Where(algoDefs.ContainsKey).Select(n => (IExtensible)algoDefs[n]).ToList();
-            // The reply is only the closing call; the request's echo carries the algo name back.
+            {
+                List<string> names = Decode<KeyFields>(data).Keys;
+                string[] unknown = names.Where(n => !algoDefs.ContainsKey(n)).ToArray();
+                if (unknown.Length > 0)
+                    rejection = "Unknown algo " + string.Join(", ", unknown);
+                return names.Where(algoDefs.ContainsKey).Select(n => (IExtensible)algoDefs[n]).ToList();
+            };
+            // The reply is only the closing call; the request's echo carries the algo name back. A
+            // definition whose wire name has no algo name before its variant code is refused.
             answers["tnCrAlgDef"] = (data, echo) =>
             {
                 AlgoDefinition algoDef = Decode<AlgoDefinition>(data);
-                algoDefs[algoDef.AlgoName] = algoDef;
+                if (string.IsNullOrWhiteSpace(algoDef.AlgoName.Split('_')[0]))
+                    rejection = "An algo definition needs a name";
+                else
+                    algoDefs[algoDef.AlgoName] = algoDef;
                 return new IExtensible[0];
             };
             keepers["tnDlAlgDef"] = data =>

@@ -8,7 +8,7 @@
  * BasketOrderAck sent as the reply's Payload too, where ResponseHandler.OnPlaceModifyBLU reads it;
  * an order under or naming an unknown one keeps nothing and its ack carries a RejReason. The
  * executor info request is answered from what is kept, a running executor being Active unless the
- * data file gives its status. The distribution requests are answered with the VwapData rows of the
+ * data file gives its status, and is refused for an unknown order. The distribution requests are answered with the VwapData rows of the
  * data file's distribution: the one the request names, or the one the line's kept executor works
  * to. The order entry gets the basket lines from here as the terminal would hand them over.
  */
@@ -65,7 +65,8 @@ namespace Host
             answers["tnGtAlgExeInf"] = (data, echo) =>
             {
                 ulong[] ids = IdsOf(Decode<AlgoExecutor>(data));
-                basketOrders.TryGetValue(KeyOf(ids), out IExtensible kept);
+                if (!basketOrders.TryGetValue(KeyOf(ids), out IExtensible kept))
+                    rejection = "Unknown basket order " + KeyOf(ids);
                 AlgoExecutor algoExe = kept is teaAlgoExecutor tea ? new AlgoExecutor { AlgoName = tea.AlgoName, TotalOrdQty = tea.TotalOrdQty } : Serializer.DeepClone(kept as AlgoExecutor);
                 if (algoExe == null)
                     return new IExtensible[0];

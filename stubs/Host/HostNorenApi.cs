@@ -2,12 +2,15 @@
  * Stand-in for the terminal's server connection (INorenApi). It keeps in memory what the plug-ins
  * send and answers each request from it, or from the host's data file, through the handler the
  * plug-in registered under the request's key: one call per reply message, then a closing call with
- * IsEndofResp set. Replies are posted to the calling thread's dispatcher, as a network reply
+ * IsEndofResp set, whose payload is the success code, or the invalid-input code and a reason
+ * between brackets where the request names what the server does not hold or lacks what it needs. Replies are posted to the calling thread's dispatcher, as a network reply
  * would arrive later. The answers of each plug-in are added by its own part of this class.
  */
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
+using System.Text;
 using System.Threading;
 using NorenPlugin;
 using ProtoBuf;
@@ -24,6 +27,13 @@ namespace Host
         /// The result code closing a reply that went well.
         /// </summary>
         public byte[] SuccessCode = { (byte)'0' };
+
+        /// <summary>
+        /// Why the server refuses the request being answered, set by its answer; null while it
+        /// goes well. The reply then closes with the invalid-input code and this reason between
+        /// brackets.
+        /// </summary>
+        private string rejection;
 
         public HostData Data { get; }
         public HostActions Actions { get; }
@@ -60,12 +70,14 @@ namespace Host
         }
 
         /// <summary>
-        /// Answers from the answer kept under the key; a key with no answer gets only the closing call.
+        /// Answers from the answer kept under the key; a key with no answer gets only the closing call,
+        /// which carries the success code unless the answer refused the request.
         /// </summary>
         public bool NorenApi_SendRequest(string description, RequestEndPoint endPoint, string key, byte[] data, byte[] echoBack)
         {
-            IEnumerable<IExtensible> reply = answers.TryGetValue(key, out var answer) ? answer(data, echoBack) : new IExtensible[0];
-            Reply(key, reply, echoBack, SuccessCode);
+            rejection = null;
+            List<IExtensible> reply = answers.TryGetValue(key, out var answer) ? answer(data, echoBack).ToList() : new List<IExtensible>();
+            Reply(key, reply, echoBack, rejection == null ? SuccessCode : Encoding.ASCII.GetBytes("2[" + rejection + "]"));
             return true;
         }
 

@@ -2,7 +2,8 @@
  * Stand-in for the trading terminal that loads the plug-ins: a small WPF program. It finds every
  * IUFTPlugin exported by the assemblies beside it through MEF, hands each the host APIs, calls
  * GetPlugger and shows what comes back: a window is opened, any other view goes into a tab. The
- * order entry's tab also opens it for basket lines, as the terminal does (HostOrderEntry).
+ * order entry's tab also opens it for basket lines, as the terminal does (HostOrderEntry). Toasts
+ * show in a line at the foot of the main window.
  */
 using System;
 using System.ComponentModel.Composition;
@@ -21,10 +22,13 @@ namespace Host
         {
             var app = new Application { ShutdownMode = ShutdownMode.OnMainWindowClose };
             var tabs = new TabControl();
-            var main = new Window { Title = "Host (terminal stand-in)", Width = 1200, Height = 800, Content = tabs };
+            var toast = new TextBlock { Margin = new Thickness(8, 4, 8, 4) };
+            DockPanel.SetDock(toast, Dock.Bottom);
+            var main = new Window { Title = "Host (terminal stand-in)", Width = 1200, Height = 800, Content = new DockPanel { Children = { toast, tabs } } };
             app.MainWindow = main;
             main.Show();
             var api = new HostNorenApi(HostData.Load());
+            api.Actions.ToastLine = toast;
             foreach (IUFTPlugin plugin in LoadPlugins())
             {
                 AddPlugin(tabs, plugin, api);
