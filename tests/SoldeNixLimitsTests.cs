@@ -65,7 +65,7 @@ namespace Tests
         }
 
         [Fact]
-        public void EntityWithNoRowGetsItsOwnZeroedLimits()
+        public void EntityWithNoRowGetsItsOwnZeroedLimitsAndNoProfile()
         {
             var vm = new NORRELIXEntityViewModel();
             vm.AddParamsLimitstoList(Row("C-ACC001", 10000));
@@ -75,6 +75,14 @@ namespace Tests
 
             Assert.Equal(("ACC002", 0d), (vm.EntityProperties.EntityId, vm.EntityProperties.Cash));
             Assert.Equal(("ACC001", 100d), (vm.EntityDict["C-ACC001"].Limits.EntityId, vm.EntityDict["C-ACC001"].Limits.Cash));
+            Assert.Null(vm.SelectedProfile);
+
+            // Loaded again after another entity, it still shows no profile.
+            vm.AddParamsLimitstoList(Row("C-ACC001", 10000));
+            vm.BuildDefaultLimitItems("C-ACC001");
+            vm.BuildDefaultLimitItems("C-ACC002");
+
+            Assert.Null(vm.SelectedProfile);
         }
 
         [Fact]

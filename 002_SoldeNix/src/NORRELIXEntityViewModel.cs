@@ -352,8 +352,9 @@ namespace SoldeNix
         /// <summary>
         /// Runs at the end of every limits response with the echoed prefixed id. If no cache entry
         /// exists for that id, a new BluParam with zeroed limits under the bare id becomes
-        /// bluentitydata and is cached. If an entry exists, it becomes bluentitydata again with
-        /// its id re-stripped.
+        /// bluentitydata and is cached, with no profile selected. If an entry exists, it becomes
+        /// bluentitydata again with its id re-stripped and its own profile (none for a zeroed
+        /// entry) selected.
         /// </summary>
         public void BuildDefaultLimitItems(string EntityId)
         {
@@ -388,6 +389,7 @@ namespace SoldeNix
                 EntityProperties.PendingOrderLimitSoft = 0;
                 EntityProperties.IssueCaptitalPerc = 0;
                 EntityProperties.IssueCaptitalPercSoft = 0;
+                SelectedProfile = null;
                 EntityDict.Add(strtempEntityId, bluentitydata);
                 OnPropertyChanged("EntityProperties");
                 return;
@@ -405,6 +407,7 @@ namespace SoldeNix
                 }
                 this.bluentitydata = ParamData;
                 this.bluentitydata.Limits.EntityId = EntityId.Remove(0, 2);
+                SelectedProfile = ParamData.Profile?.ProfileName;
                 EntityProperties.bluentitydata = this.bluentitydata;
                 EntityProperties.EntityId = this.bluentitydata.Limits.EntityId;
                 OnPropertyChanged("EntityProperties");

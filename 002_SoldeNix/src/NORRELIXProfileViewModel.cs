@@ -473,9 +473,10 @@ namespace SoldeNix
 		/// <summary>
 		/// Makes the received profile the current bluprofiledata and the one the grid edits, so
 		/// quantities and percentages stay as they are, and the two order values are converted in
-		/// it from paisa to rupees. Order rule ids go to CheckRules with true and position rule
-		/// ids with false, then the captions are recounted. A null profile is ignored, and null or
-		/// empty id arrays are skipped.
+		/// it from paisa to rupees. Every rule is unticked, so only this profile's rules show
+		/// ticked whichever request loaded it; order rule ids go to CheckRules with true and
+		/// position rule ids with false, then the captions are recounted. A null profile is
+		/// ignored, and null or empty id arrays are skipped.
 		/// </summary>
 		public void LoadProfileInfo(BluProfile ProfileInfo)
 		{
@@ -496,6 +497,7 @@ namespace SoldeNix
 			this.Properties.IntrinsicPerc = bluprofiledata.IntrinsicPerc;
 			this.Properties.IntrinsicPercSoft = bluprofiledata.IntrinsicPercSoft;
 
+			this.ClearRules();
 			if (bluprofiledata.OrderRuleIds != null && bluprofiledata.OrderRuleIds.Length > 0)
 			{
 				SoldeNixStores._bluRulesStore.CheckRules(bluprofiledata.OrderRuleIds, true);

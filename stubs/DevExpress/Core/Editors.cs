@@ -26,6 +26,7 @@ namespace DevExpress.Xpf.Editors
 
     /// <summary>
     /// An editable combo box that shows NullText while empty and raises SelectedIndexChanged.
+    /// Typed text is not completed from the items and selects none (no auto-complete).
     /// </summary>
     public class ComboBoxEdit : ComboBox
     {
@@ -34,6 +35,7 @@ namespace DevExpress.Xpf.Editors
         public ComboBoxEdit()
         {
             IsEditable = true;
+            IsTextSearchEnabled = false;
             SelectionChanged += (s, e) => SelectedIndexChanged?.Invoke(this, e);
         }
 

@@ -1,7 +1,7 @@
 /*
  * Stand-in for the DevExpress grid (DevExpress.Xpf.Grid): a GridControl that shows its rows in a
- * plain WPF DataGrid, columns addressed by field name with an auto-filter value, and a TableView
- * that raises RowDoubleClick and answers hit tests.
+ * plain WPF DataGrid, columns addressed by field name with an auto-filter value kept live, rows
+ * found by handle, and a TableView that raises RowDoubleClick and answers hit tests.
  */
 using System;
 using System.Collections;
@@ -91,7 +91,8 @@ namespace DevExpress.Xpf.Grid
         private bool p_Visible = true;
 
         /// <summary>
-        /// Rows whose FieldName value differs from this are hidden; null shows all.
+        /// Rows whose FieldName value differs from this are hidden, again whenever a row's value
+        /// changes; null shows all.
         /// </summary>
         public object AutoFilterValue
         {
@@ -292,6 +293,15 @@ namespace DevExpress.Xpf.Grid
         }
         private TableView p_View;
 
+        /// <summary>
+        /// The row object under a row handle (a hit test's RowHandle: the row's place among the
+        /// shown rows); null for a handle with no row.
+        /// </summary>
+        public object GetRow(int rowHandle)
+        {
+            return rowHandle >= 0 && rowHandle < Inner.Items.Count ? Inner.Items[rowHandle] : null;
+        }
+
         private void OnItemsSource()
         {
             Inner.ItemsSource = ItemsSource;
@@ -312,7 +322,8 @@ namespace DevExpress.Xpf.Grid
         }
 
         /// <summary>
-        /// Shows only the rows whose column values equal every column's AutoFilterValue.
+        /// Shows only the rows whose column values equal every column's AutoFilterValue. A row whose
+        /// filtered value changes is filtered again (live filtering on the filtered fields).
         /// </summary>
         internal void ApplyFilter()
         {
@@ -322,6 +333,12 @@ namespace DevExpress.Xpf.Grid
             ICollectionView view = CollectionViewSource.GetDefaultView(ItemsSource);
             view.Filter = filters.Count == 0 ? null : new Predicate<object>(row =>
                 filters.All(c => Equals(row?.GetType().GetProperty(c.FieldName)?.GetValue(row), c.AutoFilterValue)));
+            if (view is ICollectionViewLiveShaping live && live.CanChangeLiveFiltering)
+            {
+                live.LiveFilteringProperties.Clear();
+                filters.ForEach(c => live.LiveFilteringProperties.Add(c.FieldName));
+                live.IsLiveFiltering = true;
+            }
         }
     }
 }

@@ -1,8 +1,8 @@
 /*
  * Stand-in for the DevExpress property grid (DevExpress.Xpf.PropertyGrid): a plain WPF DataGrid
  * listing the browsable properties of SelectedObject by category and display name, with an
- * editable value column written back through the property's type converter and read again when
- * the object reports a change.
+ * editable value column written back through the property's type converter once the edited cell
+ * loses focus, and read again when the object reports a change.
  */
 using System;
 using System.ComponentModel;
@@ -70,7 +70,7 @@ namespace DevExpress.Xpf.PropertyGrid
             CanUserAddRows = false;
             Columns.Add(new DataGridTextColumn { Header = "Category", Binding = new System.Windows.Data.Binding("Category"), IsReadOnly = true });
             Columns.Add(new DataGridTextColumn { Header = "Name", Binding = new System.Windows.Data.Binding("Name"), IsReadOnly = true });
-            Columns.Add(new DataGridTextColumn { Header = "Value", Binding = new System.Windows.Data.Binding("Value") });
+            Columns.Add(new DataGridTextColumn { Header = "Value", Binding = new System.Windows.Data.Binding("Value") { UpdateSourceTrigger = System.Windows.Data.UpdateSourceTrigger.LostFocus } });
         }
 
         public object SelectedObject
