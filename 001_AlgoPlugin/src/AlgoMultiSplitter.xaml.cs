@@ -603,9 +603,9 @@ namespace AlgoPlugin
         /// <summary>
         /// Builds one split line: it copies the parent, then sets the execution venue to Exch and
         /// sets the order, unallocated and residual quantities to lQty. curBluInfo is replaced with
-        /// a new object holding only the parent's fields listed here, with TotQty kept from the
-        /// parent but MaxQtyToPlace and UnAlocQty set to lQty. bSplitDone marks the line as a split
-        /// result.
+        /// a new object holding only the parent's fields listed here, with TotQty and UnPlacedQty
+        /// kept from the parent but MaxQtyToPlace and UnAlocQty set to lQty. bSplitDone marks the
+        /// line as a split result.
         /// </summary>
         AlgoItemData GetAlgoItemDataCopy(AlgoItemData ParentItem, long lQty, string Exch)
         {
@@ -651,6 +651,8 @@ namespace AlgoPlugin
 
             itm.curBluInfo.algoWinMode = ParentItem.curBluInfo.algoWinMode;
             itm.curBluInfo.TotQty = ParentItem.curBluInfo.TotQty;
+            // With TotQty it gives the parent's placed quantity, which the pause check reads.
+            itm.curBluInfo.UnPlacedQty = ParentItem.curBluInfo.UnPlacedQty;
             // CheckInput adds up this value to track how much of the parent is already allocated.
             itm.curBluInfo.MaxQtyToPlace = lQty;
             itm.curBluInfo.UnAlocQty = lQty;

@@ -149,7 +149,7 @@ namespace AlgoPlugin
     [Export(typeof(IUFTPlugin))]
     public class AlgoUploadApp : AlgoPluginBase
     {
-        private static AlgoUploader algoUploader;
+        internal static AlgoUploader algoUploader;
 
         public AlgoUploadApp() : base(AlgoConstant.PLUGIN_ALG_UPLD, AlgoConstant.PLUGIN_UPLD_ROLE)
         {

@@ -196,13 +196,26 @@ namespace AlgoPlugin
         }
 
         /// <summary>
-        /// Forgets the server's algos: the list, the variants and the definitions.
+        /// Forgets the server's algos: the list, the variants and the definitions, and the order
+        /// entry's store-algo choices, which AddToAvailAlgoList fills again.
         /// </summary>
         public static void ClearTanAlgoMap()
         {
             algoNames.Clear();
             algoVarMap.Clear();
             algoDefMap.Clear();
+            if (bWindowsCreated)
+                ClearOrdEntryAlgoNames();
+        }
+
+        /// <summary>
+        /// Clears the order entry's choices while they list store algos. Kept apart for the same
+        /// reason as AddToOrdEntryAlgoNames.
+        /// </summary>
+        private static void ClearOrdEntryAlgoNames()
+        {
+            if (algoOrdEntryVm != null && !algoOrdEntryVm.bMyAlgo)
+                algoOrdEntryVm.srcAlgoName.Clear();
         }
 
         /// <summary>

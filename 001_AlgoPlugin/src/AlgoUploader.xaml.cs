@@ -4,7 +4,7 @@
  * DataContext, and copies the grid's selected rows into vModel.SelectedBsktItems, which the delete
  * command reads. A row is imported only when its algo's definition is loaded, so each time it
  * comes to the front (first shown included), the window asks for the definitions of the listed
- * algos that have none.
+ * algos that have none; while it is open, ResponseHandler asks again when the algo list arrives.
  */
 using System.Windows;
 using System.Windows.Controls;

@@ -5,8 +5,8 @@
  * its protobuf type and applied to the store, and the end-of-response call only hands Payload to
  * AlgoDataHelper.CheckForErrCode. OnAddModAlgo and OnGetVwapInfo do their main work at end of
  * response instead. Some handlers chain further requests through AlgoRequestHndler: an algo list
- * leads to a fetch of default values, a created distribution to a refetch of names, and an added
- * algorithm to a fetch of its definition.
+ * leads to a fetch of default values (and of definitions for an open upload window), a created
+ * distribution to a refetch of names, and an added algorithm to a fetch of its definition.
  */
 using NorenPlugin;
 using OmsProtos;
@@ -25,7 +25,8 @@ namespace AlgoPlugin.Store
     {
         /// <summary>
         /// For a valid KeyFields reply, ClearTanAlgoMap runs before the keys are added. Default
-        /// values for all algorithms are then requested, even when Keys was empty.
+        /// values for all algorithms are then requested, even when Keys was empty, and the
+        /// definitions of the listed algos while the upload window is open.
         /// </summary>
         public static void OnGetAlgoList(IExtensible oRespParams, bool IsEndofResp, byte[] EchoBack, byte[] Payload)
         {
@@ -54,6 +55,10 @@ namespace AlgoPlugin.Store
                     }
 
                     AlgoRequestHndler.GetAllAlgoDefValues();
+                    // An open upload window imports a row only once its algo's definition is
+                    // loaded, and the list has just dropped the definitions.
+                    if (AlgoUploadApp.algoUploader != null)
+                        AlgoPluginStore.InitAlgoChildParamsForUpload();
                 }
                 else
                 {
@@ -64,7 +69,7 @@ namespace AlgoPlugin.Store
 
         }
         /// <summary>
-        /// Rebuilds algoDistribNames as one empty entry plus the distinct names from the server,
+        /// Brings algoDistribNames to one empty entry plus the distinct names from the server,
         /// then sorts the list. The empty string compares below any non-empty string, so the blank
         /// choice stays first.
         /// </summary>
@@ -78,8 +83,12 @@ namespace AlgoPlugin.Store
                     if (objKeyFields == null)
                         return;
 
-                    AlgoPluginStore.algoDistribNames.Clear();
-                    AlgoPluginStore.algoDistribNames.Add(String.Empty);
+                    // Only names no longer listed are removed: clearing the list would set the
+                    // two-way selection of the Distribution choices to null.
+                    foreach (string name in AlgoPluginStore.algoDistribNames.Where(n => n.Length > 0 && objKeyFields.Keys?.Contains(n) != true).ToList())
+                        AlgoPluginStore.algoDistribNames.Remove(name);
+                    if (!AlgoPluginStore.algoDistribNames.Contains(String.Empty))
+                        AlgoPluginStore.algoDistribNames.Add(String.Empty);
 
                     if (objKeyFields != null)
                     {
@@ -91,7 +100,8 @@ namespace AlgoPlugin.Store
                             var distList = new List<String>(objKeyFields.Keys.Distinct());
                             foreach (string name in distList)
                             {
-                                AlgoPluginStore.algoDistribNames.Add(name);
+                                if (!AlgoPluginStore.algoDistribNames.Contains(name))
+                                    AlgoPluginStore.algoDistribNames.Add(name);
                             }
                             AlgoPluginStore.uftactions.AddLog("Number of Algo Distributions : " + distList.Count.ToString(), string.Empty, LogMsgType.INFO);
                         }
