@@ -292,6 +292,23 @@ namespace Tests
         }
 
         [Fact]
+        public void ASplitLinesPauseQtyIsCheckedAgainstWhatItsParentPlaced()
+        {
+            var parent = new AlgoItemData { curBluInfo = new AlgoBasketOrderInfo { scripInfo = cash, Exchange = "ANY", TotQty = 1000, UnPlacedQty = 800 } };
+            AlgoItemData split = Split(parent, 50, 1000, "NSE", 1000);
+            string[] fieldSet = Definition((OMSAlgoParams.PauseOrdQty, "3")).FieldSet.Split(',');
+            var errors = new List<string>();
+
+            foreach (string strPauseQty in new[] { "150", "250" })
+            {
+                split.PauseOrdQty = strPauseQty;
+                Call(typeof(AlgoDataHelper), "Validate_Relational", new[] { typeof(string[]), typeof(AlgoItemData), typeof(AlgoBasketOrderInfo), typeof(List<string>) }, fieldSet, split, split.curBluInfo, errors);
+            }
+
+            Assert.Equal(new[] { "Pause Qty must be greater than Placed Qty" }, errors);
+        }
+
+        [Fact]
         public void ASplitShareIsCappedAtTheUnallocatedQty()
         {
             var parent = new AlgoItemData { curBluInfo = new AlgoBasketOrderInfo { scripInfo = cash, Exchange = "ANY", TotQty = 1000 } };
