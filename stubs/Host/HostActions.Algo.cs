@@ -1,11 +1,11 @@
 /*
  * Stand-in for the terminal's actions (IUFTActions), the part the algo plug-in needs: toasts show
- * at the foot of the main window and go to the log with debug messages; settings are kept in memory, starting from the data file's
- * AlgoSettings; the logged-in user, online users, order types, enabled exchanges, roles, sender
- * comp ids, accounts, scrips and their market values (attributes of each Scrip element) come from
- * the data file; watches are taken and dropped with no quotes pushed; windows are shown and views
- * become tabs of the main window; what the algo entry hands back for the terminal's baskets is
- * logged.
+ * at the foot of the main window and go to the log with debug messages; settings are kept in
+ * memory, starting from the data file's AlgoSettings; the logged-in user, online users, order
+ * types, enabled exchanges, roles, sender comp ids, accounts, scrips and their market values
+ * (attributes of each Scrip element) come from the data file; watches are taken and dropped with no
+ * quotes pushed; windows are shown and views become tabs of the main window; what the algo entry
+ * hands back for the terminal's baskets is logged.
  */
 using System;
 using System.Collections.Generic;

@@ -2,13 +2,13 @@
  * Stand-in for the terminal's server connection (INorenApi), the part the algo plug-in needs. It
  * keeps the algo definitions (by wire name), their default values and the distributions (name to
  * scrip group) in memory, seeded from the data file's AlgoDefinitions and Distributions, and
- * answers from them: the algo list, definitions by name (an unknown name is refused), a created
- * or updated definition (refused without a name), a deleted one, the default values, the distribution names and a created distribution. The scrip
- * groups, the exchanges whose algo ID is mandatory (Config) and the index list (Indexes) come from
- * the data file. A seeded message is written as an element named after its type whose attributes
- * are its properties. Nothing here changes the default values, so a subscription to them gets no
- * pushes. The region is the data file's AlgoRegion. At start the user's exchanges traded in lots
- * are applied.
+ * answers from them: the algo list, definitions by name (an unknown name is refused), a created or
+ * updated definition (refused without a name), a deleted one, the default values, the distribution
+ * names and a created distribution. The scrip groups, the exchanges whose algo ID is mandatory
+ * (Config) and the index list (Indexes) come from the data file. A seeded message is written as an
+ * element named after its type whose attributes are its properties. Nothing here changes the
+ * default values, so a subscription to them gets no pushes. The region is the data file's
+ * AlgoRegion. At start the user's exchanges traded in lots are applied.
  */
 using System;
 using System.Collections.Generic;

@@ -8,9 +8,10 @@
  * BasketOrderAck sent as the reply's Payload too, where ResponseHandler.OnPlaceModifyBLU reads it;
  * an order under or naming an unknown one keeps nothing and its ack carries a RejReason. The
  * executor info request is answered from what is kept, a running executor being Active unless the
- * data file gives its status, and is refused for an unknown order. The distribution requests are answered with the VwapData rows of the
- * data file's distribution: the one the request names, or the one the line's kept executor works
- * to. The order entry gets the basket lines from here as the terminal would hand them over.
+ * data file gives its status, and is refused for an unknown order. The distribution requests are
+ * answered with the VwapData rows of the data file's distribution: the one the request names, or
+ * the one the line's kept executor works to. The order entry gets the basket lines from here as the
+ * terminal would hand them over.
  */
 using System;
 using System.Collections.Generic;
