@@ -62,6 +62,7 @@ namespace Tests
         {
             Assert.Equal(1250, NorenNORRELIXUtils.dConvertRupeesToPaisa(12.5));
             Assert.Equal(123.45, NorenNORRELIXUtils.dConvertPaisaToRupees(12345));
+            Assert.Equal(123.45, NorenNORRELIXUtils.dConvertPaisaToRupees(123450, 1000));
         }
     }
 }

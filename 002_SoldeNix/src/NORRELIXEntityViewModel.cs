@@ -250,9 +250,12 @@ namespace SoldeNix
             {
                 return;
             }
-            if (this.bluentitydata == null)
+            // Before any limits answer, the values typed into the grid are sent for the selected id.
+            if (this.bluentitydata?.Limits == null)
             {
-                this.bluentitydata = new OmsProtos.BluParam();
+                this.bluentitydata = EntityProperties.bluentitydata;
+                this.bluentitydata.Limits ??= new OmsProtos.BluLimits();
+                this.bluentitydata.Limits.EntityId = SelectedAccount;
             }
             OmsProtos.BluParam entityparam = this.bluentitydata;
             OmsProtos.BluLimits entitylimits = new OmsProtos.BluLimits();

@@ -74,11 +74,12 @@ namespace SoldeNix
         {
             TableView dtgrid = (TableView)(sender as UFT_DataGrid).View;
             TableViewHitInfo hitInfo = dtgrid.CalcHitInfo(e.OriginalSource as DependencyObject);
-            // Only a hit on the row indicator whose column has visible index 0 toggles the rule.
+            // Only a hit on the row indicator, with no column or a column of visible index 0,
+            // toggles the rule.
             // The grid selects the clicked row only after this preview, so that row is made the
             // selected rule here first. The event is never marked handled, so the grid still
             // processes every click, including selection.
-            if (hitInfo.HitTest == TableViewHitTest.RowIndicator && hitInfo.Column.ActualVisibleIndex == 0)
+            if (hitInfo.HitTest == TableViewHitTest.RowIndicator && (hitInfo.Column == null || hitInfo.Column.ActualVisibleIndex == 0))
             {
                 ViewProfile.SelectedRule = (sender as UFT_DataGrid).GetRow(hitInfo.RowHandle) as GridViewRules;
                 if (ViewProfile.SelectedRule != null)

@@ -90,8 +90,8 @@ namespace SoldeNix
             return (dVal * PriceMultiplier);
         }
         /// <summary>
-        /// Divides by 100 and rounds to two places with Decimal.Round, which rounds halves to even.
-        /// So 12345 gives 123.45 and 12.5 gives 0.12. NaN, infinities and values too large for
+        /// Divides by PriceDivisor (100 by default) and rounds to two places with Decimal.Round,
+        /// which rounds halves to even. So 12345 gives 123.45 and 12.5 gives 0.12. NaN, infinities and values too large for
         /// decimal throw in the conversion and return 0.
         /// </summary>
         public static double dConvertPaisaToRupees(double dValueIn, uint PriceDivisor = 100)
@@ -99,7 +99,7 @@ namespace SoldeNix
             try
             {
                 if (dValueIn == 0) return 0;
-                double dValue = Convert.ToDouble(dValueIn) / 100;
+                double dValue = Convert.ToDouble(dValueIn) / PriceDivisor;
                 return Decimal.ToDouble(Decimal.Round(Convert.ToDecimal(dValue), 2));
             }
             catch
