@@ -11,6 +11,7 @@
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
+using System.Globalization;
 using System.Linq;
 using System.Reflection;
 using System.Runtime.CompilerServices;
@@ -279,6 +280,10 @@ namespace Tests
             }).ToArray();
 
             Assert.Equal(new long[] { 50, 100, 150 }, rounded);
+
+            long noLots = 37;
+            AlgoDataHelper.RoundOffToLotSize(ref noLots, new ScripData { LotSize = 0 });
+            Assert.Equal(37, noLots);
         }
 
         [Fact]
@@ -374,6 +379,24 @@ namespace Tests
             AlgoPluginStore.extAlgoInfoMap.Remove("Iceberg");
 
             Assert.Equal(new[] { ("LimitPrice", "10125.5"), ("DisclosedQty", "3") }, item.extAlgoInfo.Select(f => (f.fieldName, f.fieldValue)));
+
+            // Where the decimal separator is a comma, it is kept.
+            CultureInfo was = CultureInfo.CurrentCulture;
+            var comma = (CultureInfo)CultureInfo.InvariantCulture.Clone();
+            comma.NumberFormat.NumberDecimalSeparator = ",";
+            comma.NumberFormat.NumberGroupSeparator = ".";
+            AlgoPluginStore.extAlgoInfoMap["Iceberg"] = ParseLayout("LimitPrice|PRC|RE||Pricing");
+            CultureInfo.CurrentCulture = comma;
+            try
+            {
+                AlgoPluginStore.algoHndl.GetExtAlgoParams(tea, item, lots);
+            }
+            finally
+            {
+                CultureInfo.CurrentCulture = was;
+                AlgoPluginStore.extAlgoInfoMap.Remove("Iceberg");
+            }
+            Assert.Equal("10125,5", item.extAlgoInfo.Single().fieldValue);
         }
 
         [Fact]

@@ -104,10 +104,10 @@ namespace Tests
         /// The basket of one CSV line, read as the import reads it: the old layout is the one
         /// without a Segment column.
         /// </summary>
-        private static AlgoBasketOrderInfo ReadRow(VMAlgoUpload vm, string header, string line, int iRowNum = 2)
+        private static AlgoBasketOrderInfo ReadRow(VMAlgoUpload vm, string header, string line, int iRowNum = 2, string strFileName = "TWAP.csv")
         {
             List<string> headers = header.Split(',').ToList();
-            return vm.GetAlgoBasketInfo(headers, line.Split(','), "TWAP", "TWAP.csv", iRowNum, headers.Contains("Segment") ? 0 : 3);
+            return vm.GetAlgoBasketInfo(headers, line.Split(','), "TWAP", strFileName, iRowNum, headers.Contains("Segment") ? 0 : 3);
         }
 
         /// <summary>
@@ -165,6 +165,9 @@ namespace Tests
 
             Assert.Null(info);
             Assert.Contains(actions.Logs, l => l.StartsWith("AlgoImpErr for TWAP.csv at Row: 3") && l.Contains("Qty"));
+            // A brace in the file's name is part of the message, not a format item.
+            Assert.Null(ReadRow(NewUpload(), NewHeader, "NSE,CM,,RELIANCE-EQ,,ACC001,BUY,C,LMT,DAY,,2950.50,,,,,", 4, "TWAP {1}.csv"));
+            Assert.Contains(actions.Logs, l => l.StartsWith("AlgoImpErr for TWAP {1}.csv at Row: 4"));
             Assert.Equal(0, actions.Boxes);
         }
 

@@ -1666,7 +1666,7 @@ namespace AlgoPlugin
             }
 
             AlgoPluginStore.uftactions.NPlug_SaveSettings("APLUG_STARTIME", prefStartTime, "00:00:00");
-            AlgoPluginStore.uftactions.NPlug_SaveSettings("APLUG_ENDTIME", prefEndTime, "00:00:00");
+            AlgoPluginStore.uftactions.NPlug_SaveSettings("APLUG_ENDTIME", prefEndTime, "00:05:00");
             AlgoPluginStore.uftactions.NPlug_SaveSettings("APLUG_DEFVEN", selDefExeVenue, "ANY");
             AlgoPluginStore.uftactions.NPlug_SaveSettings("APLUG_DEFVARIN", selDefAlgoVar, string.Empty);
             AlgoPluginStore.uftactions.NPlug_SaveSettings("APLUG_AUTOSIZE", bIsAutoResize, true);

@@ -1209,7 +1209,7 @@ namespace AlgoPlugin
 
             // Every failure message starts with this prefix, for example AlgoImpErr for b.csv at
             // Row: 2.
-            string strCommErr = string.Format(String.Format("AlgoImpErr for {0} at Row: {1}", strFileName, iRowNum));
+            string strCommErr = String.Format("AlgoImpErr for {0} at Row: {1}", strFileName, iRowNum);
 
             if (tempScripInfo == null)
             {

@@ -4052,12 +4052,12 @@ namespace AlgoPlugin.Store
         /// <summary>
         /// Fits a calculated quantity to the lot size. Below one lot it becomes one lot; otherwise
         /// it is rounded down to a multiple. For example, with lot size 50, 30 becomes 50, 120
-        /// becomes 100 and 150 stays. Zero, negative quantities and a null scrip are left
-        /// unchanged.
+        /// becomes 100 and 150 stays. Zero, negative quantities, a null scrip and a lot size of 0
+        /// are left unchanged.
         /// </summary>
         internal static void RoundOffToLotSize(ref long lCalcQty, NorenPlugin.ScripData scripInfo)
         {
-            if (lCalcQty <= 0 || scripInfo == null)
+            if (lCalcQty <= 0 || scripInfo == null || scripInfo.LotSize == 0)
                 return;
 
             if (lCalcQty < scripInfo.LotSize)

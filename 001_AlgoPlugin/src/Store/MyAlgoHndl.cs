@@ -165,17 +165,16 @@ namespace AlgoPlugin.Store
                         return null;
                     }
 
-                    // The level comes from a search of the whole line, not of the third column
-                    // alone. Any |RE gives Required; otherwise any |FI gives Fixed; otherwise |NR
-                    // drops the field; otherwise the field is Optional. For example,
-                    // Price|PRC|FI|10|Main contains |FI and becomes Fixed.
-                    if (_dataLine.Contains("|RE"))
+                    // The level comes from the start of the third column: RE gives Required, FI
+                    // gives Fixed, NR drops the field, and anything else is Optional. For example,
+                    // Price|PRC|FI|10|Main becomes Fixed.
+                    if (uiFields[2].StartsWith("RE"))
                         fieldLevel = AlgoConstant.extFieldType.Required;
-                    else if (_dataLine.Contains("|FI"))
+                    else if (uiFields[2].StartsWith("FI"))
                         fieldLevel = AlgoConstant.extFieldType.Fixed;
                     else
                     {
-                        if(_dataLine.Contains("|NR"))
+                        if(uiFields[2].StartsWith("NR"))
                         {
                             //We need to skip these fields
                             continue;
@@ -184,7 +183,7 @@ namespace AlgoPlugin.Store
 
                     }
 
-                    // The data type is likewise found by a substring search with pipes on both
+                    // The data type is found by a substring search of the line with pipes on both
                     // sides, tested in this order. An unknown or missing token falls through to
                     // text.
                     if(_dataLine.Contains("|QTY|"))
@@ -273,14 +272,15 @@ namespace AlgoPlugin.Store
                             {
                                 // Quantity and price values arrive as strings, are read as longs
                                 // and converted through GeneralConvertor using the scrip. Commas
-                                // are removed from the resulting text.
+                                // are removed from the quantity's text, and the culture's group
+                                // separator from the price's, so its decimal separator stays.
                                 long outQty = GeneralConvertor.GetDisplayQty(GeneralConvertor.GetLongValue(pair.Value), scripData);
                                 newAeData.fieldValue = outQty.ToString().Replace(",", "");
                             }
                             else if (currAlgoExData.fieldDataType == AlgoConstant.extFieldDataType.Price)
                             {
                                 double outPrc = GeneralConvertor.ConvertPaisaToRupees(GeneralConvertor.GetLongValue(pair.Value), scripData);
-                                newAeData.fieldValue = outPrc.ToString().Replace(",", "");
+                                newAeData.fieldValue = outPrc.ToString().Replace(System.Globalization.CultureInfo.CurrentCulture.NumberFormat.NumberGroupSeparator, "");
                             }
                             else if(currAlgoExData.fieldDataType == AlgoConstant.extFieldDataType.Time)
                             {
