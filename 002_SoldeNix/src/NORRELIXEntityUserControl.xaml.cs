@@ -48,7 +48,7 @@ namespace SoldeNix
             ViewEntity.GetLimitsDetails(username);
         }
 
-        private void ComboEntitype_SelectionChanged(object sender, SelectionChangedEventArgs e)
+        private void ComboEntityType_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
             // Any change of entity type empties the view model's account list before new data is
             // chosen.

@@ -345,8 +345,8 @@ namespace SoldeNix
             EntityProperties.TurnOverLimitSoft = NorenNORRELIXUtils.dConvertPaisaToRupees(LimitData.Limits.TurnoverLimitSoft, 100);
             EntityProperties.PendingOrderLimit = NorenNORRELIXUtils.dConvertPaisaToRupees(LimitData.Limits.PendingOrderLimit, 100);
             EntityProperties.PendingOrderLimitSoft = NorenNORRELIXUtils.dConvertPaisaToRupees(LimitData.Limits.PendingOrderLimitSoft, 100);
-            EntityProperties.IssueCaptitalPerc = LimitData.Limits.IssueCapitalPerc;
-            EntityProperties.IssueCaptitalPercSoft = LimitData.Limits.IssueCapitalPercSoft;
+            EntityProperties.IssueCapitalPerc = LimitData.Limits.IssueCapitalPerc;
+            EntityProperties.IssueCapitalPercSoft = LimitData.Limits.IssueCapitalPercSoft;
             LimitData.Limits.BasketLimit = NorenNORRELIXUtils.dConvertPaisaToRupees(LimitData.Limits.BasketLimit, 100);
             LimitData.Limits.BasketLimitSoft = NorenNORRELIXUtils.dConvertPaisaToRupees(LimitData.Limits.BasketLimitSoft, 100);
             OnPropertyChanged("EntityProperties");
@@ -390,8 +390,8 @@ namespace SoldeNix
                 EntityProperties.TurnOverLimitSoft = 0;
                 EntityProperties.PendingOrderLimit = 0;
                 EntityProperties.PendingOrderLimitSoft = 0;
-                EntityProperties.IssueCaptitalPerc = 0;
-                EntityProperties.IssueCaptitalPercSoft = 0;
+                EntityProperties.IssueCapitalPerc = 0;
+                EntityProperties.IssueCapitalPercSoft = 0;
                 SelectedProfile = null;
                 EntityDict.Add(strtempEntityId, bluentitydata);
                 OnPropertyChanged("EntityProperties");

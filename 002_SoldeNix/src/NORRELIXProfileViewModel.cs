@@ -196,7 +196,7 @@ namespace SoldeNix
 		public NORRELIXProfileViewModel()
 		{
 			GetBluRuleList();
-			GetBluProFileList();
+			GetBluProfileList();
 			Properties = new BluProfileData();
 			cmdUpdateProfile = new RelayCommand(() => { this.OnUpdateProfile(true); });
 			cmdRefreshProfile = new RelayCommand(() => { RefreshProfile(); });
@@ -300,7 +300,7 @@ namespace SoldeNix
 			var sent = Serializer.DeepClone(profile);
 			sent.SingleOrderValue = NorenNORRELIXUtils.dConvertRupeesToPaisa(profile.SingleOrderValue, 100);
 			sent.SingleOrderValueSoft = NorenNORRELIXUtils.dConvertRupeesToPaisa(profile.SingleOrderValueSoft, 100);
-            ReqHandler.SendUpdateProfilElse(sent);
+            ReqHandler.SendUpdateProfileElse(sent);
 			
 			// The profile list is requested again after the delay of 500 given to
 			// ExecuteWithDelay, so a newly saved name can appear in ProfileNames.
@@ -327,7 +327,7 @@ namespace SoldeNix
 			ReqHandler.GetProfileInfo(new OnResponse(OnProfileInfo), profileInputs);
 		}
 
-		public void GetBluProFileList()
+		public void GetBluProfileList()
 		{
 			ReqHandler.GetBluProfileList(new OnResponse(OnProfileListResponse));
 		}

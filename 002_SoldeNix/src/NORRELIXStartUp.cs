@@ -121,26 +121,26 @@ namespace SoldeNix
         [DisplayName("IssueCap %")]
         [Description("Issue Capital Percentage")]
         [DevExpress.Mvvm.DataAnnotations.NumericMask(Mask = "n")]
-        public double IssueCaptitalPerc
+        public double IssueCapitalPerc
         {
             get => bluentitydata.Limits.IssueCapitalPerc;
             set
             {
                 bluentitydata.Limits.IssueCapitalPerc = value;
-                RaisePropertyChangedEvent("IssueCaptitalPerc");
+                RaisePropertyChangedEvent("IssueCapitalPerc");
             }
         }
         [Category("Issue Capital Percentage Soft")]
         [DisplayName("IssueCap % Soft")]
         [Description("Issue Capital Percentage Soft")]
         [DevExpress.Mvvm.DataAnnotations.NumericMask(Mask = "n")]
-        public double IssueCaptitalPercSoft
+        public double IssueCapitalPercSoft
         {
             get => bluentitydata.Limits.IssueCapitalPercSoft;
             set
             {
                 bluentitydata.Limits.IssueCapitalPercSoft = value;
-                RaisePropertyChangedEvent("IssueCaptitalPercSoft");
+                RaisePropertyChangedEvent("IssueCapitalPercSoft");
             }
         }
         /// <summary>

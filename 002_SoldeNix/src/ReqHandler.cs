@@ -46,10 +46,10 @@ namespace SoldeNix
         {
             byte[] ElseData = null;
             ElseData = NorenNORRELIXUtils.ProtoSerialize<BluProfileList>(ProfileList);
-            SoldeNixStores.NorenApi.NorenApi_RegisterRequest(SoldeNixConstants.NOREN_BLU_GET_PROGILE_INFO, new NorenApiResponse<BluProfile>(OnProfileInfo), SoldeNixStores.NorenApi.GetRequestEndPoint());
+            SoldeNixStores.NorenApi.NorenApi_RegisterRequest(SoldeNixConstants.NOREN_BLU_GET_PROFILE_INFO, new NorenApiResponse<BluProfile>(OnProfileInfo), SoldeNixStores.NorenApi.GetRequestEndPoint());
             // With an empty ProfileNames list, this indexing throws before anything is sent,
             // although the handler above is already registered.
-            SoldeNixStores.NorenApi.NorenApi_SendRequest("Get ProfileInfo: " + ProfileList.ProfileNames[0], SoldeNixStores.NorenApi.GetRequestEndPoint(), SoldeNixConstants.NOREN_BLU_GET_PROGILE_INFO, ElseData, null);
+            SoldeNixStores.NorenApi.NorenApi_SendRequest("Get ProfileInfo: " + ProfileList.ProfileNames[0], SoldeNixStores.NorenApi.GetRequestEndPoint(), SoldeNixConstants.NOREN_BLU_GET_PROFILE_INFO, ElseData, null);
             return true;
         }
         public static bool GetBluProfileList(OnResponse OnGetProfileListResponse)
@@ -68,7 +68,7 @@ namespace SoldeNix
         /// Sends the edited profile under the NOREN_UPDATE_PROFILE key without registering any
         /// response handler; if serialization fails, ElseData is null and is passed on as such.
         /// </summary>
-        public static bool SendUpdateProfilElse(BluProfile Profile)
+        public static bool SendUpdateProfileElse(BluProfile Profile)
         {            
             byte[] ElseData = null;
             ElseData = NorenNORRELIXUtils.ProtoSerialize<BluProfile>(Profile);

@@ -78,7 +78,7 @@ namespace SoldeNix
             // Panel setup runs on every call while bInitializeSuccess is still false. It needs
             // SoldeNixStores.PluginVM to be assigned by then.
             if(!SoldeNixStores.bInitializeSuccess)
-                SoldeNixStores.PluginVM.InitializeOrdBookPanels();
+                SoldeNixStores.PluginVM.InitializePanels();
             return norrelix;
         }
 

@@ -14,7 +14,7 @@ namespace SoldeNix
         /// message key of the request.
         /// </summary>
         internal const string NOREN_BLU_GET_LIMITS_PARAMS = "bGtPrms";
-        internal const string NOREN_BLU_GET_PROGILE_INFO = "bGtProfInf";
+        internal const string NOREN_BLU_GET_PROFILE_INFO = "bGtProfInf";
         internal const string NOREN_BLU_GET_PROFILE_LIST = "bGtProflst";
         internal const string NOREN_BLU_GET_RULE_LIST = "bGtrulslst";
         /// <summary>

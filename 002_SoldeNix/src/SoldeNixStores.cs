@@ -13,7 +13,7 @@ namespace SoldeNix
         public static IOrderApi OrderApi;
         public static INorenApi NorenApi;
         public static IReqApi ReqApi;
-        public static SoldeNixViewodel PluginVM;
+        public static SoldeNixViewModel PluginVM;
         public static IUFTActions uftactions;
         public static IUFTDb uftdb;
         public static SoldeNixUserControl NORRELIXWindow = new();

@@ -2,7 +2,7 @@
  * Hosts the plugin's dock layout manager and keeps its layout in the XML file at
  * SoldeNixStores.path. On load it makes sure the directory exists and that the file exists,
  * holding an empty Plugins root if new. It then restores the layout and sets IsLayoutsaved. On
- * unload it writes the layout back only when that flag is set. The SoldeNixViewodel is shared
+ * unload it writes the layout back only when that flag is set. The SoldeNixViewModel is shared
  * across instances through SoldeNixStores.
  */
 using DevExpress.Xpf.Core;
@@ -23,7 +23,7 @@ namespace SoldeNix
     public partial class SoldeNixUserControl : UserControl
     {
         #region Variables
-        SoldeNixViewodel ViewNORRELIX = null;
+        SoldeNixViewModel ViewNORRELIX = null;
         #endregion
         #region Const
         public SoldeNixUserControl()
@@ -31,7 +31,7 @@ namespace SoldeNix
             InitializeComponent();              
 
             if (SoldeNixStores.PluginVM == null)
-                SoldeNixStores.PluginVM = new SoldeNixViewodel();
+                SoldeNixStores.PluginVM = new SoldeNixViewModel();
 
             ViewNORRELIX = SoldeNixStores.PluginVM;
             this.DataContext = ViewNORRELIX;

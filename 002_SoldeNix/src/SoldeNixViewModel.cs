@@ -1,5 +1,5 @@
 /*
- * Hosts the plugin's docking window. InitializeOrdBookPanels creates the entity and profile panels
+ * Hosts the plugin's docking window. InitializePanels creates the entity and profile panels
  * and docks them into the window's document group. It then marks the plugin initialised and stores
  * the layout folder and file paths in SoldeNixStores. SetTargetWin must be called first: with no
  * window set, the null-conditional calls skip docking, while the store settings are still written.
@@ -10,7 +10,7 @@ using System.Collections.ObjectModel;
 
 namespace SoldeNix
 {
-    public class SoldeNixViewodel : BaseViewModel
+    public class SoldeNixViewModel : BaseViewModel
     {
         private SoldeNixUserControl targetWin;
 
@@ -21,12 +21,12 @@ namespace SoldeNix
         public bool IsLayoutsaved { get; set; }
         public ObservableCollection<DevExpress.Xpf.Docking.DocumentPanel> NORRELIXBookPanels { get; set; }
 
-        public SoldeNixViewodel()
+        public SoldeNixViewModel()
         {
             NORRELIXBookPanels = new ObservableCollection<DevExpress.Xpf.Docking.DocumentPanel>();
         }
 
-        public void InitializeOrdBookPanels()
+        public void InitializePanels()
         {
             docEntity = new NORRELIXEntityUserControl();
             targetWin?.NORRELIXLayoutManager.DockController.Dock(docEntity, targetWin?.NORRELIXDocGrp, DevExpress.Xpf.Layout.Core.DockType.Fill);
