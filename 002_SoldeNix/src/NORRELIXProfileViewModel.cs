@@ -232,7 +232,7 @@ namespace SoldeNix
 		/// </summary>
 		private void OnAddUpdateProfile(bool bIsUpdate)
 		{
-			string strTemp = string.Empty;
+			string strTemp;
 			List<uint> lOrds = new List<uint>();
 			List<uint> lPos =new List<uint>();
 
@@ -257,8 +257,7 @@ namespace SoldeNix
 				}
 				else
 				{
-					string confirmMsg = string.Empty;
-					confirmMsg = "Do you want to Copy Profile : " + viewProfileName + " to " + strTemp + " ?";
+					string confirmMsg = "Do you want to Copy Profile : " + viewProfileName + " to " + strTemp + " ?";
 
 					if (SoldeNixStores.uftactions.ShowMessageBoxDailog(null, "Confirmation", confirmMsg, ApiConstants.MsgBoxButtons.YesNo)
 						!= 1)
@@ -287,9 +286,9 @@ namespace SoldeNix
 					// Only the exact type "Order Rules" counts as an order rule; every other
 					// ticked rule goes to the position list.
 					if (item.RuleType == "Order Rules") 
-						lOrds.Add((uint)item.RuleId);
+						lOrds.Add(item.RuleId);
 					else 
-						lPos.Add((uint)item.RuleId);
+						lPos.Add(item.RuleId);
 				}
 			
 			}
@@ -439,7 +438,6 @@ namespace SoldeNix
 		/// </summary>
 		private bool ValidateProfileWin(bool bIsUpdate, out string strProfileName)
 		{
-			strProfileName = string.Empty;
 			strProfileName = string.Empty;
 			if (bIsUpdate)
 			{

@@ -42,7 +42,7 @@ namespace SoldeNix
             try
             {
                 using var stream = new MemoryStream(record);
-                return (T)Convert.ChangeType(Serializer.Deserialize(typeof(T), stream), typeof(T));
+                return Serializer.Deserialize<T>(stream);
             }
             catch(Exception) { return default; }
 
@@ -99,7 +99,7 @@ namespace SoldeNix
             try
             {
                 if (dValueIn == 0) return 0;
-                double dValue = Convert.ToDouble(dValueIn) / PriceDivisor;
+                double dValue = dValueIn / PriceDivisor;
                 return Decimal.ToDouble(Decimal.Round(Convert.ToDecimal(dValue), 2));
             }
             catch

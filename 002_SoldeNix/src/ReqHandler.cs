@@ -24,8 +24,7 @@ namespace SoldeNix
         /// </summary>
         public static void UpdateEntityLimits(BluLimits Limits)
         {
-            byte[] ElseData = null;
-            ElseData = NorenNORRELIXUtils.ProtoSerialize<BluLimits>(Limits);
+            byte[] ElseData = NorenNORRELIXUtils.ProtoSerialize<BluLimits>(Limits);
             SoldeNixStores.NorenApi.NorenApi_SendElseMessage("Update Limits :" + Limits.EntityId, SoldeNixStores.NorenApi.GetRequestEndPoint(), new string[1] { SoldeNixConstants.NOREN_UPDATE_LIMITS }, ElseData, false);                        
         }
         public static bool GetProfileList(OnResponse OnProfileList)
@@ -44,8 +43,7 @@ namespace SoldeNix
         /// </summary>
         public static bool GetProfileInfo(OnResponse OnProfileInfo, BluProfileList ProfileList)
         {
-            byte[] ElseData = null;
-            ElseData = NorenNORRELIXUtils.ProtoSerialize<BluProfileList>(ProfileList);
+            byte[] ElseData = NorenNORRELIXUtils.ProtoSerialize<BluProfileList>(ProfileList);
             SoldeNixStores.NorenApi.NorenApi_RegisterRequest(SoldeNixConstants.NOREN_BLU_GET_PROFILE_INFO, new NorenApiResponse<BluProfile>(OnProfileInfo), SoldeNixStores.NorenApi.GetRequestEndPoint());
             // With an empty ProfileNames list, this indexing throws before anything is sent,
             // although the handler above is already registered.
@@ -70,8 +68,7 @@ namespace SoldeNix
         /// </summary>
         public static bool SendUpdateProfileElse(BluProfile Profile)
         {            
-            byte[] ElseData = null;
-            ElseData = NorenNORRELIXUtils.ProtoSerialize<BluProfile>(Profile);
+            byte[] ElseData = NorenNORRELIXUtils.ProtoSerialize<BluProfile>(Profile);
             SoldeNixStores.NorenApi.NorenApi_SendElseMessage("Update Profile:" + Profile.ProfileName, SoldeNixStores.NorenApi.GetRequestEndPoint(), new string[1] { SoldeNixConstants.NOREN_UPDATE_PROFILE }, ElseData, false);
             return true;
         }
@@ -81,8 +78,7 @@ namespace SoldeNix
         /// </summary>
         public static bool GetLimitsParams(BluGetParamInput ParamInput, OnResponse OnLimitParams, byte[] EchBack)
         {
-            byte[] ElseData = null;
-            ElseData = NorenNORRELIXUtils.ProtoSerialize<BluGetParamInput>(ParamInput);
+            byte[] ElseData = NorenNORRELIXUtils.ProtoSerialize<BluGetParamInput>(ParamInput);
             SoldeNixStores.NorenApi.NorenApi_RegisterRequest(SoldeNixConstants.NOREN_BLU_GET_LIMITS_PARAMS, new NorenApiResponse<BluParam>(OnLimitParams), SoldeNixStores.NorenApi.GetRequestEndPoint());
             SoldeNixStores.NorenApi.NorenApi_SendRequest("Get Limits: " + ParamInput.EntityId, SoldeNixStores.NorenApi.GetRequestEndPoint(), SoldeNixConstants.NOREN_BLU_GET_LIMITS_PARAMS, ElseData,EchBack);
             return true;

@@ -51,9 +51,9 @@ namespace SoldeNix
             {
                 if (lstNORRELIX.Count > 1)
                 {
-                    return String.Format(string.Format("{0}{1}", PluggerName, lstNORRELIX.Count));
+                    return string.Format("{0}{1}", PluggerName, lstNORRELIX.Count);
                 }
-                return String.Format(PluggerName ?? "");
+                return PluggerName ?? "";
             }
         }
 
