@@ -265,11 +265,11 @@ namespace SoldeNix
             // mode.
             if (this.IsProfile)
             {
-                entitylimits.EntityId = "D-" + SelectedAccount;
+                entitylimits.EntityId = SoldeNixConstants.PREFIX_DEALERS + SelectedAccount;
             }
             else
             {
-                entitylimits.EntityId = "C-" + SelectedAccount;
+                entitylimits.EntityId = SoldeNixConstants.PREFIX_ACCOUNTS + SelectedAccount;
             }
             entitylimits.ProfileName = SelectedProfile;
             // Money fields go through dConvertRupeesToPaisa with 100, pairing with the
@@ -305,15 +305,15 @@ namespace SoldeNix
         /// </summary>
         public void GetLimitsDetails(string Entity)
         {
-            string strentityId = "";
+            string strentityId;
             OmsProtos.BluGetParamInput inputdata = new OmsProtos.BluGetParamInput();
             if (!this.IsProfile)
             {
-                strentityId = "C-" + Entity;
+                strentityId = SoldeNixConstants.PREFIX_ACCOUNTS + Entity;
             }
             else
             {
-                strentityId = "D-" + Entity;
+                strentityId = SoldeNixConstants.PREFIX_DEALERS + Entity;
             }
             inputdata.EntityId = strentityId;
             byte[] EchoBack = System.Text.Encoding.ASCII.GetBytes(strentityId);
