@@ -47,7 +47,7 @@ namespace AlgoPlugin
         /// </summary>
         private ObservableCollection<string> p_fieldOptions;
         /// <summary>
-        /// Holds the display rows for the execution parameters. InitialzieChildParams fills it
+        /// Holds the display rows for the execution parameters. InitializeChildParams fills it
         /// once, from the constructor.
         /// </summary>
         private ObservableCollection<AlgoChildParams> p_algoChildParams;
@@ -536,7 +536,7 @@ namespace AlgoPlugin
             cmdAddAlgoVar = new RelayCommand(AddAlgoVarClick);
             cmdClearItem = new DevExpress.Mvvm.DelegateCommand<object>(ClearListItem);
 
-            InitialzieChildParams();
+            InitializeChildParams();
             fieldOptions = new ObservableCollection<string>()
                 {"Required","Optional","Fixed Value","Not Required"};
             LoadAlgoModes(true, string.Empty, true);
@@ -553,9 +553,9 @@ namespace AlgoPlugin
         private void ClearListItem(object obj)
         {
             if (obj == null) return;
-            AlgoOptionList path = obj as AlgoOptionList;
-            if (path == null) return;
-            path.ResetParams();
+            AlgoOptionList row = obj as AlgoOptionList;
+            if (row == null) return;
+            row.ResetParams();
         }
 
 
@@ -784,7 +784,7 @@ namespace AlgoPlugin
         /// for some, a fixed choice list. The choice lists start with an empty entry so the row can
         /// be left blank. A blank value is never written to the executor (see IsAlgoFieldRequired).
         /// </summary>
-        private void InitialzieChildParams()
+        private void InitializeChildParams()
         {
             algoChildParams.Add(new AlgoChildParams("Start Time", "Algo Execution Parameters", AlgoConstant.extFieldDataType.Time, "Start Time to indicate when the algo to start execution"));
             algoChildParams.Add(new AlgoChildParams("End Time", "Algo Execution Parameters", AlgoConstant.extFieldDataType.Time, "End Time to indicate when the algo to stop execution"));
@@ -854,14 +854,14 @@ namespace AlgoPlugin
         /// is 1 when a choice list is given and 2 when none is. bIsTextField forces 3 even when a
         /// list is given. Every call in this class passes false for both flags.
         /// </summary>
-        private void AddToSettingsList(string strField, AlgoConstant.prefGroup settingGroup, string strAbt, List<string> strOptions = null, bool bSuportCombined = false, bool bIsTextField = false)
+        private void AddToSettingsList(string strField, AlgoConstant.prefGroup settingGroup, string strAbt, List<string> strOptions = null, bool bSupportCombined = false, bool bIsTextField = false)
         {
             AlgoOptionList nOption = new AlgoOptionList();
             nOption.fieldName = strField;
             nOption.strAbt = strAbt;
             nOption.OptionsList = strOptions;
             nOption.enumGroup = settingGroup;
-            nOption.bIsCombinedField = bSuportCombined;
+            nOption.bIsCombinedField = bSupportCombined;
             nOption.algoFieldType = (strOptions != null) ? 1 : 2;
             if (bIsTextField)
                 nOption.algoFieldType = 3;
@@ -2050,7 +2050,7 @@ namespace AlgoPlugin
             // Holds 57 slots, indexes 0 to 56. Slots this method never writes (18 and 23 to 34)
             // stay null, and string.Join renders them as empty text. GetSelectedOption reads empty
             // text back as "Not Required".
-            string[] fielSetValues = new string[57];
+            string[] fieldSetValues = new string[57];
             AlgoExecutor executorData = new AlgoExecutor();
             executorData.AlgoName = AlgoPluginStore.GetActualAlgoName(strAlgoName, selectedAlgoMode);
             executorData.AlgoVariant = AlgoConstant.GetLibFormat(selectedAlgoMode);
@@ -2090,13 +2090,13 @@ namespace AlgoPlugin
                 // recorded in its slot, and its value is converted only when IsAlgoFieldRequired
                 // passes. A "Required" parameter with a blank value is therefore flagged but sent
                 // without a value.
-                UpdateFieldRequirement(ref fielSetValues, 0, algoExeSettings["Max Qty"]);
+                UpdateFieldRequirement(ref fieldSetValues, 0, algoExeSettings["Max Qty"]);
                 if (IsAlgoFieldRequired(algoExeSettings["Max Qty"]))
                 {
                     executorData.MaxOrdQty = GeneralConvertor.ConvertStringToLong(algoExeSettings["Max Qty"].fieldValue);
                 }
 
-                UpdateFieldRequirement(ref fielSetValues, 35, algoExeSettings["Max Value"]);
+                UpdateFieldRequirement(ref fieldSetValues, 35, algoExeSettings["Max Value"]);
                 if (IsAlgoFieldRequired(algoExeSettings["Max Value"]))
                 {
                     // Converts the rupee text to paise with a factor of 100, matching
@@ -2104,137 +2104,137 @@ namespace AlgoPlugin
                     executorData.MaxOrdValue = GeneralConvertor.lConvertRupeesToPaisa(algoExeSettings["Max Value"].fieldValue, 100u);
                 }
 
-                UpdateFieldRequirement(ref fielSetValues, 1, algoExeSettings["Block Qty"]);
+                UpdateFieldRequirement(ref fieldSetValues, 1, algoExeSettings["Block Qty"]);
                 if (IsAlgoFieldRequired(algoExeSettings["Block Qty"]))
                 {
                     executorData.BlockOrdQty = GeneralConvertor.ConvertStringToLong(algoExeSettings["Block Qty"].fieldValue);
                 }
 
-                UpdateFieldRequirement(ref fielSetValues, 21, algoExeSettings["Slice Qty"]);
+                UpdateFieldRequirement(ref fieldSetValues, 21, algoExeSettings["Slice Qty"]);
                 if (IsAlgoFieldRequired(algoExeSettings["Slice Qty"]))
                 {
                     executorData.QtyToFill = GeneralConvertor.ConvertStringToLong(algoExeSettings["Slice Qty"].fieldValue);
                 }
 
-                UpdateFieldRequirement(ref fielSetValues, 22, algoExeSettings["Pause Qty"]);
+                UpdateFieldRequirement(ref fieldSetValues, 22, algoExeSettings["Pause Qty"]);
                 if (IsAlgoFieldRequired(algoExeSettings["Pause Qty"]))
                 {
                     executorData.PauseQty = GeneralConvertor.ConvertStringToLong(algoExeSettings["Pause Qty"].fieldValue);
                 }
 
-                UpdateFieldRequirement(ref fielSetValues, 38, algoExeSettings["Liquidity Qty"]);
+                UpdateFieldRequirement(ref fieldSetValues, 38, algoExeSettings["Liquidity Qty"]);
                 if (IsAlgoFieldRequired(algoExeSettings["Liquidity Qty"]))
                 {
                     executorData.LiquidityQty = GeneralConvertor.ConvertStringToLong(algoExeSettings["Liquidity Qty"].fieldValue);
                 }
-                UpdateFieldRequirement(ref fielSetValues, 39, algoExeSettings["Offset Qty"]);
+                UpdateFieldRequirement(ref fieldSetValues, 39, algoExeSettings["Offset Qty"]);
                 if (IsAlgoFieldRequired(algoExeSettings["Offset Qty"]))
                 {
                     executorData.OffsetQty = GeneralConvertor.ConvertStringToLong(algoExeSettings["Offset Qty"].fieldValue);
                 }
-                UpdateFieldRequirement(ref fielSetValues, 2, algoExeSettings["Max Block Qty"]);
+                UpdateFieldRequirement(ref fieldSetValues, 2, algoExeSettings["Max Block Qty"]);
                 if (IsAlgoFieldRequired(algoExeSettings["Max Block Qty"]))
                 {
                     executorData.MaxBlockOrdQty = GeneralConvertor.ConvertStringToLong(algoExeSettings["Max Block Qty"].fieldValue);
                 }
 
-                UpdateFieldRequirement(ref fielSetValues, 3, algoExeSettings["Base Price"]);
+                UpdateFieldRequirement(ref fieldSetValues, 3, algoExeSettings["Base Price"]);
                 if (IsAlgoFieldRequired(algoExeSettings["Base Price"]))
                 {
                     executorData.BasePrice = GeneralConvertor.lConvertRupeesToPaisa(algoExeSettings["Base Price"].fieldValue, 100u);
                 }
-                UpdateFieldRequirement(ref fielSetValues, 40, algoExeSettings["Exposure Price"]);
+                UpdateFieldRequirement(ref fieldSetValues, 40, algoExeSettings["Exposure Price"]);
                 if (IsAlgoFieldRequired(algoExeSettings["Exposure Price"]))
                 {
                     executorData.FixedPrice = GeneralConvertor.lConvertRupeesToPaisa(algoExeSettings["Exposure Price"].fieldValue, 100u);
                 }
 
-                UpdateFieldRequirement(ref fielSetValues, 4, algoExeSettings["GID Price 1"]);
+                UpdateFieldRequirement(ref fieldSetValues, 4, algoExeSettings["GID Price 1"]);
                 if (IsAlgoFieldRequired(algoExeSettings["GID Price 1"]))
                 {
                     executorData.GetItDonePrice = GeneralConvertor.lConvertRupeesToPaisa(algoExeSettings["GID Price 1"].fieldValue, 100u);
                 }
 
-                UpdateFieldRequirement(ref fielSetValues, 5, algoExeSettings["GID Price 2"]);
+                UpdateFieldRequirement(ref fieldSetValues, 5, algoExeSettings["GID Price 2"]);
                 if (IsAlgoFieldRequired(algoExeSettings["GID Price 2"]))
                 {
                     executorData.GetItDonePrice2 = GeneralConvertor.lConvertRupeesToPaisa(algoExeSettings["GID Price 2"].fieldValue, 100u);
                 }
 
-                UpdateFieldRequirement(ref fielSetValues, 6, algoExeSettings["Price Spread"]);
+                UpdateFieldRequirement(ref fieldSetValues, 6, algoExeSettings["Price Spread"]);
                 if (IsAlgoFieldRequired(algoExeSettings["Price Spread"]))
                 {
                     executorData.PriceSpread = (int)GeneralConvertor.lConvertRupeesToPaisa(algoExeSettings["Price Spread"].fieldValue, 100u);
                 }
 
-                UpdateFieldRequirement(ref fielSetValues, 19, algoExeSettings["Trigger Price"]);
+                UpdateFieldRequirement(ref fieldSetValues, 19, algoExeSettings["Trigger Price"]);
                 if (IsAlgoFieldRequired(algoExeSettings["Trigger Price"]))
                 {
                     executorData.TriggerPrice = (long)(int)GeneralConvertor.lConvertRupeesToPaisa(algoExeSettings["Trigger Price"].fieldValue, 100u);
                 }
 
-                UpdateFieldRequirement(ref fielSetValues, 20, algoExeSettings["Price Range"]);
+                UpdateFieldRequirement(ref fieldSetValues, 20, algoExeSettings["Price Range"]);
 
-                UpdateFieldRequirement(ref fielSetValues, 7, algoExeSettings["DiscQty %"]);
+                UpdateFieldRequirement(ref fieldSetValues, 7, algoExeSettings["DiscQty %"]);
                 if (IsAlgoFieldRequired(algoExeSettings["DiscQty %"]))
                 {
                     executorData.DiscQtyPerc = GeneralConvertor.GetDoubleValue(algoExeSettings["DiscQty %"].fieldValue);
                 }
 
-                UpdateFieldRequirement(ref fielSetValues, 8, algoExeSettings["POV %"]);
+                UpdateFieldRequirement(ref fieldSetValues, 8, algoExeSettings["POV %"]);
                 if (IsAlgoFieldRequired(algoExeSettings["POV %"]))
                 {
                     executorData.PovPerc = GeneralConvertor.GetDoubleValue(algoExeSettings["POV %"].fieldValue);
                 }
 
-                UpdateFieldRequirement(ref fielSetValues, 36, algoExeSettings["Max POV %"]);
+                UpdateFieldRequirement(ref fieldSetValues, 36, algoExeSettings["Max POV %"]);
                 if (IsAlgoFieldRequired(algoExeSettings["Max POV %"]))
                 {
                     executorData.MaxPovPerc = GeneralConvertor.GetDoubleValue(algoExeSettings["Max POV %"].fieldValue);
                 }
-                UpdateFieldRequirement(ref fielSetValues, 11, algoExeSettings["Threshold Factor"]);
+                UpdateFieldRequirement(ref fieldSetValues, 11, algoExeSettings["Threshold Factor"]);
                 if (IsAlgoFieldRequired(algoExeSettings["Threshold Factor"]))
                 {
                     executorData.ThresholdPerc = GeneralConvertor.GetDoubleValue(algoExeSettings["Threshold Factor"].fieldValue);
                 }
 
-                UpdateFieldRequirement(ref fielSetValues, 12, algoExeSettings["GID Partc %"]);
+                UpdateFieldRequirement(ref fieldSetValues, 12, algoExeSettings["GID Partc %"]);
                 if (IsAlgoFieldRequired(algoExeSettings["GID Partc %"]))
                 {
                     executorData.GetItDonePricePartcPerc = GeneralConvertor.GetDoubleValue(algoExeSettings["GID Partc %"].fieldValue);
                 }
-                UpdateFieldRequirement(ref fielSetValues, 37, algoExeSettings["Pro Rata %"]);
-                UpdateFieldRequirement(ref fielSetValues, 17, algoExeSettings["Distribution"]);
+                UpdateFieldRequirement(ref fieldSetValues, 37, algoExeSettings["Pro Rata %"]);
+                UpdateFieldRequirement(ref fieldSetValues, 17, algoExeSettings["Distribution"]);
                 if (IsAlgoFieldRequired(algoExeSettings["Distribution"]))
                 {
                     executorData.Distribution = algoExeSettings["Distribution"].fieldValue;
                 }
-                UpdateFieldRequirement(ref fielSetValues, 41, algoExeSettings["MKT Type"]);
+                UpdateFieldRequirement(ref fieldSetValues, 41, algoExeSettings["MKT Type"]);
                 if (IsAlgoFieldRequired(algoExeSettings["MKT Type"]))
                 {
                     executorData.MktType = GeneralConvertor.GetIntValue(AlgoDataHelper.GetLibUI_MKT_Type(algoExeSettings["MKT Type"].fieldValue, false, null));
                 }
-                UpdateFieldRequirement(ref fielSetValues, 49, algoExeSettings["Arrival Price %"]);
+                UpdateFieldRequirement(ref fieldSetValues, 49, algoExeSettings["Arrival Price %"]);
                 if (IsAlgoFieldRequired(algoExeSettings["Arrival Price %"]))
                 {
                     executorData.ArrivalPricePerc = GeneralConvertor.GetDoubleValue(algoExeSettings["Arrival Price %"].fieldValue);
                 }
-                UpdateFieldRequirement(ref fielSetValues, 50, algoExeSettings["Min POV %"]);
+                UpdateFieldRequirement(ref fieldSetValues, 50, algoExeSettings["Min POV %"]);
                 if (IsAlgoFieldRequired(algoExeSettings["Min POV %"]))
                 {
                     executorData.MaxPovPerc = GeneralConvertor.GetDoubleValue(algoExeSettings["Min POV %"].fieldValue);
                 }
-                UpdateFieldRequirement(ref fielSetValues, 51, algoExeSettings["Max POV Price"]);
+                UpdateFieldRequirement(ref fieldSetValues, 51, algoExeSettings["Max POV Price"]);
                 if (IsAlgoFieldRequired(algoExeSettings["Max POV Price"]))
                 {
                     executorData.MaxPovPrice = GeneralConvertor.lConvertRupeesToPaisa(algoExeSettings["Max POV Price"].fieldValue, 100u);
                 }
-                UpdateFieldRequirement(ref fielSetValues, 52, algoExeSettings["Max POV1 %"]);
+                UpdateFieldRequirement(ref fieldSetValues, 52, algoExeSettings["Max POV1 %"]);
                 if (IsAlgoFieldRequired(algoExeSettings["Max POV1 %"]))
                 {
                     executorData.MaxPovPerc2 = GeneralConvertor.GetDoubleValue(algoExeSettings["Max POV1 %"].fieldValue);
                 }
-                UpdateFieldRequirement(ref fielSetValues, 53, algoExeSettings["Pause Price"]);
+                UpdateFieldRequirement(ref fieldSetValues, 53, algoExeSettings["Pause Price"]);
                 if (IsAlgoFieldRequired(algoExeSettings["Pause Price"]))
                 {
                     executorData.PausePrice = GeneralConvertor.lConvertRupeesToPaisa(algoExeSettings["Pause Price"].fieldValue, 100u);
@@ -2244,7 +2244,7 @@ namespace AlgoPlugin
                 // InvalidOperationException, which lands here.
                 try
                 {
-                    UpdateFieldRequirement(ref fielSetValues, 15, algoExeSettings["Start Time"]);
+                    UpdateFieldRequirement(ref fieldSetValues, 15, algoExeSettings["Start Time"]);
                     if (IsAlgoFieldRequired(algoExeSettings["Start Time"]))
                     {
                         DateTime? dateTime = (DateTime?)AlgoDataHelper.GetDateTimeFromStr(algoExeSettings["Start Time"].fieldValue);
@@ -2259,7 +2259,7 @@ namespace AlgoPlugin
                         executorData.StartTime = 0;
                     }
 
-                    UpdateFieldRequirement(ref fielSetValues, 16, algoExeSettings["End Time"]);
+                    UpdateFieldRequirement(ref fieldSetValues, 16, algoExeSettings["End Time"]);
                     if (IsAlgoFieldRequired(algoExeSettings["End Time"]))
                     {
                         DateTime? dateTime = (DateTime?)AlgoDataHelper.GetDateTimeFromStr(algoExeSettings["End Time"].fieldValue);
@@ -2276,62 +2276,62 @@ namespace AlgoPlugin
                     return null;
                 }
 
-                UpdateFieldRequirement(ref fielSetValues, 42, algoExeSettings["Initial Partc %"]);
+                UpdateFieldRequirement(ref fieldSetValues, 42, algoExeSettings["Initial Partc %"]);
                 if (IsAlgoFieldRequired(algoExeSettings["Initial Partc %"]))
                 {
                     executorData.PovPerc = GeneralConvertor.GetDoubleValue(algoExeSettings["Initial Partc %"].fieldValue);
                 }
-                UpdateFieldRequirement(ref fielSetValues, 13, algoExeSettings["Max Partc %"]);
+                UpdateFieldRequirement(ref fieldSetValues, 13, algoExeSettings["Max Partc %"]);
                 if (IsAlgoFieldRequired(algoExeSettings["Max Partc %"]))
                 {
                     executorData.MaxPov = GeneralConvertor.GetDoubleValue(algoExeSettings["Max Partc %"].fieldValue);
                 }
-                UpdateFieldRequirement(ref fielSetValues, 14, algoExeSettings["Min Partc %"]);
+                UpdateFieldRequirement(ref fieldSetValues, 14, algoExeSettings["Min Partc %"]);
                 if (IsAlgoFieldRequired(algoExeSettings["Min Partc %"]))
                 {
                     executorData.MinPov = GeneralConvertor.GetDoubleValue(algoExeSettings["Min Partc %"].fieldValue);
                 }
-                UpdateFieldRequirement(ref fielSetValues, 9, algoExeSettings["Modify Partc1 %"]);
+                UpdateFieldRequirement(ref fieldSetValues, 9, algoExeSettings["Modify Partc1 %"]);
                 if (IsAlgoFieldRequired(algoExeSettings["Modify Partc1 %"]))
                 {
                     executorData.ModifyPartcPerc = GeneralConvertor.GetDoubleValue(algoExeSettings["Modify Partc1 %"].fieldValue);
                 }
-                UpdateFieldRequirement(ref fielSetValues, 43, algoExeSettings["Modify Partc2 %"]);
+                UpdateFieldRequirement(ref fieldSetValues, 43, algoExeSettings["Modify Partc2 %"]);
                 if (IsAlgoFieldRequired(algoExeSettings["Modify Partc2 %"]))
                 {
                     executorData.ModifyPartcPerc2 = GeneralConvertor.GetDoubleValue(algoExeSettings["Modify Partc2 %"].fieldValue);
                 }
-                UpdateFieldRequirement(ref fielSetValues, 10, algoExeSettings["Price Change1 %"]);
+                UpdateFieldRequirement(ref fieldSetValues, 10, algoExeSettings["Price Change1 %"]);
                 if (IsAlgoFieldRequired(algoExeSettings["Price Change1 %"]))
                 {
                     executorData.PriceChangePerc = GeneralConvertor.GetDoubleValue(algoExeSettings["Price Change1 %"].fieldValue);
                 }
-                UpdateFieldRequirement(ref fielSetValues, 44, algoExeSettings["Price Change2 %"]);
+                UpdateFieldRequirement(ref fieldSetValues, 44, algoExeSettings["Price Change2 %"]);
                 if (IsAlgoFieldRequired(algoExeSettings["Price Change2 %"]))
                 {
                     executorData.PriceChangePerc2 = GeneralConvertor.GetDoubleValue(algoExeSettings["Price Change2 %"].fieldValue);
                 }
-                UpdateFieldRequirement(ref fielSetValues, 45, algoExeSettings["Price State 1"]);
+                UpdateFieldRequirement(ref fieldSetValues, 45, algoExeSettings["Price State 1"]);
                 if (IsAlgoFieldRequired(algoExeSettings["Price State 1"]))
                 {
                     executorData.PriceChangeDir = GeneralConvertor.GetBoolValue(AlgoDataHelper.GetLibUI_Direction(algoExeSettings["Price State 1"].fieldValue, false));
                 }
-                UpdateFieldRequirement(ref fielSetValues, 46, algoExeSettings["Price State 2"]);
+                UpdateFieldRequirement(ref fieldSetValues, 46, algoExeSettings["Price State 2"]);
                 if (IsAlgoFieldRequired(algoExeSettings["Price State 2"]))
                 {
                     executorData.PriceChangeDir2 = GeneralConvertor.GetBoolValue(AlgoDataHelper.GetLibUI_Direction(algoExeSettings["Price State 2"].fieldValue, false));
                 }
-                UpdateFieldRequirement(ref fielSetValues, 47, algoExeSettings["Modify Partc State 1"]);
+                UpdateFieldRequirement(ref fieldSetValues, 47, algoExeSettings["Modify Partc State 1"]);
                 if (IsAlgoFieldRequired(algoExeSettings["Modify Partc State 1"]))
                 {
                     executorData.ModifyDir = GeneralConvertor.GetBoolValue(AlgoDataHelper.GetLibUI_Direction(algoExeSettings["Modify Partc State 1"].fieldValue, false));
                 }
-                UpdateFieldRequirement(ref fielSetValues, 48, algoExeSettings["Modify Partc State 2"]);
+                UpdateFieldRequirement(ref fieldSetValues, 48, algoExeSettings["Modify Partc State 2"]);
                 if (IsAlgoFieldRequired(algoExeSettings["Modify Partc State 2"]))
                 {
                     executorData.ModifyDir2 = GeneralConvertor.GetBoolValue(AlgoDataHelper.GetLibUI_Direction(algoExeSettings["Modify Partc State 2"].fieldValue, false));
                 }
-                UpdateFieldRequirement(ref fielSetValues, 54, algoExeSettings["Index Name"]);
+                UpdateFieldRequirement(ref fieldSetValues, 54, algoExeSettings["Index Name"]);
                 if (IsAlgoFieldRequired(algoExeSettings["Index Name"]))
                 {
                     // The executor's index exchange and token are set only when the index name
@@ -2342,12 +2342,12 @@ namespace AlgoPlugin
                         executorData.IndexToken = strToken;
                     }
                 }
-                UpdateFieldRequirement(ref fielSetValues, 56, algoExeSettings["Index Price Direction"]);
+                UpdateFieldRequirement(ref fieldSetValues, 56, algoExeSettings["Index Price Direction"]);
                 if (IsAlgoFieldRequired(algoExeSettings["Index Price Direction"]))
                 {
                     executorData.PriceChangeDir = GeneralConvertor.GetBoolValue(AlgoDataHelper.GetLibUI_Direction(algoExeSettings["Index Price Direction"].fieldValue, false));
                 }
-                UpdateFieldRequirement(ref fielSetValues, 55, algoExeSettings["Index Price"]);
+                UpdateFieldRequirement(ref fieldSetValues, 55, algoExeSettings["Index Price"]);
                 if (IsAlgoFieldRequired(algoExeSettings["Index Price"]))
                 {
                     executorData.IndexPrice = GeneralConvertor.lConvertRupeesToPaisa(algoExeSettings["Index Price"].fieldValue, 100u);
@@ -2359,7 +2359,7 @@ namespace AlgoPlugin
                 return null;
             }
             // Every slot in the code set has been written or left null by now.
-            fieldSet = string.Join(",", fielSetValues);
+            fieldSet = string.Join(",", fieldSetValues);
             return executorData;
         }
 
