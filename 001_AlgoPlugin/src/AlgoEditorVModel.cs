@@ -1321,13 +1321,13 @@ namespace AlgoPlugin
             // The requirement always comes from the field set, while the value is filled only if
             // the executor carries that field. A required field with no stored value therefore
             // shows with an empty value.
-            algoExeSettings["Max Qty"].SelectedOption = GetSelectedOption(arrField, 0);
+            algoExeSettings["Max Qty"].SelectedOption = GetSelectedOption(arrField, AlgoConstant.INDX_MAXORD_QTY);
             if (executorData.ShouldSerializeMaxOrdQty())
             {
                 algoExeSettings["Max Qty"].fieldValue = executorData.MaxOrdQty.ToString();
             }
 
-            algoExeSettings["Max Value"].SelectedOption = GetSelectedOption(arrField, 35);
+            algoExeSettings["Max Value"].SelectedOption = GetSelectedOption(arrField, AlgoConstant.INDX_MAX_ORD_VAL);
             if (executorData.ShouldSerializeMaxOrdValue())
             {
                 // Money values are stored in paise and shown in rupees through GeneralConvertor,
@@ -1335,135 +1335,135 @@ namespace AlgoPlugin
                 algoExeSettings["Max Value"].fieldValue = GeneralConvertor.ConvertPaisaToRupees(executorData.MaxOrdValue, 100d);
             }
 
-            algoExeSettings["Block Qty"].SelectedOption = GetSelectedOption(arrField, 1);
+            algoExeSettings["Block Qty"].SelectedOption = GetSelectedOption(arrField, AlgoConstant.INDX_BLOCK_ORD_QTY);
             if (executorData.ShouldSerializeBlockOrdQty())
             {
                 algoExeSettings["Block Qty"].fieldValue = executorData.BlockOrdQty.ToString();
             }
 
-            algoExeSettings["Slice Qty"].SelectedOption = GetSelectedOption(arrField, 21);
+            algoExeSettings["Slice Qty"].SelectedOption = GetSelectedOption(arrField, AlgoConstant.INDX_SLICEORD_QTY);
             if (executorData.ShouldSerializeQtyToFill())
             {
                 algoExeSettings["Slice Qty"].fieldValue = executorData.QtyToFill.ToString();
             }
 
-            algoExeSettings["Pause Qty"].SelectedOption = GetSelectedOption(arrField, 22);
+            algoExeSettings["Pause Qty"].SelectedOption = GetSelectedOption(arrField, AlgoConstant.INDX_PAUSEORD_QTY);
             if (executorData.ShouldSerializePauseQty())
             {
                 algoExeSettings["Pause Qty"].fieldValue = executorData.PauseQty.ToString();
             }
 
-            algoExeSettings["Liquidity Qty"].SelectedOption = GetSelectedOption(arrField, 38);
+            algoExeSettings["Liquidity Qty"].SelectedOption = GetSelectedOption(arrField, AlgoConstant.INDX_LIQUID_QTY);
             if (executorData.ShouldSerializeLiquidityQty())
             {
                 algoExeSettings["Liquidity Qty"].fieldValue = executorData.LiquidityQty.ToString();
             }
 
-            algoExeSettings["Offset Qty"].SelectedOption = GetSelectedOption(arrField, 39);
+            algoExeSettings["Offset Qty"].SelectedOption = GetSelectedOption(arrField, AlgoConstant.INDX_OFFSET_QTY);
             if (executorData.ShouldSerializeOffsetQty())
             {
                 algoExeSettings["Offset Qty"].fieldValue = executorData.OffsetQty.ToString();
             }
 
-            algoExeSettings["Max Block Qty"].SelectedOption = GetSelectedOption(arrField, 2);
+            algoExeSettings["Max Block Qty"].SelectedOption = GetSelectedOption(arrField, AlgoConstant.INDX_MAX_BLOCK_ORD_QTY);
             if (executorData.ShouldSerializeMaxBlockOrdQty())
             {
                 algoExeSettings["Max Block Qty"].fieldValue = executorData.MaxBlockOrdQty.ToString();
             }
 
 
-            algoExeSettings["Base Price"].SelectedOption = GetSelectedOption(arrField, 3);
+            algoExeSettings["Base Price"].SelectedOption = GetSelectedOption(arrField, AlgoConstant.INDX_BASE_PRICE);
             if (executorData.ShouldSerializeBasePrice())
             {
                 algoExeSettings["Base Price"].fieldValue = GeneralConvertor.ConvertPaisaToRupees(executorData.BasePrice, 100d);
             }
-            algoExeSettings["Exposure Price"].SelectedOption = GetSelectedOption(arrField, 40);
+            algoExeSettings["Exposure Price"].SelectedOption = GetSelectedOption(arrField, AlgoConstant.INDX_EXPOSR_PRICE);
             if (executorData.ShouldSerializeFixedPrice())
             {
                 algoExeSettings["Exposure Price"].fieldValue = GeneralConvertor.ConvertPaisaToRupees(executorData.FixedPrice, 100d);
             }
 
-            algoExeSettings["GID Price 1"].SelectedOption = GetSelectedOption(arrField, 4);
+            algoExeSettings["GID Price 1"].SelectedOption = GetSelectedOption(arrField, AlgoConstant.INDX_GID_PRICE1);
             if (executorData.ShouldSerializeGetItDonePrice())
             {
                 algoExeSettings["GID Price 1"].fieldValue = GeneralConvertor.ConvertPaisaToRupees(executorData.GetItDonePrice, 100d);
             }
 
-            algoExeSettings["GID Price 2"].SelectedOption = GetSelectedOption(arrField, 5);
+            algoExeSettings["GID Price 2"].SelectedOption = GetSelectedOption(arrField, AlgoConstant.INDX_GID_PRICE2);
             if (executorData.ShouldSerializeGetItDonePrice2())
             {
                 algoExeSettings["GID Price 2"].fieldValue = GeneralConvertor.ConvertPaisaToRupees(executorData.GetItDonePrice2, 100d);
             }
 
-            algoExeSettings["Price Spread"].SelectedOption = GetSelectedOption(arrField, 6);
+            algoExeSettings["Price Spread"].SelectedOption = GetSelectedOption(arrField, AlgoConstant.INDX_PRICE_SPREAD);
             if (executorData.ShouldSerializePriceSpread())
             {
                 // PriceSpread is widened to long for the shared conversion call.
                 algoExeSettings["Price Spread"].fieldValue = GeneralConvertor.ConvertPaisaToRupees((long)executorData.PriceSpread, 100d);
             }
 
-            algoExeSettings["DiscQty %"].SelectedOption = GetSelectedOption(arrField, 7);
+            algoExeSettings["DiscQty %"].SelectedOption = GetSelectedOption(arrField, AlgoConstant.INDX_DISC_PERC);
             if (executorData.ShouldSerializeDiscQtyPerc())
             {
                 algoExeSettings["DiscQty %"].fieldValue = executorData.DiscQtyPerc.ToString();
             }
 
-            algoExeSettings["POV %"].SelectedOption = GetSelectedOption(arrField, 8);
+            algoExeSettings["POV %"].SelectedOption = GetSelectedOption(arrField, AlgoConstant.INDX_POV_PERC);
             if (executorData.ShouldSerializePovPerc())
             {
                 algoExeSettings["POV %"].fieldValue = executorData.PovPerc.ToString();
             }
 
-            algoExeSettings["Max POV %"].SelectedOption = GetSelectedOption(arrField, 36);
+            algoExeSettings["Max POV %"].SelectedOption = GetSelectedOption(arrField, AlgoConstant.INDX_MAXPOV_PERC);
             if (executorData.ShouldSerializeMaxPovPerc())
             {
                 algoExeSettings["Max POV %"].fieldValue = executorData.MaxPovPerc.ToString();
             }
-            algoExeSettings["Threshold Factor"].SelectedOption = GetSelectedOption(arrField, 11);
+            algoExeSettings["Threshold Factor"].SelectedOption = GetSelectedOption(arrField, AlgoConstant.INDX_THRESHOLD_PERC);
             if (executorData.ShouldSerializeThresholdPerc())
             {
                 algoExeSettings["Threshold Factor"].fieldValue = executorData.ThresholdPerc.ToString();
             }
 
-            algoExeSettings["GID Partc %"].SelectedOption = GetSelectedOption(arrField, 12);
+            algoExeSettings["GID Partc %"].SelectedOption = GetSelectedOption(arrField, AlgoConstant.INDX_GID_PERC);
             if (executorData.ShouldSerializeGetItDonePricePartcPerc())
             {
                 algoExeSettings["GID Partc %"].fieldValue = executorData.GetItDonePricePartcPerc.ToString();
             }
-            algoExeSettings["Arrival Price %"].SelectedOption = GetSelectedOption(arrField, 49);
+            algoExeSettings["Arrival Price %"].SelectedOption = GetSelectedOption(arrField, AlgoConstant.INDX_ARIVL_PERC);
             if (executorData.ShouldSerializeArrivalPricePerc())
             {
                 algoExeSettings["Arrival Price %"].fieldValue = executorData.ArrivalPricePerc.ToString();
             }
-            algoExeSettings["Min POV %"].SelectedOption = GetSelectedOption(arrField, 50);
+            algoExeSettings["Min POV %"].SelectedOption = GetSelectedOption(arrField, AlgoConstant.INDX_MINPOV_PERC);
             if (executorData.ShouldSerializeMaxPovPerc()) algoExeSettings["Min POV %"].fieldValue = executorData.MaxPovPerc.ToString();
-            algoExeSettings["Max POV Price"].SelectedOption = GetSelectedOption(arrField, 51);
+            algoExeSettings["Max POV Price"].SelectedOption = GetSelectedOption(arrField, AlgoConstant.INDX_MAXPOV_PRICE);
             if (executorData.ShouldSerializeMaxPovPrice())
             {
                 algoExeSettings["Max POV Price"].fieldValue = GeneralConvertor.ConvertPaisaToRupees(executorData.MaxPovPrice, 100d);
             }
-            algoExeSettings["Max POV1 %"].SelectedOption = GetSelectedOption(arrField, 52);
+            algoExeSettings["Max POV1 %"].SelectedOption = GetSelectedOption(arrField, AlgoConstant.INDX_MAX_POV1);
             if (executorData.ShouldSerializeMaxPovPerc2())
             {
                 algoExeSettings["Max POV1 %"].fieldValue = executorData.MaxPovPerc2.ToString();
             }
-            algoExeSettings["Pause Price"].SelectedOption = GetSelectedOption(arrField, 53);
+            algoExeSettings["Pause Price"].SelectedOption = GetSelectedOption(arrField, AlgoConstant.INDX_PAUSE_PRICE);
             if (executorData.ShouldSerializePausePrice())
             {
                 algoExeSettings["Pause Price"].fieldValue = GeneralConvertor.ConvertPaisaToRupees(executorData.PausePrice, 100d);
             }
-            algoExeSettings["Distribution"].SelectedOption = GetSelectedOption(arrField, 17);
+            algoExeSettings["Distribution"].SelectedOption = GetSelectedOption(arrField, AlgoConstant.INDX_DISTRIBUTION);
             if (executorData.ShouldSerializeDistribution())
             {
                 algoExeSettings["Distribution"].fieldValue = executorData.Distribution;
             }
-            algoExeSettings["MKT Type"].SelectedOption = GetSelectedOption(arrField, 41);
+            algoExeSettings["MKT Type"].SelectedOption = GetSelectedOption(arrField, AlgoConstant.INDX_MKT_TYPE);
             if (executorData.ShouldSerializeMktType())
             {
                 algoExeSettings["MKT Type"].fieldValue = AlgoDataHelper.GetLibUI_MKT_Type(executorData.MktType.ToString(), true, null);
             }
 
-            algoExeSettings["Start Time"].SelectedOption = GetSelectedOption(arrField, 15);
+            algoExeSettings["Start Time"].SelectedOption = GetSelectedOption(arrField, AlgoConstant.INDX_START_TIME);
             if (executorData.ShouldSerializeStartTime())
             {
                 // Shows the Unix start time as 12-hour text with seconds and AM/PM, for example
@@ -1473,74 +1473,74 @@ namespace AlgoPlugin
                 algoExeSettings["Start Time"].fieldValue = val;
             }
 
-            algoExeSettings["End Time"].SelectedOption = GetSelectedOption(arrField, 16);
+            algoExeSettings["End Time"].SelectedOption = GetSelectedOption(arrField, AlgoConstant.INDX_END_TIME);
             if (executorData.ShouldSerializeEndTime())
             {
                 var val = AlgoDataHelper.algoUtil_GetTimeFromUnixTime((long)executorData.EndTime, "hh:mm:ss:tt");
                 algoExeSettings["End Time"].fieldValue = val;
             }
 
-            algoExeSettings["Pro Rata %"].SelectedOption = GetSelectedOption(arrField, 37);
+            algoExeSettings["Pro Rata %"].SelectedOption = GetSelectedOption(arrField, AlgoConstant.INDX_PRO_RATA);
             algoExeSettings["Pro Rata %"].fieldValue = string.Empty;
 
-            algoExeSettings["Trigger Price"].SelectedOption = GetSelectedOption(arrField, 19);
+            algoExeSettings["Trigger Price"].SelectedOption = GetSelectedOption(arrField, AlgoConstant.INDX_TRIG_PRICE);
             if (executorData.ShouldSerializeTriggerPrice())
             {
                 algoExeSettings["Trigger Price"].fieldValue = GeneralConvertor.ConvertPaisaToRupees(executorData.TriggerPrice, 100d);
             }
 
-            algoExeSettings["Price Range"].SelectedOption = GetSelectedOption(arrField, 20);
+            algoExeSettings["Price Range"].SelectedOption = GetSelectedOption(arrField, AlgoConstant.INDX_PRICE_RANGE);
             algoExeSettings["Price Range"].fieldValue = string.Empty;
 
-            algoExeSettings["Initial Partc %"].SelectedOption = GetSelectedOption(arrField, 42);
+            algoExeSettings["Initial Partc %"].SelectedOption = GetSelectedOption(arrField, AlgoConstant.INDX_INIT_POV);
             if (executorData.ShouldSerializePovPerc())
             {
                 algoExeSettings["Initial Partc %"].fieldValue = executorData.PovPerc.ToString();
             }
 
-            algoExeSettings["Max Partc %"].SelectedOption = GetSelectedOption(arrField, 13);
+            algoExeSettings["Max Partc %"].SelectedOption = GetSelectedOption(arrField, AlgoConstant.INDX_MAX_POV);
             if (executorData.ShouldSerializeMaxPov())
             {
                 algoExeSettings["Max Partc %"].fieldValue = executorData.MaxPov.ToString();
             }
 
-            algoExeSettings["Min Partc %"].SelectedOption = GetSelectedOption(arrField, 14);
+            algoExeSettings["Min Partc %"].SelectedOption = GetSelectedOption(arrField, AlgoConstant.INDX_MIN_POV);
             if (executorData.ShouldSerializeMinPov())
             {
                 algoExeSettings["Min Partc %"].fieldValue = executorData.MinPov.ToString();
             }
 
-            algoExeSettings["Modify Partc1 %"].SelectedOption = GetSelectedOption(arrField, 9);
+            algoExeSettings["Modify Partc1 %"].SelectedOption = GetSelectedOption(arrField, AlgoConstant.INDX_MODIFYPARTC_PERC);
             if (executorData.ShouldSerializeModifyPartcPerc())
             {
                 algoExeSettings["Modify Partc1 %"].fieldValue = executorData.ModifyPartcPerc.ToString();
             }
 
-            algoExeSettings["Modify Partc2 %"].SelectedOption = GetSelectedOption(arrField, 43);
+            algoExeSettings["Modify Partc2 %"].SelectedOption = GetSelectedOption(arrField, AlgoConstant.INDX_MODIFYPARTC_PERC2);
             if (executorData.ShouldSerializeModifyPartcPerc2()) algoExeSettings["Modify Partc2 %"].fieldValue = executorData.ModifyPartcPerc2.ToString();
-            algoExeSettings["Price Change1 %"].SelectedOption = GetSelectedOption(arrField, 10);
+            algoExeSettings["Price Change1 %"].SelectedOption = GetSelectedOption(arrField, AlgoConstant.INDX_PRICECHANGE_PERC);
             if (executorData.ShouldSerializePriceChangePerc())
             {
                 algoExeSettings["Price Change1 %"].fieldValue = executorData.PriceChangePerc.ToString();
             }
-            algoExeSettings["Price Change2 %"].SelectedOption = GetSelectedOption(arrField, 44);
+            algoExeSettings["Price Change2 %"].SelectedOption = GetSelectedOption(arrField, AlgoConstant.INDX_PRICECHANGE_PERC2);
             if (executorData.ShouldSerializePriceChangePerc2()) algoExeSettings["Price Change2 %"].fieldValue = executorData.PriceChangePerc2.ToString();
-            algoExeSettings["Price State 1"].SelectedOption = GetSelectedOption(arrField, 45);
+            algoExeSettings["Price State 1"].SelectedOption = GetSelectedOption(arrField, AlgoConstant.INDX_PRICE_DIR);
             if (executorData.ShouldSerializePriceChangeDir())
             {
                 algoExeSettings["Price State 1"].fieldValue = AlgoDataHelper.GetLibUI_Direction(executorData.PriceChangeDir.ToString(), true);
             }
-            algoExeSettings["Price State 2"].SelectedOption = GetSelectedOption(arrField, 46);
+            algoExeSettings["Price State 2"].SelectedOption = GetSelectedOption(arrField, AlgoConstant.INDX_PRICE_DIR2);
             if (executorData.ShouldSerializePriceChangeDir2())
             {
                 algoExeSettings["Price State 2"].fieldValue = AlgoDataHelper.GetLibUI_Direction(executorData.PriceChangeDir2.ToString(), true);
             }
-            algoExeSettings["Modify Partc State 1"].SelectedOption = GetSelectedOption(arrField, 47);
+            algoExeSettings["Modify Partc State 1"].SelectedOption = GetSelectedOption(arrField, AlgoConstant.INDX_MODPRICE_DIR);
             if (executorData.ShouldSerializeModifyDir())
             {
                 algoExeSettings["Modify Partc State 1"].fieldValue = AlgoDataHelper.GetLibUI_Direction(executorData.ModifyDir.ToString(), true);
             }
-            algoExeSettings["Modify Partc State 2"].SelectedOption = GetSelectedOption(arrField, 48);
+            algoExeSettings["Modify Partc State 2"].SelectedOption = GetSelectedOption(arrField, AlgoConstant.INDX_MODPRICE_DIR2);
             if (executorData.ShouldSerializeModifyDir2())
             {
                 algoExeSettings["Modify Partc State 2"].fieldValue = AlgoDataHelper.GetLibUI_Direction(executorData.ModifyDir2.ToString(), true);
@@ -1549,14 +1549,14 @@ namespace AlgoPlugin
             // The index name is always looked up from the executor's index segment and token, even
             // when those fields are unset. Whatever GetIndexName returns for that case becomes the
             // displayed value.
-            algoExeSettings["Index Name"].SelectedOption = GetSelectedOption(arrField, 54);
+            algoExeSettings["Index Name"].SelectedOption = GetSelectedOption(arrField, AlgoConstant.INDX_INDEX_NAME);
             algoExeSettings["Index Name"].fieldValue = AlgoDataHelper.GetIndexName(executorData.IndexExchSeg, executorData.IndexToken);
-            algoExeSettings["Index Price Direction"].SelectedOption = GetSelectedOption(arrField, 56);
+            algoExeSettings["Index Price Direction"].SelectedOption = GetSelectedOption(arrField, AlgoConstant.INDX_INDEX_CHANGE);
             if (executorData.ShouldSerializePriceChangeDir())
             {
                 algoExeSettings["Index Price Direction"].fieldValue = AlgoDataHelper.GetLibUI_Direction(executorData.PriceChangeDir.ToString(), true);
             }
-            algoExeSettings["Index Price"].SelectedOption = GetSelectedOption(arrField, 55);
+            algoExeSettings["Index Price"].SelectedOption = GetSelectedOption(arrField, AlgoConstant.INDX_INDEX_PRICE);
             if (executorData.ShouldSerializeIndexPrice())
             {
                 algoExeSettings["Index Price"].fieldValue = GeneralConvertor.ConvertPaisaToRupees(executorData.IndexPrice, 100d);
@@ -2050,7 +2050,7 @@ namespace AlgoPlugin
             // Holds 57 slots, indexes 0 to 56. Slots this method never writes (18 and 23 to 34)
             // stay null, and string.Join renders them as empty text. GetSelectedOption reads empty
             // text back as "Not Required".
-            string[] fieldSetValues = new string[57];
+            string[] fieldSetValues = new string[AlgoConstant.MAX_EXE_PARAMS];
             AlgoExecutor executorData = new AlgoExecutor();
             executorData.AlgoName = AlgoPluginStore.GetActualAlgoName(strAlgoName, selectedAlgoMode);
             executorData.AlgoVariant = AlgoConstant.GetLibFormat(selectedAlgoMode);
@@ -2090,13 +2090,13 @@ namespace AlgoPlugin
                 // recorded in its slot, and its value is converted only when IsAlgoFieldRequired
                 // passes. A "Required" parameter with a blank value is therefore flagged but sent
                 // without a value.
-                UpdateFieldRequirement(ref fieldSetValues, 0, algoExeSettings["Max Qty"]);
+                UpdateFieldRequirement(ref fieldSetValues, AlgoConstant.INDX_MAXORD_QTY, algoExeSettings["Max Qty"]);
                 if (IsAlgoFieldRequired(algoExeSettings["Max Qty"]))
                 {
                     executorData.MaxOrdQty = GeneralConvertor.ConvertStringToLong(algoExeSettings["Max Qty"].fieldValue);
                 }
 
-                UpdateFieldRequirement(ref fieldSetValues, 35, algoExeSettings["Max Value"]);
+                UpdateFieldRequirement(ref fieldSetValues, AlgoConstant.INDX_MAX_ORD_VAL, algoExeSettings["Max Value"]);
                 if (IsAlgoFieldRequired(algoExeSettings["Max Value"]))
                 {
                     // Converts the rupee text to paise with a factor of 100, matching
@@ -2104,137 +2104,137 @@ namespace AlgoPlugin
                     executorData.MaxOrdValue = GeneralConvertor.lConvertRupeesToPaisa(algoExeSettings["Max Value"].fieldValue, 100u);
                 }
 
-                UpdateFieldRequirement(ref fieldSetValues, 1, algoExeSettings["Block Qty"]);
+                UpdateFieldRequirement(ref fieldSetValues, AlgoConstant.INDX_BLOCK_ORD_QTY, algoExeSettings["Block Qty"]);
                 if (IsAlgoFieldRequired(algoExeSettings["Block Qty"]))
                 {
                     executorData.BlockOrdQty = GeneralConvertor.ConvertStringToLong(algoExeSettings["Block Qty"].fieldValue);
                 }
 
-                UpdateFieldRequirement(ref fieldSetValues, 21, algoExeSettings["Slice Qty"]);
+                UpdateFieldRequirement(ref fieldSetValues, AlgoConstant.INDX_SLICEORD_QTY, algoExeSettings["Slice Qty"]);
                 if (IsAlgoFieldRequired(algoExeSettings["Slice Qty"]))
                 {
                     executorData.QtyToFill = GeneralConvertor.ConvertStringToLong(algoExeSettings["Slice Qty"].fieldValue);
                 }
 
-                UpdateFieldRequirement(ref fieldSetValues, 22, algoExeSettings["Pause Qty"]);
+                UpdateFieldRequirement(ref fieldSetValues, AlgoConstant.INDX_PAUSEORD_QTY, algoExeSettings["Pause Qty"]);
                 if (IsAlgoFieldRequired(algoExeSettings["Pause Qty"]))
                 {
                     executorData.PauseQty = GeneralConvertor.ConvertStringToLong(algoExeSettings["Pause Qty"].fieldValue);
                 }
 
-                UpdateFieldRequirement(ref fieldSetValues, 38, algoExeSettings["Liquidity Qty"]);
+                UpdateFieldRequirement(ref fieldSetValues, AlgoConstant.INDX_LIQUID_QTY, algoExeSettings["Liquidity Qty"]);
                 if (IsAlgoFieldRequired(algoExeSettings["Liquidity Qty"]))
                 {
                     executorData.LiquidityQty = GeneralConvertor.ConvertStringToLong(algoExeSettings["Liquidity Qty"].fieldValue);
                 }
-                UpdateFieldRequirement(ref fieldSetValues, 39, algoExeSettings["Offset Qty"]);
+                UpdateFieldRequirement(ref fieldSetValues, AlgoConstant.INDX_OFFSET_QTY, algoExeSettings["Offset Qty"]);
                 if (IsAlgoFieldRequired(algoExeSettings["Offset Qty"]))
                 {
                     executorData.OffsetQty = GeneralConvertor.ConvertStringToLong(algoExeSettings["Offset Qty"].fieldValue);
                 }
-                UpdateFieldRequirement(ref fieldSetValues, 2, algoExeSettings["Max Block Qty"]);
+                UpdateFieldRequirement(ref fieldSetValues, AlgoConstant.INDX_MAX_BLOCK_ORD_QTY, algoExeSettings["Max Block Qty"]);
                 if (IsAlgoFieldRequired(algoExeSettings["Max Block Qty"]))
                 {
                     executorData.MaxBlockOrdQty = GeneralConvertor.ConvertStringToLong(algoExeSettings["Max Block Qty"].fieldValue);
                 }
 
-                UpdateFieldRequirement(ref fieldSetValues, 3, algoExeSettings["Base Price"]);
+                UpdateFieldRequirement(ref fieldSetValues, AlgoConstant.INDX_BASE_PRICE, algoExeSettings["Base Price"]);
                 if (IsAlgoFieldRequired(algoExeSettings["Base Price"]))
                 {
                     executorData.BasePrice = GeneralConvertor.lConvertRupeesToPaisa(algoExeSettings["Base Price"].fieldValue, 100u);
                 }
-                UpdateFieldRequirement(ref fieldSetValues, 40, algoExeSettings["Exposure Price"]);
+                UpdateFieldRequirement(ref fieldSetValues, AlgoConstant.INDX_EXPOSR_PRICE, algoExeSettings["Exposure Price"]);
                 if (IsAlgoFieldRequired(algoExeSettings["Exposure Price"]))
                 {
                     executorData.FixedPrice = GeneralConvertor.lConvertRupeesToPaisa(algoExeSettings["Exposure Price"].fieldValue, 100u);
                 }
 
-                UpdateFieldRequirement(ref fieldSetValues, 4, algoExeSettings["GID Price 1"]);
+                UpdateFieldRequirement(ref fieldSetValues, AlgoConstant.INDX_GID_PRICE1, algoExeSettings["GID Price 1"]);
                 if (IsAlgoFieldRequired(algoExeSettings["GID Price 1"]))
                 {
                     executorData.GetItDonePrice = GeneralConvertor.lConvertRupeesToPaisa(algoExeSettings["GID Price 1"].fieldValue, 100u);
                 }
 
-                UpdateFieldRequirement(ref fieldSetValues, 5, algoExeSettings["GID Price 2"]);
+                UpdateFieldRequirement(ref fieldSetValues, AlgoConstant.INDX_GID_PRICE2, algoExeSettings["GID Price 2"]);
                 if (IsAlgoFieldRequired(algoExeSettings["GID Price 2"]))
                 {
                     executorData.GetItDonePrice2 = GeneralConvertor.lConvertRupeesToPaisa(algoExeSettings["GID Price 2"].fieldValue, 100u);
                 }
 
-                UpdateFieldRequirement(ref fieldSetValues, 6, algoExeSettings["Price Spread"]);
+                UpdateFieldRequirement(ref fieldSetValues, AlgoConstant.INDX_PRICE_SPREAD, algoExeSettings["Price Spread"]);
                 if (IsAlgoFieldRequired(algoExeSettings["Price Spread"]))
                 {
                     executorData.PriceSpread = (int)GeneralConvertor.lConvertRupeesToPaisa(algoExeSettings["Price Spread"].fieldValue, 100u);
                 }
 
-                UpdateFieldRequirement(ref fieldSetValues, 19, algoExeSettings["Trigger Price"]);
+                UpdateFieldRequirement(ref fieldSetValues, AlgoConstant.INDX_TRIG_PRICE, algoExeSettings["Trigger Price"]);
                 if (IsAlgoFieldRequired(algoExeSettings["Trigger Price"]))
                 {
                     executorData.TriggerPrice = (long)(int)GeneralConvertor.lConvertRupeesToPaisa(algoExeSettings["Trigger Price"].fieldValue, 100u);
                 }
 
-                UpdateFieldRequirement(ref fieldSetValues, 20, algoExeSettings["Price Range"]);
+                UpdateFieldRequirement(ref fieldSetValues, AlgoConstant.INDX_PRICE_RANGE, algoExeSettings["Price Range"]);
 
-                UpdateFieldRequirement(ref fieldSetValues, 7, algoExeSettings["DiscQty %"]);
+                UpdateFieldRequirement(ref fieldSetValues, AlgoConstant.INDX_DISC_PERC, algoExeSettings["DiscQty %"]);
                 if (IsAlgoFieldRequired(algoExeSettings["DiscQty %"]))
                 {
                     executorData.DiscQtyPerc = GeneralConvertor.GetDoubleValue(algoExeSettings["DiscQty %"].fieldValue);
                 }
 
-                UpdateFieldRequirement(ref fieldSetValues, 8, algoExeSettings["POV %"]);
+                UpdateFieldRequirement(ref fieldSetValues, AlgoConstant.INDX_POV_PERC, algoExeSettings["POV %"]);
                 if (IsAlgoFieldRequired(algoExeSettings["POV %"]))
                 {
                     executorData.PovPerc = GeneralConvertor.GetDoubleValue(algoExeSettings["POV %"].fieldValue);
                 }
 
-                UpdateFieldRequirement(ref fieldSetValues, 36, algoExeSettings["Max POV %"]);
+                UpdateFieldRequirement(ref fieldSetValues, AlgoConstant.INDX_MAXPOV_PERC, algoExeSettings["Max POV %"]);
                 if (IsAlgoFieldRequired(algoExeSettings["Max POV %"]))
                 {
                     executorData.MaxPovPerc = GeneralConvertor.GetDoubleValue(algoExeSettings["Max POV %"].fieldValue);
                 }
-                UpdateFieldRequirement(ref fieldSetValues, 11, algoExeSettings["Threshold Factor"]);
+                UpdateFieldRequirement(ref fieldSetValues, AlgoConstant.INDX_THRESHOLD_PERC, algoExeSettings["Threshold Factor"]);
                 if (IsAlgoFieldRequired(algoExeSettings["Threshold Factor"]))
                 {
                     executorData.ThresholdPerc = GeneralConvertor.GetDoubleValue(algoExeSettings["Threshold Factor"].fieldValue);
                 }
 
-                UpdateFieldRequirement(ref fieldSetValues, 12, algoExeSettings["GID Partc %"]);
+                UpdateFieldRequirement(ref fieldSetValues, AlgoConstant.INDX_GID_PERC, algoExeSettings["GID Partc %"]);
                 if (IsAlgoFieldRequired(algoExeSettings["GID Partc %"]))
                 {
                     executorData.GetItDonePricePartcPerc = GeneralConvertor.GetDoubleValue(algoExeSettings["GID Partc %"].fieldValue);
                 }
-                UpdateFieldRequirement(ref fieldSetValues, 37, algoExeSettings["Pro Rata %"]);
-                UpdateFieldRequirement(ref fieldSetValues, 17, algoExeSettings["Distribution"]);
+                UpdateFieldRequirement(ref fieldSetValues, AlgoConstant.INDX_PRO_RATA, algoExeSettings["Pro Rata %"]);
+                UpdateFieldRequirement(ref fieldSetValues, AlgoConstant.INDX_DISTRIBUTION, algoExeSettings["Distribution"]);
                 if (IsAlgoFieldRequired(algoExeSettings["Distribution"]))
                 {
                     executorData.Distribution = algoExeSettings["Distribution"].fieldValue;
                 }
-                UpdateFieldRequirement(ref fieldSetValues, 41, algoExeSettings["MKT Type"]);
+                UpdateFieldRequirement(ref fieldSetValues, AlgoConstant.INDX_MKT_TYPE, algoExeSettings["MKT Type"]);
                 if (IsAlgoFieldRequired(algoExeSettings["MKT Type"]))
                 {
                     executorData.MktType = GeneralConvertor.GetIntValue(AlgoDataHelper.GetLibUI_MKT_Type(algoExeSettings["MKT Type"].fieldValue, false, null));
                 }
-                UpdateFieldRequirement(ref fieldSetValues, 49, algoExeSettings["Arrival Price %"]);
+                UpdateFieldRequirement(ref fieldSetValues, AlgoConstant.INDX_ARIVL_PERC, algoExeSettings["Arrival Price %"]);
                 if (IsAlgoFieldRequired(algoExeSettings["Arrival Price %"]))
                 {
                     executorData.ArrivalPricePerc = GeneralConvertor.GetDoubleValue(algoExeSettings["Arrival Price %"].fieldValue);
                 }
-                UpdateFieldRequirement(ref fieldSetValues, 50, algoExeSettings["Min POV %"]);
+                UpdateFieldRequirement(ref fieldSetValues, AlgoConstant.INDX_MINPOV_PERC, algoExeSettings["Min POV %"]);
                 if (IsAlgoFieldRequired(algoExeSettings["Min POV %"]))
                 {
                     executorData.MaxPovPerc = GeneralConvertor.GetDoubleValue(algoExeSettings["Min POV %"].fieldValue);
                 }
-                UpdateFieldRequirement(ref fieldSetValues, 51, algoExeSettings["Max POV Price"]);
+                UpdateFieldRequirement(ref fieldSetValues, AlgoConstant.INDX_MAXPOV_PRICE, algoExeSettings["Max POV Price"]);
                 if (IsAlgoFieldRequired(algoExeSettings["Max POV Price"]))
                 {
                     executorData.MaxPovPrice = GeneralConvertor.lConvertRupeesToPaisa(algoExeSettings["Max POV Price"].fieldValue, 100u);
                 }
-                UpdateFieldRequirement(ref fieldSetValues, 52, algoExeSettings["Max POV1 %"]);
+                UpdateFieldRequirement(ref fieldSetValues, AlgoConstant.INDX_MAX_POV1, algoExeSettings["Max POV1 %"]);
                 if (IsAlgoFieldRequired(algoExeSettings["Max POV1 %"]))
                 {
                     executorData.MaxPovPerc2 = GeneralConvertor.GetDoubleValue(algoExeSettings["Max POV1 %"].fieldValue);
                 }
-                UpdateFieldRequirement(ref fieldSetValues, 53, algoExeSettings["Pause Price"]);
+                UpdateFieldRequirement(ref fieldSetValues, AlgoConstant.INDX_PAUSE_PRICE, algoExeSettings["Pause Price"]);
                 if (IsAlgoFieldRequired(algoExeSettings["Pause Price"]))
                 {
                     executorData.PausePrice = GeneralConvertor.lConvertRupeesToPaisa(algoExeSettings["Pause Price"].fieldValue, 100u);
@@ -2244,7 +2244,7 @@ namespace AlgoPlugin
                 // InvalidOperationException, which lands here.
                 try
                 {
-                    UpdateFieldRequirement(ref fieldSetValues, 15, algoExeSettings["Start Time"]);
+                    UpdateFieldRequirement(ref fieldSetValues, AlgoConstant.INDX_START_TIME, algoExeSettings["Start Time"]);
                     if (IsAlgoFieldRequired(algoExeSettings["Start Time"]))
                     {
                         DateTime? dateTime = (DateTime?)AlgoDataHelper.GetDateTimeFromStr(algoExeSettings["Start Time"].fieldValue);
@@ -2259,7 +2259,7 @@ namespace AlgoPlugin
                         executorData.StartTime = 0;
                     }
 
-                    UpdateFieldRequirement(ref fieldSetValues, 16, algoExeSettings["End Time"]);
+                    UpdateFieldRequirement(ref fieldSetValues, AlgoConstant.INDX_END_TIME, algoExeSettings["End Time"]);
                     if (IsAlgoFieldRequired(algoExeSettings["End Time"]))
                     {
                         DateTime? dateTime = (DateTime?)AlgoDataHelper.GetDateTimeFromStr(algoExeSettings["End Time"].fieldValue);
@@ -2276,62 +2276,62 @@ namespace AlgoPlugin
                     return null;
                 }
 
-                UpdateFieldRequirement(ref fieldSetValues, 42, algoExeSettings["Initial Partc %"]);
+                UpdateFieldRequirement(ref fieldSetValues, AlgoConstant.INDX_INIT_POV, algoExeSettings["Initial Partc %"]);
                 if (IsAlgoFieldRequired(algoExeSettings["Initial Partc %"]))
                 {
                     executorData.PovPerc = GeneralConvertor.GetDoubleValue(algoExeSettings["Initial Partc %"].fieldValue);
                 }
-                UpdateFieldRequirement(ref fieldSetValues, 13, algoExeSettings["Max Partc %"]);
+                UpdateFieldRequirement(ref fieldSetValues, AlgoConstant.INDX_MAX_POV, algoExeSettings["Max Partc %"]);
                 if (IsAlgoFieldRequired(algoExeSettings["Max Partc %"]))
                 {
                     executorData.MaxPov = GeneralConvertor.GetDoubleValue(algoExeSettings["Max Partc %"].fieldValue);
                 }
-                UpdateFieldRequirement(ref fieldSetValues, 14, algoExeSettings["Min Partc %"]);
+                UpdateFieldRequirement(ref fieldSetValues, AlgoConstant.INDX_MIN_POV, algoExeSettings["Min Partc %"]);
                 if (IsAlgoFieldRequired(algoExeSettings["Min Partc %"]))
                 {
                     executorData.MinPov = GeneralConvertor.GetDoubleValue(algoExeSettings["Min Partc %"].fieldValue);
                 }
-                UpdateFieldRequirement(ref fieldSetValues, 9, algoExeSettings["Modify Partc1 %"]);
+                UpdateFieldRequirement(ref fieldSetValues, AlgoConstant.INDX_MODIFYPARTC_PERC, algoExeSettings["Modify Partc1 %"]);
                 if (IsAlgoFieldRequired(algoExeSettings["Modify Partc1 %"]))
                 {
                     executorData.ModifyPartcPerc = GeneralConvertor.GetDoubleValue(algoExeSettings["Modify Partc1 %"].fieldValue);
                 }
-                UpdateFieldRequirement(ref fieldSetValues, 43, algoExeSettings["Modify Partc2 %"]);
+                UpdateFieldRequirement(ref fieldSetValues, AlgoConstant.INDX_MODIFYPARTC_PERC2, algoExeSettings["Modify Partc2 %"]);
                 if (IsAlgoFieldRequired(algoExeSettings["Modify Partc2 %"]))
                 {
                     executorData.ModifyPartcPerc2 = GeneralConvertor.GetDoubleValue(algoExeSettings["Modify Partc2 %"].fieldValue);
                 }
-                UpdateFieldRequirement(ref fieldSetValues, 10, algoExeSettings["Price Change1 %"]);
+                UpdateFieldRequirement(ref fieldSetValues, AlgoConstant.INDX_PRICECHANGE_PERC, algoExeSettings["Price Change1 %"]);
                 if (IsAlgoFieldRequired(algoExeSettings["Price Change1 %"]))
                 {
                     executorData.PriceChangePerc = GeneralConvertor.GetDoubleValue(algoExeSettings["Price Change1 %"].fieldValue);
                 }
-                UpdateFieldRequirement(ref fieldSetValues, 44, algoExeSettings["Price Change2 %"]);
+                UpdateFieldRequirement(ref fieldSetValues, AlgoConstant.INDX_PRICECHANGE_PERC2, algoExeSettings["Price Change2 %"]);
                 if (IsAlgoFieldRequired(algoExeSettings["Price Change2 %"]))
                 {
                     executorData.PriceChangePerc2 = GeneralConvertor.GetDoubleValue(algoExeSettings["Price Change2 %"].fieldValue);
                 }
-                UpdateFieldRequirement(ref fieldSetValues, 45, algoExeSettings["Price State 1"]);
+                UpdateFieldRequirement(ref fieldSetValues, AlgoConstant.INDX_PRICE_DIR, algoExeSettings["Price State 1"]);
                 if (IsAlgoFieldRequired(algoExeSettings["Price State 1"]))
                 {
                     executorData.PriceChangeDir = GeneralConvertor.GetBoolValue(AlgoDataHelper.GetLibUI_Direction(algoExeSettings["Price State 1"].fieldValue, false));
                 }
-                UpdateFieldRequirement(ref fieldSetValues, 46, algoExeSettings["Price State 2"]);
+                UpdateFieldRequirement(ref fieldSetValues, AlgoConstant.INDX_PRICE_DIR2, algoExeSettings["Price State 2"]);
                 if (IsAlgoFieldRequired(algoExeSettings["Price State 2"]))
                 {
                     executorData.PriceChangeDir2 = GeneralConvertor.GetBoolValue(AlgoDataHelper.GetLibUI_Direction(algoExeSettings["Price State 2"].fieldValue, false));
                 }
-                UpdateFieldRequirement(ref fieldSetValues, 47, algoExeSettings["Modify Partc State 1"]);
+                UpdateFieldRequirement(ref fieldSetValues, AlgoConstant.INDX_MODPRICE_DIR, algoExeSettings["Modify Partc State 1"]);
                 if (IsAlgoFieldRequired(algoExeSettings["Modify Partc State 1"]))
                 {
                     executorData.ModifyDir = GeneralConvertor.GetBoolValue(AlgoDataHelper.GetLibUI_Direction(algoExeSettings["Modify Partc State 1"].fieldValue, false));
                 }
-                UpdateFieldRequirement(ref fieldSetValues, 48, algoExeSettings["Modify Partc State 2"]);
+                UpdateFieldRequirement(ref fieldSetValues, AlgoConstant.INDX_MODPRICE_DIR2, algoExeSettings["Modify Partc State 2"]);
                 if (IsAlgoFieldRequired(algoExeSettings["Modify Partc State 2"]))
                 {
                     executorData.ModifyDir2 = GeneralConvertor.GetBoolValue(AlgoDataHelper.GetLibUI_Direction(algoExeSettings["Modify Partc State 2"].fieldValue, false));
                 }
-                UpdateFieldRequirement(ref fieldSetValues, 54, algoExeSettings["Index Name"]);
+                UpdateFieldRequirement(ref fieldSetValues, AlgoConstant.INDX_INDEX_NAME, algoExeSettings["Index Name"]);
                 if (IsAlgoFieldRequired(algoExeSettings["Index Name"]))
                 {
                     // The executor's index exchange and token are set only when the index name
@@ -2342,12 +2342,12 @@ namespace AlgoPlugin
                         executorData.IndexToken = strToken;
                     }
                 }
-                UpdateFieldRequirement(ref fieldSetValues, 56, algoExeSettings["Index Price Direction"]);
+                UpdateFieldRequirement(ref fieldSetValues, AlgoConstant.INDX_INDEX_CHANGE, algoExeSettings["Index Price Direction"]);
                 if (IsAlgoFieldRequired(algoExeSettings["Index Price Direction"]))
                 {
                     executorData.PriceChangeDir = GeneralConvertor.GetBoolValue(AlgoDataHelper.GetLibUI_Direction(algoExeSettings["Index Price Direction"].fieldValue, false));
                 }
-                UpdateFieldRequirement(ref fieldSetValues, 55, algoExeSettings["Index Price"]);
+                UpdateFieldRequirement(ref fieldSetValues, AlgoConstant.INDX_INDEX_PRICE, algoExeSettings["Index Price"]);
                 if (IsAlgoFieldRequired(algoExeSettings["Index Price"]))
                 {
                     executorData.IndexPrice = GeneralConvertor.lConvertRupeesToPaisa(algoExeSettings["Index Price"].fieldValue, 100u);
