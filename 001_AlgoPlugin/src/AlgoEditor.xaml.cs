@@ -48,14 +48,14 @@ namespace AlgoPlugin
         private void KeepIndexInStep(ObservableCollection<AlgoOptionList> rows)
         {
             foreach (AlgoOptionList row in rows)
-                ((INotifyPropertyChanged)row).PropertyChanged += OnOptionRowChanged;
+                row.PropertyChanged += OnOptionRowChanged;
 
             rows.CollectionChanged += (sender, e) =>
             {
                 if (e.Action != NotifyCollectionChangedAction.Add)
                     return;
                 foreach (AlgoOptionList row in e.NewItems)
-                    ((INotifyPropertyChanged)row).PropertyChanged += OnOptionRowChanged;
+                    row.PropertyChanged += OnOptionRowChanged;
             };
         }
 

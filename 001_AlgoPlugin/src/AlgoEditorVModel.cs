@@ -1469,15 +1469,13 @@ namespace AlgoPlugin
                 // Shows the Unix start time as 12-hour text with seconds and AM/PM, for example
                 // "02:30:00:PM". This is one of the formats the save path names in its error
                 // message.
-                var val = AlgoDataHelper.algoUtil_GetTimeFromUnixTime((long)executorData.StartTime, "hh:mm:ss:tt");
-                algoExeSettings["Start Time"].fieldValue = val;
+                algoExeSettings["Start Time"].fieldValue = AlgoDataHelper.algoUtil_GetTimeFromUnixTime((long)executorData.StartTime, "hh:mm:ss:tt");
             }
 
             algoExeSettings["End Time"].SelectedOption = GetSelectedOption(arrField, AlgoConstant.INDX_END_TIME);
             if (executorData.ShouldSerializeEndTime())
             {
-                var val = AlgoDataHelper.algoUtil_GetTimeFromUnixTime((long)executorData.EndTime, "hh:mm:ss:tt");
-                algoExeSettings["End Time"].fieldValue = val;
+                algoExeSettings["End Time"].fieldValue = AlgoDataHelper.algoUtil_GetTimeFromUnixTime((long)executorData.EndTime, "hh:mm:ss:tt");
             }
 
             algoExeSettings["Pro Rata %"].SelectedOption = GetSelectedOption(arrField, AlgoConstant.INDX_PRO_RATA);
@@ -2170,7 +2168,7 @@ namespace AlgoPlugin
                 UpdateFieldRequirement(ref fieldSetValues, AlgoConstant.INDX_TRIG_PRICE, algoExeSettings["Trigger Price"]);
                 if (IsAlgoFieldRequired(algoExeSettings["Trigger Price"]))
                 {
-                    executorData.TriggerPrice = (long)(int)GeneralConvertor.lConvertRupeesToPaisa(algoExeSettings["Trigger Price"].fieldValue, 100u);
+                    executorData.TriggerPrice = (int)GeneralConvertor.lConvertRupeesToPaisa(algoExeSettings["Trigger Price"].fieldValue, 100u);
                 }
 
                 UpdateFieldRequirement(ref fieldSetValues, AlgoConstant.INDX_PRICE_RANGE, algoExeSettings["Price Range"]);
