@@ -694,7 +694,7 @@ namespace AlgoPlugin
                     // "LMT IOC" is offered only together with "LMT". It is saved as price type "I"
                     // and shown again as "LMT IOC" on load.
                     ordMaster.Add("LMT");
-                    ordMaster.Add("LMT IOC");
+                    ordMaster.Add(AlgoConstant.UI_LIOC);
                 }
             }
 
@@ -1041,9 +1041,9 @@ namespace AlgoPlugin
             // even one that is not in the Order Type choices.
             if (algoDef.ShouldSerializePriceType())
             {
-                if (algoDef.PriceType == "I")
+                if (algoDef.PriceType == AlgoConstant.LIB_LIOC)
                 {
-                    srcMap["Order Type"].SelectedOption = "LMT IOC";
+                    srcMap["Order Type"].SelectedOption = AlgoConstant.UI_LIOC;
                 }
                 else
                 {
@@ -1469,13 +1469,13 @@ namespace AlgoPlugin
                 // Shows the Unix start time as 12-hour text with seconds and AM/PM, for example
                 // "02:30:00:PM". This is one of the formats the save path names in its error
                 // message.
-                algoExeSettings["Start Time"].fieldValue = AlgoDataHelper.algoUtil_GetTimeFromUnixTime((long)executorData.StartTime, "hh:mm:ss:tt");
+                algoExeSettings["Start Time"].fieldValue = AlgoDataHelper.algoUtil_GetTimeFromUnixTime((long)executorData.StartTime, AlgoConstant.STD_TIME_FORMAT);
             }
 
             algoExeSettings["End Time"].SelectedOption = GetSelectedOption(arrField, AlgoConstant.INDX_END_TIME);
             if (executorData.ShouldSerializeEndTime())
             {
-                algoExeSettings["End Time"].fieldValue = AlgoDataHelper.algoUtil_GetTimeFromUnixTime((long)executorData.EndTime, "hh:mm:ss:tt");
+                algoExeSettings["End Time"].fieldValue = AlgoDataHelper.algoUtil_GetTimeFromUnixTime((long)executorData.EndTime, AlgoConstant.STD_TIME_FORMAT);
             }
 
             algoExeSettings["Pro Rata %"].SelectedOption = GetSelectedOption(arrField, AlgoConstant.INDX_PRO_RATA);
@@ -1863,9 +1863,9 @@ namespace AlgoPlugin
             {
                 // Mirrors LoadAlgoDef: "LMT IOC" is sent as "I", and any other choice is sent as
                 // its text.
-                if (optionlistMap["Order Type"].SelectedOption == "LMT IOC")
+                if (optionlistMap["Order Type"].SelectedOption == AlgoConstant.UI_LIOC)
                 {
-                    newAlgoDefinition.PriceType = "I";
+                    newAlgoDefinition.PriceType = AlgoConstant.LIB_LIOC;
                 }
                 else
                 {
