@@ -50,9 +50,9 @@ namespace AlgoPlugin
             if (e.ChangedButton == MouseButton.Left)
             {
                 TextBlock txtBlock = sender as TextBlock;
-                ContextMenu toggeMenu = this.algoOptions.ContextMenu;
-                toggeMenu.PlacementTarget = txtBlock;
-                toggeMenu.IsOpen = true;
+                ContextMenu toggleMenu = this.algoOptions.ContextMenu;
+                toggleMenu.PlacementTarget = txtBlock;
+                toggleMenu.IsOpen = true;
                 e.Handled = true;
             }
         }
@@ -138,7 +138,7 @@ namespace AlgoPlugin
             if (this.comboExeVenue.IsDropDownOpen || this.comboExeVenue.IsKeyboardFocused)
             {
                 this.comboExeVenue.IsDropDownOpen = false;
-                this.vModel.OnExeVenueMutiSelected();
+                this.vModel.OnExeVenueMultiSelected();
             }
         }
 

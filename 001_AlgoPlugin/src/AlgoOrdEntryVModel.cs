@@ -69,7 +69,7 @@ namespace AlgoPlugin
             // Passes the grid line that is selected at execution time as the source. When no line
             // is selected, CopyExeParamInputToAll returns without copying anything.
             cmdCopyExeInput = new RelayCommand(() => CopyExeParamInputToAll(selectedMLineItem));
-            cmdTogleApplyToAll = new RelayCommand(() => ToggleApplyToAll());
+            cmdToggleApplyToAll = new RelayCommand(() => ToggleApplyToAll());
             cmdRecalPause = new RelayCommand(() => RecalPauseQty());
             cmdExportDef = new RelayCommand(() => ExportAlgoDef(false));
             cmdExportAllDef = new RelayCommand(() => ExportAlgoDef(true));
@@ -354,17 +354,17 @@ namespace AlgoPlugin
                 this.OnPropertyChanged("loadedAlgoStatus");
             }
         }
-        string _algoWinTitile = "Algo OrderEntry-v1.0.0";
-        public string algoWinTitile
+        string _algoWinTitle = "Algo OrderEntry-v1.0.0";
+        public string algoWinTitle
         {
-            get { return _algoWinTitile; }
+            get { return _algoWinTitle; }
             set
             {
-                if (string.Equals(_algoWinTitile, value, StringComparison.Ordinal))
+                if (string.Equals(_algoWinTitle, value, StringComparison.Ordinal))
                     return;
 
-                _algoWinTitile = value;
-                this.OnPropertyChanged("algoWinTitile");
+                _algoWinTitle = value;
+                this.OnPropertyChanged("algoWinTitle");
             }
         }
         /// <summary>
@@ -717,17 +717,17 @@ namespace AlgoPlugin
                 this.OnPropertyChanged("cmdShowChildParams");
             }
         }
-        RelayCommand _cmdTogleApplyToAll;
-        public RelayCommand cmdTogleApplyToAll
+        RelayCommand _cmdToggleApplyToAll;
+        public RelayCommand cmdToggleApplyToAll
         {
-            get { return _cmdTogleApplyToAll; }
+            get { return _cmdToggleApplyToAll; }
             set
             {
-                if (object.Equals(_cmdTogleApplyToAll, value))
+                if (object.Equals(_cmdToggleApplyToAll, value))
                     return;
 
-                _cmdTogleApplyToAll = value;
-                this.OnPropertyChanged("cmdTogleApplyToAll");
+                _cmdToggleApplyToAll = value;
+                this.OnPropertyChanged("cmdToggleApplyToAll");
             }
         }
         RelayCommand _cmdRecalPause;
@@ -824,7 +824,7 @@ namespace AlgoPlugin
                     AlgoPluginStore.algoOrdEntry.comboAlgoNames.SelectedIndex = -1;
 
                 algoInfo.Reset(false);
-                ShowAllFileds();
+                ShowAllFields();
 
                 if (p_bMyAlgo)
                 {
@@ -1533,8 +1533,8 @@ namespace AlgoPlugin
             // Highlight labels
             foreach (KeyValuePair<string, Label> keyVal in exeLabel)
             {
-                var ateFldVal = GetIntValue((keyVal.Key));
-                if (ateFldVal <= strFields.Length - 1 && strFields[ateFldVal] == "1")
+                var iFldIndex = GetIntValue((keyVal.Key));
+                if (iFldIndex <= strFields.Length - 1 && strFields[iFldIndex] == "1")
                 {
                     keyVal.Value.FontWeight = FontWeights.SemiBold;
                     AlgoDataHelper.AddRemoveStar(keyVal.Value, true);
@@ -1552,8 +1552,8 @@ namespace AlgoPlugin
 
             foreach (KeyValuePair<string, NPEditBox> keyVal in editInput)
             {
-                var ateFldVal = GetIntValue((keyVal.Key));
-                if (ateFldVal <= strFields.Length - 1 && strFields[ateFldVal] == "3")
+                var iFldIndex = GetIntValue((keyVal.Key));
+                if (iFldIndex <= strFields.Length - 1 && strFields[iFldIndex] == "3")
                 {
                     keyVal.Value.NullText = "Optional";
                 }
@@ -1567,8 +1567,8 @@ namespace AlgoPlugin
             {
                 AlgoPluginStore.algoOrdEntry.LowPriceLbl.FontWeight = FontWeights.SemiBold;
                 AlgoDataHelper.AddRemoveStar(AlgoPluginStore.algoOrdEntry.LowPriceLbl, true);
-                AlgoPluginStore.algoOrdEntry.hightPriceLbl.FontWeight = FontWeights.SemiBold;
-                AlgoDataHelper.AddRemoveStar(AlgoPluginStore.algoOrdEntry.hightPriceLbl, true);
+                AlgoPluginStore.algoOrdEntry.highPriceLbl.FontWeight = FontWeights.SemiBold;
+                AlgoDataHelper.AddRemoveStar(AlgoPluginStore.algoOrdEntry.highPriceLbl, true);
                 AlgoPluginStore.algoOrdEntry.PovPLbl.FontWeight = FontWeights.SemiBold;
                 AlgoDataHelper.AddRemoveStar(AlgoPluginStore.algoOrdEntry.PovPLbl, true);
             }
@@ -1576,8 +1576,8 @@ namespace AlgoPlugin
             {
                 AlgoPluginStore.algoOrdEntry.LowPriceLbl.FontWeight = FontWeights.Normal;
                 AlgoDataHelper.AddRemoveStar(AlgoPluginStore.algoOrdEntry.LowPriceLbl, false);
-                AlgoPluginStore.algoOrdEntry.hightPriceLbl.FontWeight = FontWeights.Normal;
-                AlgoDataHelper.AddRemoveStar(AlgoPluginStore.algoOrdEntry.hightPriceLbl, false);
+                AlgoPluginStore.algoOrdEntry.highPriceLbl.FontWeight = FontWeights.Normal;
+                AlgoDataHelper.AddRemoveStar(AlgoPluginStore.algoOrdEntry.highPriceLbl, false);
                 AlgoPluginStore.algoOrdEntry.PovPLbl.FontWeight = FontWeights.Normal;
                 AlgoDataHelper.AddRemoveStar(AlgoPluginStore.algoOrdEntry.PovPLbl, false);
             }
@@ -1748,12 +1748,12 @@ namespace AlgoPlugin
         /// Maps null to true, true to false and false to true. A flag that was never set therefore
         /// becomes true on the first press.
         /// </summary>
-        private  bool ToggleState(bool? cuState)
+        private  bool ToggleState(bool? curState)
         {
-            if (!cuState.HasValue)
+            if (!curState.HasValue)
                 return true;
 
-            if (cuState==true)
+            if (curState==true)
                 return false;
             return true;
         }
@@ -1838,7 +1838,7 @@ namespace AlgoPlugin
         /// exchange is ANY, it is not an UnderLine, its basket id is neither empty nor 0, and it
         /// has not been split already.
         /// </summary>
-        public void OnExeVenueMutiSelected()
+        public void OnExeVenueMultiSelected()
         {
             if (algoInfo != null)
                 algoInfo.selectedExeVenue = "ANY";
@@ -1920,7 +1920,7 @@ namespace AlgoPlugin
             }
 
             algoInfo.Reset(false);
-            ShowAllFileds();
+            ShowAllFields();
 
             AlgoPluginStore.GetAllAlgo();
         }
@@ -1990,7 +1990,7 @@ namespace AlgoPlugin
             AlgoDataHelper.ShowHideParam(strFields, 2, targetWin.txtMaxBlockOrdQty);
             AlgoDataHelper.ShowHideParam(strFields, 35, targetWin.txtMaxOrdValue);
             AlgoDataHelper.ShowHideParam(strFields, 3, targetWin.txtBasePrice);
-            AlgoDataHelper.ShowHideParam(strFields, 40, targetWin.txtExporsrPrice);
+            AlgoDataHelper.ShowHideParam(strFields, 40, targetWin.txtExposrPrice);
             AlgoDataHelper.ShowHideParam(strFields, 4, targetWin.txtGetItDonePrice);
             AlgoDataHelper.ShowHideParam(strFields, 5, targetWin.txtGetItDonePrice2);
             AlgoDataHelper.ShowHideParam(strFields, 6, targetWin.txtPriceSpread);
@@ -2179,7 +2179,7 @@ namespace AlgoPlugin
 
             AlgoPluginStore.algoOrdEntry.panelAlgoStatus.Visibility = Visibility.Collapsed;
             targetWin.chkShowEnv.Visibility = Visibility.Collapsed;
-            ShowAllFileds();
+            ShowAllFields();
             // The online user list is fetched again on every reset.
             srcUsers = AlgoPluginStore.uftactions.GetOnlineUsers();
             ResetPercFields(false);
@@ -2252,7 +2252,7 @@ namespace AlgoPlugin
         /// controls by field-set index. Every field therefore starts from the same state whenever
         /// the algo is cleared or reset.
         /// </summary>
-        private void ShowAllFileds()
+        private void ShowAllFields()
         {
             var targetWin = AlgoPluginStore.algoOrdEntry;
             AlgoDataHelper.ShowControl(targetWin.txtMaxOrdQty, false);
@@ -2265,7 +2265,7 @@ namespace AlgoPlugin
             AlgoDataHelper.ShowControl(targetWin.txtMaxBlockOrdQty, false);
             AlgoDataHelper.ShowControl(targetWin.txtMaxOrdValue, false);
             AlgoDataHelper.ShowControl(targetWin.txtBasePrice, false);
-            AlgoDataHelper.ShowControl(targetWin.txtExporsrPrice, false);
+            AlgoDataHelper.ShowControl(targetWin.txtExposrPrice, false);
             AlgoDataHelper.ShowControl(targetWin.txtGetItDonePrice, false);
             AlgoDataHelper.ShowControl(targetWin.txtGetItDonePrice2, false);
             AlgoDataHelper.ShowControl(targetWin.txtPriceSpread, false);
@@ -2370,7 +2370,7 @@ namespace AlgoPlugin
 
             targetWin.txtSoftLimit.SetTickSize(scripData);
             targetWin.txtBasePrice.SetTickSize(scripData);
-            targetWin.txtExporsrPrice.SetTickSize(scripData);
+            targetWin.txtExposrPrice.SetTickSize(scripData);
             targetWin.txtMaxPovPrice.SetTickSize(scripData);
             targetWin.txtPausePrice.SetTickSize(scripData);
             targetWin.txtGetItDonePrice.SetTickSize(scripData);
@@ -2399,7 +2399,7 @@ namespace AlgoPlugin
             var targetWin = AlgoPluginStore.algoOrdEntry;
             targetWin.txtSoftLimit.AllowNegative = bAllowNeg;
             targetWin.txtBasePrice.AllowNegative = bAllowNeg;
-            targetWin.txtExporsrPrice.AllowNegative = bAllowNeg;
+            targetWin.txtExposrPrice.AllowNegative = bAllowNeg;
             targetWin.txtGetItDonePrice.AllowNegative = bAllowNeg;
             targetWin.txtGetItDonePrice2.AllowNegative = bAllowNeg;
             targetWin.txtPriceSpread.AllowNegative = false;
@@ -2814,7 +2814,7 @@ namespace AlgoPlugin
             if (dTotalQty == 0) return;
 
             double dTempPOV = 0.0;
-            double dTempPOVAppllied = 0.0;
+            double dTempPOVApplied = 0.0;
             AlgoItemData curStockItem = null;
             string transType = "";
 
@@ -2832,7 +2832,7 @@ namespace AlgoPlugin
                   curStockItem = itm;
                 }
 
-                dTempPOVAppllied += dTemppovCal;
+                dTempPOVApplied += dTemppovCal;
 
                 if (targetWin.txtPovPerc.Visibility == Visibility.Visible)
                     itm.PovPerc = dTemppovCal.ToString();
@@ -2842,16 +2842,16 @@ namespace AlgoPlugin
 
             // No correction is made when the shares already add up exactly, or when every share is
             // zero.
-            if (dTempPOVAppllied==dProRataVal || dTempPOV==0 || curStockItem==null)
+            if (dTempPOVApplied==dProRataVal || dTempPOV==0 || curStockItem==null)
               return;
 
-            if (dTempPOVAppllied > dProRataVal)
+            if (dTempPOVApplied > dProRataVal)
             {
-              dTempPOV = dTempPOV - (dTempPOVAppllied - dProRataVal);
+              dTempPOV = dTempPOV - (dTempPOVApplied - dProRataVal);
             }
             else
             {
-              dTempPOV = dTempPOV + (dProRataVal - dTempPOVAppllied);
+              dTempPOV = dTempPOV + (dProRataVal - dTempPOVApplied);
             }
             dTempPOV = double.Parse(dTempPOV.ToString("N2"));
 
