@@ -63,8 +63,6 @@ namespace AlgoPlugin
         /// </summary>
         private void ComboPriceType_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
-            string strPriceType = string.Empty;
-
             if (vModel == null)
             {
                 return;
@@ -75,7 +73,7 @@ namespace AlgoPlugin
                 return;
             }
 
-            strPriceType = this.comboPriceType.SelectedItem.ToString();
+            string strPriceType = this.comboPriceType.SelectedItem.ToString();
 
             switch (strPriceType)
             {

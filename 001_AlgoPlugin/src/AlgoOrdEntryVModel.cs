@@ -38,8 +38,8 @@ namespace AlgoPlugin
     {
         /// <summary>
         /// Static, so it is shared by every instance. LoadSingleItem and LoadSelectedMlineItem
-        /// write it with the current BLU's transaction type. Two methods below declare a local of
-        /// the same name, and those locals hide this field inside them.
+        /// write it with the current BLU's transaction type. One method below declares a local of
+        /// the same name, and that local hides this field inside it.
         /// </summary>
         public static string transType = "BUY";
 
@@ -1477,7 +1477,6 @@ namespace AlgoPlugin
             {
                 var groupStk = ctrl as StackPanel;
                 if (groupStk == null) continue;
-                if (groupStk == null) continue;
                 if (groupStk.Children.Count < 2) continue;
                 // Stack panels that carry a Tag are skipped, which keeps those groups out of the
                 // required/optional styling.
@@ -1957,12 +1956,11 @@ namespace AlgoPlugin
         /// </summary>
         private void LoadSelectedAlgo(AlgoDefinition algoDef, AlgoItemData itemData, ScripData scripData = null, bool bRefreshCtrl = true)
         {
-            string[] strFields = null;
             itemData.Reset(false);
             if (algoDef==null || algoDef.ExecutorData == null) return;
             var strFieldSet = algoDef.FieldSet;
             if (string.IsNullOrEmpty(strFieldSet)) return;
-            strFields = strFieldSet.Split(',');
+            var strFields = strFieldSet.Split(',');
             if (bRefreshCtrl)
                 ShowHideOptionalExeSettings(strFields);
 
@@ -2538,8 +2536,7 @@ namespace AlgoPlugin
             }
             else
             {
-                var obj = basketOrder.args;
-                var itm = obj as teaAlgoExecutor;
+                var itm = basketOrder.args as teaAlgoExecutor;
                 if (itm != null && AlgoPluginStore.extAlgoInfoMap.ContainsKey(itm.AlgoName))
                 {
 
@@ -2816,7 +2813,6 @@ namespace AlgoPlugin
             double dTempPOV = 0.0;
             double dTempPOVApplied = 0.0;
             AlgoItemData curStockItem = null;
-            string transType = "";
 
             foreach (var itm in multiLineItems)
             {
@@ -2965,8 +2961,7 @@ namespace AlgoPlugin
                     ref algoItem, bsktItm.algoWinMode, bsktItm.scripInfo);
                 if (bsktItm.args != null)
                 {
-                    var obj = bsktItm.args;
-                    var itm = obj as teaAlgoExecutor;
+                    var itm = bsktItm.args as teaAlgoExecutor;
                     if (itm != null)
                     {
                         strAlgoName = itm.AlgoName;
@@ -3182,7 +3177,6 @@ namespace AlgoPlugin
 
             algoInfo = itemData;
             
-            var exch = itemData.curBluInfo.scripInfo.Exchange;
             algoEntryMode = itemData.curBluInfo.algoWinMode;
             algoBluType = itemData.curBluInfo.bluType;
             curBluInfo = itemData.curBluInfo;
@@ -3720,13 +3714,13 @@ namespace AlgoPlugin
             {
                 updateBasket.LineOrderId = algoExecutor.LineOrderId;
                 updateBasket.SubLineOrderId = algoExecutor.SubLineOrderId;
-                strBleInfo = string.Format($"{algoExecutor.BasketOrderId}-{algoExecutor.LineOrderId}-{algoExecutor.SubLineOrderId}");
+                strBleInfo = $"{algoExecutor.BasketOrderId}-{algoExecutor.LineOrderId}-{algoExecutor.SubLineOrderId}";
                 AlgoRequestHndler.PlaceAlgoLineUnderLine(updateBasket, algoExecutor.AlgoName, strBleInfo);
             }
             else
             {
                 updateBasket.LineOrderId = algoExecutor.LineOrderId;
-                strBleInfo = string.Format($"{algoExecutor.BasketOrderId}-{algoExecutor.LineOrderId}");
+                strBleInfo = $"{algoExecutor.BasketOrderId}-{algoExecutor.LineOrderId}";
                 AlgoRequestHndler.PlaceAlgoLineUnderLine(updateBasket, algoExecutor.AlgoName, strBleInfo, true);
             }
             AlgoPluginStore.uftactions.ShowToastMessage("Request sent to Place Algo for BLU Id : " + strBleInfo, (int)LogMsgType.Info, false);
@@ -3781,13 +3775,13 @@ namespace AlgoPlugin
             {
                 updateBasket.SubLineOwnerUserId = strOwnerId;
                 updateBasket.SubLineOrderId = algoExecutor.SubLineOrderId;
-                strBleInfo = string.Format($"{algoExecutor.BasketOrderId}-{algoExecutor.LineOrderId}-{algoExecutor.SubLineOrderId}");
+                strBleInfo = $"{algoExecutor.BasketOrderId}-{algoExecutor.LineOrderId}-{algoExecutor.SubLineOrderId}";
                 AlgoRequestHndler.ModifyAlgoLineUnderLine(updateBasket, false, bDifferentOrdQty);
             }
             else
             {
                 updateBasket.LineOwnerUserId = strOwnerId;
-                strBleInfo = string.Format($"{algoExecutor.BasketOrderId}-{algoExecutor.LineOrderId}");
+                strBleInfo = $"{algoExecutor.BasketOrderId}-{algoExecutor.LineOrderId}";
                 AlgoRequestHndler.ModifyAlgoLineUnderLine(updateBasket, true, bDifferentOrdQty);
             }
             AlgoPluginStore.uftactions.ShowToastMessage("Request sent to Modify AlgoLine for BLU Id : " + strBleInfo, (int)LogMsgType.Info, false);
@@ -3905,13 +3899,13 @@ namespace AlgoPlugin
             {
                 updateBasket.LineOrderId = algoExecutor.LineOrderId;
                 updateBasket.SubLineOrderId = algoExecutor.SubLineOrderId;
-                strBleInfo = string.Format($"{algoExecutor.BasketOrderId}-{algoExecutor.LineOrderId}-{algoExecutor.SubLineOrderId}");
+                strBleInfo = $"{algoExecutor.BasketOrderId}-{algoExecutor.LineOrderId}-{algoExecutor.SubLineOrderId}";
                 AlgoRequestHndler.PlaceAlgoLineUnderLine(updateBasket, algoExecutor.AlgoName, strBleInfo);
             }
             else
             {
                 updateBasket.LineOrderId = algoExecutor.LineOrderId;
-                strBleInfo = string.Format($"{algoExecutor.BasketOrderId}-{algoExecutor.LineOrderId}");
+                strBleInfo = $"{algoExecutor.BasketOrderId}-{algoExecutor.LineOrderId}";
                 AlgoRequestHndler.PlaceAlgoLineUnderLine(updateBasket, algoExecutor.AlgoName, strBleInfo, true);
             }
             AlgoPluginStore.uftactions.ShowToastMessage("Request sent to Place Algo for BLU Id : " + strBleInfo, (int)LogMsgType.Info, false);
@@ -3942,13 +3936,13 @@ namespace AlgoPlugin
             {
                 updateBasket.SubLineOwnerUserId = algoExecutor.UserId;
                 updateBasket.SubLineOrderId = algoExecutor.SubLineOrderId;
-                strBleInfo = string.Format($"{algoExecutor.BasketOrderId}-{algoExecutor.LineOrderId}-{algoExecutor.SubLineOrderId}");
+                strBleInfo = $"{algoExecutor.BasketOrderId}-{algoExecutor.LineOrderId}-{algoExecutor.SubLineOrderId}";
                 AlgoRequestHndler.ModifyExtAlgoLineUnderLine(updateBasket, false, algoExecutor.AlgoName);
             }
             else
             {
                 updateBasket.LineOwnerUserId = algoExecutor.UserId;
-                strBleInfo = string.Format($"{algoExecutor.BasketOrderId}-{algoExecutor.LineOrderId}");
+                strBleInfo = $"{algoExecutor.BasketOrderId}-{algoExecutor.LineOrderId}";
                 AlgoRequestHndler.ModifyExtAlgoLineUnderLine(updateBasket, true, algoExecutor.AlgoName);
             }
             AlgoPluginStore.uftactions.ShowToastMessage("Request sent to Modify AlgoLine for BLU Id : " + strBleInfo, (int)LogMsgType.Info, false);
