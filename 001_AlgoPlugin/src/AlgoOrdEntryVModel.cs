@@ -108,9 +108,9 @@ namespace AlgoPlugin
             srcAllVar.Add("Normal");
             srcAllVar.Add("Passive");
 
-            srcMktTypes.Add("Normal");
-            srcMktTypes.Add("PreAMO");
-            srcMktTypes.Add("AMO");
+            srcMktTypes.Add(AlgoConstant.STR_MKT_NORMAL);
+            srcMktTypes.Add(AlgoConstant.STR_MKT_PAMO);
+            srcMktTypes.Add(AlgoConstant.STR_MKT_AMO);
 
             // Once started, the timer reruns RefreshStatusbar every 3 seconds. RefreshStatusbar
             // starts it and ClearStatusbar stops it, so the totals keep following reference prices
@@ -1106,7 +1106,7 @@ namespace AlgoPlugin
                     if (ordTypList.Contains("LMT"))
                     {
                         srcPriceType.Add("LMT");
-                        srcPriceType.Add("LMT IOC");
+                        srcPriceType.Add(AlgoConstant.UI_LIOC);
                     }
                     if (ordTypList.Contains("MKT"))
                         srcPriceType.Add("MKT");
@@ -1533,7 +1533,7 @@ namespace AlgoPlugin
             foreach (KeyValuePair<string, Label> keyVal in exeLabel)
             {
                 var iFldIndex = GetIntValue((keyVal.Key));
-                if (iFldIndex <= strFields.Length - 1 && strFields[iFldIndex] == "1")
+                if (iFldIndex <= strFields.Length - 1 && strFields[iFldIndex] == AlgoConstant.INT_REQUIRED)
                 {
                     keyVal.Value.FontWeight = FontWeights.SemiBold;
                     AlgoDataHelper.AddRemoveStar(keyVal.Value, true);
@@ -1552,7 +1552,7 @@ namespace AlgoPlugin
             foreach (KeyValuePair<string, NPEditBox> keyVal in editInput)
             {
                 var iFldIndex = GetIntValue((keyVal.Key));
-                if (iFldIndex <= strFields.Length - 1 && strFields[iFldIndex] == "3")
+                if (iFldIndex <= strFields.Length - 1 && strFields[iFldIndex] == AlgoConstant.INT_OPTIONAL)
                 {
                     keyVal.Value.NullText = "Optional";
                 }
@@ -1562,7 +1562,7 @@ namespace AlgoPlugin
                 }
             }
 
-            if (20 <= strFields.Length - 1 && strFields[20] == "1")
+            if (AlgoConstant.INDX_PRICE_RANGE <= strFields.Length - 1 && strFields[AlgoConstant.INDX_PRICE_RANGE] == AlgoConstant.INT_REQUIRED)
             {
                 AlgoPluginStore.algoOrdEntry.LowPriceLbl.FontWeight = FontWeights.SemiBold;
                 AlgoDataHelper.AddRemoveStar(AlgoPluginStore.algoOrdEntry.LowPriceLbl, true);
@@ -1581,7 +1581,7 @@ namespace AlgoPlugin
                 AlgoDataHelper.AddRemoveStar(AlgoPluginStore.algoOrdEntry.PovPLbl, false);
             }
 
-            if (20 <= strFields.Length - 1 && strFields[20] == "3")
+            if (AlgoConstant.INDX_PRICE_RANGE <= strFields.Length - 1 && strFields[AlgoConstant.INDX_PRICE_RANGE] == AlgoConstant.INT_OPTIONAL)
             {
 
                 AlgoPluginStore.algoOrdEntry.txtFrmPrice1.NullText = "Optional";
@@ -1595,9 +1595,9 @@ namespace AlgoPlugin
                 AlgoPluginStore.algoOrdEntry.txtPerc1.NullText = string.Empty;
             }
 
-            AlgoDataHelper.HighLightTimeCtrl(strFields, 15,
+            AlgoDataHelper.HighLightTimeCtrl(strFields, AlgoConstant.INDX_START_TIME,
                 AlgoPluginStore.algoOrdEntry.timeCtrlStartTime);
-            AlgoDataHelper.HighLightTimeCtrl(strFields, 16,
+            AlgoDataHelper.HighLightTimeCtrl(strFields, AlgoConstant.INDX_END_TIME,
                 AlgoPluginStore.algoOrdEntry.timeCtrlEndTime);
         }
         /// <summary>
@@ -1621,21 +1621,21 @@ namespace AlgoPlugin
         /// </summary>
         public void LoadSettingsData()
         {
-            prefStartTime = AlgoPluginStore.uftactions.NPlug_GetSettings("APLUG_STARTIME", "00:00:00");
-            prefEndTime = AlgoPluginStore.uftactions.NPlug_GetSettings("APLUG_ENDTIME", "00:05:00");
-            prefPauseQty = AlgoPluginStore.uftactions.NPlug_GetSettings("APLUG_PAUSEOFF", "0");
+            prefStartTime = AlgoPluginStore.uftactions.NPlug_GetSettings(AlgoConstant.PREF_STARTIME, "00:00:00");
+            prefEndTime = AlgoPluginStore.uftactions.NPlug_GetSettings(AlgoConstant.PREF_ENDTIME, "00:05:00");
+            prefPauseQty = AlgoPluginStore.uftactions.NPlug_GetSettings(AlgoConstant.PREF_PAUSEOFF, "0");
             lPauseQtyOffSet = GetLongValue(prefPauseQty);
-            selDefExeVenue = AlgoPluginStore.uftactions.NPlug_GetSettings("APLUG_DEFVEN", "ANY");
-            selDefAlgoVar = AlgoPluginStore.uftactions.NPlug_GetSettings("APLUG_DEFVARIN", string.Empty);
-            bIsAutoResize = AlgoPluginStore.uftactions.NPlug_GetSettings("APLUG_AUTOSIZE", true);
-            bPercOnTotQty = AlgoPluginStore.uftactions.NPlug_GetSettings("APLUG_PERC_ON_TOTQTY", false);
-            bShowQtyInPerc = AlgoPluginStore.uftactions.NPlug_GetSettings("APLUG_PERC_QTY", false);
-            bShowSliceQtyInPerc = AlgoPluginStore.uftactions.NPlug_GetSettings("APLUG_PERC_S_QTY", false);
-            bShowPausePriceInPerc = AlgoPluginStore.uftactions.NPlug_GetSettings("APLUG_PERC_PAUSEPRC", true);
-            bShowStsBar = AlgoPluginStore.uftactions.NPlug_GetSettings("APLUG_SHOW_STSBAR", true);
-            bSubmitOnEnter = AlgoPluginStore.uftactions.NPlug_GetSettings("APLUG_ENTR_PLACE", true);
+            selDefExeVenue = AlgoPluginStore.uftactions.NPlug_GetSettings(AlgoConstant.PREF_DEF_VENUE, "ANY");
+            selDefAlgoVar = AlgoPluginStore.uftactions.NPlug_GetSettings(AlgoConstant.PREF_DEF_VARIN, string.Empty);
+            bIsAutoResize = AlgoPluginStore.uftactions.NPlug_GetSettings(AlgoConstant.PREF_DEF_AUTOSIZE, true);
+            bPercOnTotQty = AlgoPluginStore.uftactions.NPlug_GetSettings(AlgoConstant.PREF_DEF_PERC_ON_TOTQTY, false);
+            bShowQtyInPerc = AlgoPluginStore.uftactions.NPlug_GetSettings(AlgoConstant.PREF_DEF_PERCQTY, false);
+            bShowSliceQtyInPerc = AlgoPluginStore.uftactions.NPlug_GetSettings(AlgoConstant.PREF_DEF_PERC_S_QTY, false);
+            bShowPausePriceInPerc = AlgoPluginStore.uftactions.NPlug_GetSettings(AlgoConstant.PREF_DEF_PERC_PAUSEPRC, true);
+            bShowStsBar = AlgoPluginStore.uftactions.NPlug_GetSettings(AlgoConstant.PREF_SHOW_STS, true);
+            bSubmitOnEnter = AlgoPluginStore.uftactions.NPlug_GetSettings(AlgoConstant.PREF_ENTR_PLACE, true);
             targetWin.btnPlaceAlgo.IsDefault = bSubmitOnEnter;
-            bIs24HForm = AlgoPluginStore.uftactions.NPlug_GetSettings("APLUG_12HR", false);
+            bIs24HForm = AlgoPluginStore.uftactions.NPlug_GetSettings(AlgoConstant.PREF_TIME_FORM, false);
             defTimeMask = bIs24HForm ? "HH:mm:ss" : "hh:mm:ss:tt";
         }
         /// <summary>
@@ -1664,23 +1664,23 @@ namespace AlgoPlugin
                 return;
             }
 
-            AlgoPluginStore.uftactions.NPlug_SaveSettings("APLUG_STARTIME", prefStartTime, "00:00:00");
-            AlgoPluginStore.uftactions.NPlug_SaveSettings("APLUG_ENDTIME", prefEndTime, "00:05:00");
-            AlgoPluginStore.uftactions.NPlug_SaveSettings("APLUG_DEFVEN", selDefExeVenue, "ANY");
-            AlgoPluginStore.uftactions.NPlug_SaveSettings("APLUG_DEFVARIN", selDefAlgoVar, string.Empty);
-            AlgoPluginStore.uftactions.NPlug_SaveSettings("APLUG_AUTOSIZE", bIsAutoResize, true);
-            AlgoPluginStore.uftactions.NPlug_SaveSettings("APLUG_PERC_ON_TOTQTY", bPercOnTotQty, false);
-            AlgoPluginStore.uftactions.NPlug_SaveSettings("APLUG_PERC_QTY", bShowQtyInPerc, false);
-            AlgoPluginStore.uftactions.NPlug_SaveSettings("APLUG_PERC_S_QTY", bShowSliceQtyInPerc, false);
-            AlgoPluginStore.uftactions.NPlug_SaveSettings("APLUG_PERC_PAUSEPRC", bShowPausePriceInPerc, true);
-            AlgoPluginStore.uftactions.NPlug_SaveSettings("APLUG_SHOW_STSBAR", bShowStsBar, true);
-            AlgoPluginStore.uftactions.NPlug_SaveSettings("APLUG_ENTR_PLACE", bSubmitOnEnter, true);
+            AlgoPluginStore.uftactions.NPlug_SaveSettings(AlgoConstant.PREF_STARTIME, prefStartTime, "00:00:00");
+            AlgoPluginStore.uftactions.NPlug_SaveSettings(AlgoConstant.PREF_ENDTIME, prefEndTime, "00:05:00");
+            AlgoPluginStore.uftactions.NPlug_SaveSettings(AlgoConstant.PREF_DEF_VENUE, selDefExeVenue, "ANY");
+            AlgoPluginStore.uftactions.NPlug_SaveSettings(AlgoConstant.PREF_DEF_VARIN, selDefAlgoVar, string.Empty);
+            AlgoPluginStore.uftactions.NPlug_SaveSettings(AlgoConstant.PREF_DEF_AUTOSIZE, bIsAutoResize, true);
+            AlgoPluginStore.uftactions.NPlug_SaveSettings(AlgoConstant.PREF_DEF_PERC_ON_TOTQTY, bPercOnTotQty, false);
+            AlgoPluginStore.uftactions.NPlug_SaveSettings(AlgoConstant.PREF_DEF_PERCQTY, bShowQtyInPerc, false);
+            AlgoPluginStore.uftactions.NPlug_SaveSettings(AlgoConstant.PREF_DEF_PERC_S_QTY, bShowSliceQtyInPerc, false);
+            AlgoPluginStore.uftactions.NPlug_SaveSettings(AlgoConstant.PREF_DEF_PERC_PAUSEPRC, bShowPausePriceInPerc, true);
+            AlgoPluginStore.uftactions.NPlug_SaveSettings(AlgoConstant.PREF_SHOW_STS, bShowStsBar, true);
+            AlgoPluginStore.uftactions.NPlug_SaveSettings(AlgoConstant.PREF_ENTR_PLACE, bSubmitOnEnter, true);
             targetWin.btnPlaceAlgo.IsDefault = bSubmitOnEnter;
 
-            AlgoPluginStore.uftactions.NPlug_SaveSettings("APLUG_PAUSEOFF", prefPauseQty, "0");
+            AlgoPluginStore.uftactions.NPlug_SaveSettings(AlgoConstant.PREF_PAUSEOFF, prefPauseQty, "0");
             lPauseQtyOffSet = GetLongValue(prefPauseQty);
 
-            AlgoPluginStore.uftactions.NPlug_SaveSettings("APLUG_12HR", bIs24HForm, false);
+            AlgoPluginStore.uftactions.NPlug_SaveSettings(AlgoConstant.PREF_TIME_FORM, bIs24HForm, false);
             defTimeMask = bIs24HForm ? "HH:mm:ss" : "hh:mm:ss:tt";
             targetWin.popupPref.IsOpen = false;
         }
@@ -1978,57 +1978,57 @@ namespace AlgoPlugin
             var targetWin = AlgoPluginStore.algoOrdEntry;
             HighLight_RequiredOptional(strFields);
 
-            AlgoDataHelper.ShowHideParam(strFields, 0, targetWin.txtMaxOrdQty);
-            AlgoDataHelper.ShowHideParam(strFields, 1, targetWin.txtBlockOrdQty);
-            AlgoDataHelper.ShowHideParam(strFields, 21, targetWin.txtSliceOrdQty);
-            AlgoDataHelper.ShowHideParam(strFields, 22, targetWin.txtPauseOrdQty);
-            AlgoDataHelper.ShowHideParam(strFields, 53, targetWin.txtPausePrice);
-            AlgoDataHelper.ShowHideParam(strFields, 38, targetWin.txtLiqQty);
-            AlgoDataHelper.ShowHideParam(strFields, 39, targetWin.txtOffsetQty);
-            AlgoDataHelper.ShowHideParam(strFields, 2, targetWin.txtMaxBlockOrdQty);
-            AlgoDataHelper.ShowHideParam(strFields, 35, targetWin.txtMaxOrdValue);
-            AlgoDataHelper.ShowHideParam(strFields, 3, targetWin.txtBasePrice);
-            AlgoDataHelper.ShowHideParam(strFields, 40, targetWin.txtExposrPrice);
-            AlgoDataHelper.ShowHideParam(strFields, 4, targetWin.txtGetItDonePrice);
-            AlgoDataHelper.ShowHideParam(strFields, 5, targetWin.txtGetItDonePrice2);
-            AlgoDataHelper.ShowHideParam(strFields, 6, targetWin.txtPriceSpread);
-            AlgoDataHelper.ShowHideParam(strFields, 19, targetWin.txtTrigPrice);
-            AlgoDataHelper.ShowHideParam(strFields, 54, targetWin.comboIndexName);
-            AlgoDataHelper.ShowHideParam(strFields, 55, targetWin.txtIndxPrice);
-            AlgoDataHelper.ShowHideParam(strFields, 7, targetWin.txtDiscQtyPerc);
-            AlgoDataHelper.ShowHideParam(strFields, 49, targetWin.txtArrivalPricePerc);
-            AlgoDataHelper.ShowHideParam(strFields, 8, targetWin.txtPovPerc);
-            AlgoDataHelper.ShowHideParam(strFields, 36, targetWin.txtMaxPovPerc);
-            AlgoDataHelper.ShowHideParam(strFields, 50, targetWin.txtMinPovPerc);
-            AlgoDataHelper.ShowHideParam(strFields, 51, targetWin.txtMaxPovPrice);
-            AlgoDataHelper.ShowHideParam(strFields, 52, targetWin.txtMaxPovPerc1);
-            AlgoDataHelper.ShowHideParam(strFields, 11, targetWin.txtThresholdPerc);
-            AlgoDataHelper.ShowHideParam(strFields, 12, targetWin.txtGetItDonePricePartcPerc);
+            AlgoDataHelper.ShowHideParam(strFields, AlgoConstant.INDX_MAXORD_QTY, targetWin.txtMaxOrdQty);
+            AlgoDataHelper.ShowHideParam(strFields, AlgoConstant.INDX_BLOCK_ORD_QTY, targetWin.txtBlockOrdQty);
+            AlgoDataHelper.ShowHideParam(strFields, AlgoConstant.INDX_SLICEORD_QTY, targetWin.txtSliceOrdQty);
+            AlgoDataHelper.ShowHideParam(strFields, AlgoConstant.INDX_PAUSEORD_QTY, targetWin.txtPauseOrdQty);
+            AlgoDataHelper.ShowHideParam(strFields, AlgoConstant.INDX_PAUSE_PRICE, targetWin.txtPausePrice);
+            AlgoDataHelper.ShowHideParam(strFields, AlgoConstant.INDX_LIQUID_QTY, targetWin.txtLiqQty);
+            AlgoDataHelper.ShowHideParam(strFields, AlgoConstant.INDX_OFFSET_QTY, targetWin.txtOffsetQty);
+            AlgoDataHelper.ShowHideParam(strFields, AlgoConstant.INDX_MAX_BLOCK_ORD_QTY, targetWin.txtMaxBlockOrdQty);
+            AlgoDataHelper.ShowHideParam(strFields, AlgoConstant.INDX_MAX_ORD_VAL, targetWin.txtMaxOrdValue);
+            AlgoDataHelper.ShowHideParam(strFields, AlgoConstant.INDX_BASE_PRICE, targetWin.txtBasePrice);
+            AlgoDataHelper.ShowHideParam(strFields, AlgoConstant.INDX_EXPOSR_PRICE, targetWin.txtExposrPrice);
+            AlgoDataHelper.ShowHideParam(strFields, AlgoConstant.INDX_GID_PRICE1, targetWin.txtGetItDonePrice);
+            AlgoDataHelper.ShowHideParam(strFields, AlgoConstant.INDX_GID_PRICE2, targetWin.txtGetItDonePrice2);
+            AlgoDataHelper.ShowHideParam(strFields, AlgoConstant.INDX_PRICE_SPREAD, targetWin.txtPriceSpread);
+            AlgoDataHelper.ShowHideParam(strFields, AlgoConstant.INDX_TRIG_PRICE, targetWin.txtTrigPrice);
+            AlgoDataHelper.ShowHideParam(strFields, AlgoConstant.INDX_INDEX_NAME, targetWin.comboIndexName);
+            AlgoDataHelper.ShowHideParam(strFields, AlgoConstant.INDX_INDEX_PRICE, targetWin.txtIndxPrice);
+            AlgoDataHelper.ShowHideParam(strFields, AlgoConstant.INDX_DISC_PERC, targetWin.txtDiscQtyPerc);
+            AlgoDataHelper.ShowHideParam(strFields, AlgoConstant.INDX_ARIVL_PERC, targetWin.txtArrivalPricePerc);
+            AlgoDataHelper.ShowHideParam(strFields, AlgoConstant.INDX_POV_PERC, targetWin.txtPovPerc);
+            AlgoDataHelper.ShowHideParam(strFields, AlgoConstant.INDX_MAXPOV_PERC, targetWin.txtMaxPovPerc);
+            AlgoDataHelper.ShowHideParam(strFields, AlgoConstant.INDX_MINPOV_PERC, targetWin.txtMinPovPerc);
+            AlgoDataHelper.ShowHideParam(strFields, AlgoConstant.INDX_MAXPOV_PRICE, targetWin.txtMaxPovPrice);
+            AlgoDataHelper.ShowHideParam(strFields, AlgoConstant.INDX_MAX_POV1, targetWin.txtMaxPovPerc1);
+            AlgoDataHelper.ShowHideParam(strFields, AlgoConstant.INDX_THRESHOLD_PERC, targetWin.txtThresholdPerc);
+            AlgoDataHelper.ShowHideParam(strFields, AlgoConstant.INDX_GID_PERC, targetWin.txtGetItDonePricePartcPerc);
 
             // The integer results of ShowHideParam are summed, and a total above zero is what
             // makes gridIS visible.
             var grpISCount = 0;
-            grpISCount += AlgoDataHelper.ShowHideParam(strFields, 42, targetWin.txtInitPov);
-            grpISCount += AlgoDataHelper.ShowHideParam(strFields, 13, targetWin.txtMaxPov);
-            grpISCount += AlgoDataHelper.ShowHideParam(strFields, 14, targetWin.txtMinPov);
-            grpISCount += AlgoDataHelper.ShowHideParam(strFields, 9, targetWin.txtModifyPartcPerc);
-            grpISCount += AlgoDataHelper.ShowHideParam(strFields, 43, targetWin.txtModifyPartcPerc2);
-            grpISCount += AlgoDataHelper.ShowHideParam(strFields, 10, targetWin.txtPriceChangePerc);
-            grpISCount += AlgoDataHelper.ShowHideParam(strFields, 44, targetWin.txtPriceChangePerc2);
-            grpISCount += AlgoDataHelper.ShowHideParam(strFields, 45, targetWin.priceDir);
-            grpISCount += AlgoDataHelper.ShowHideParam(strFields, 46, targetWin.priceDir2);
-            grpISCount += AlgoDataHelper.ShowHideParam(strFields, 47, targetWin.ModifyDir);
-            grpISCount += AlgoDataHelper.ShowHideParam(strFields, 48, targetWin.ModifyDir2);
+            grpISCount += AlgoDataHelper.ShowHideParam(strFields, AlgoConstant.INDX_INIT_POV, targetWin.txtInitPov);
+            grpISCount += AlgoDataHelper.ShowHideParam(strFields, AlgoConstant.INDX_MAX_POV, targetWin.txtMaxPov);
+            grpISCount += AlgoDataHelper.ShowHideParam(strFields, AlgoConstant.INDX_MIN_POV, targetWin.txtMinPov);
+            grpISCount += AlgoDataHelper.ShowHideParam(strFields, AlgoConstant.INDX_MODIFYPARTC_PERC, targetWin.txtModifyPartcPerc);
+            grpISCount += AlgoDataHelper.ShowHideParam(strFields, AlgoConstant.INDX_MODIFYPARTC_PERC2, targetWin.txtModifyPartcPerc2);
+            grpISCount += AlgoDataHelper.ShowHideParam(strFields, AlgoConstant.INDX_PRICECHANGE_PERC, targetWin.txtPriceChangePerc);
+            grpISCount += AlgoDataHelper.ShowHideParam(strFields, AlgoConstant.INDX_PRICECHANGE_PERC2, targetWin.txtPriceChangePerc2);
+            grpISCount += AlgoDataHelper.ShowHideParam(strFields, AlgoConstant.INDX_PRICE_DIR, targetWin.priceDir);
+            grpISCount += AlgoDataHelper.ShowHideParam(strFields, AlgoConstant.INDX_PRICE_DIR2, targetWin.priceDir2);
+            grpISCount += AlgoDataHelper.ShowHideParam(strFields, AlgoConstant.INDX_MODPRICE_DIR, targetWin.ModifyDir);
+            grpISCount += AlgoDataHelper.ShowHideParam(strFields, AlgoConstant.INDX_MODPRICE_DIR2, targetWin.ModifyDir2);
 
             targetWin.gridIS.Visibility = grpISCount > 0 ? Visibility.Visible : Visibility.Collapsed;
 
-            AlgoDataHelper.ShowHideParam(strFields, 15, targetWin.timeCtrlStartTime);
-            AlgoDataHelper.ShowHideParam(strFields, 16, targetWin.timeCtrlEndTime);
-            AlgoDataHelper.ShowHideParam(strFields, 17, targetWin.txtDistribution);
-            AlgoDataHelper.ShowHideParam(strFields, 41, targetWin.comboMktType);
-            AlgoDataHelper.ShowHideParam(strFields, 20, targetWin.gridPriceRange);
+            AlgoDataHelper.ShowHideParam(strFields, AlgoConstant.INDX_START_TIME, targetWin.timeCtrlStartTime);
+            AlgoDataHelper.ShowHideParam(strFields, AlgoConstant.INDX_END_TIME, targetWin.timeCtrlEndTime);
+            AlgoDataHelper.ShowHideParam(strFields, AlgoConstant.INDX_DISTRIBUTION, targetWin.txtDistribution);
+            AlgoDataHelper.ShowHideParam(strFields, AlgoConstant.INDX_MKT_TYPE, targetWin.comboMktType);
+            AlgoDataHelper.ShowHideParam(strFields, AlgoConstant.INDX_PRICE_RANGE, targetWin.gridPriceRange);
             
-            AlgoDataHelper.ShowHideParam(strFields, 37, targetWin.panelProRata);
+            AlgoDataHelper.ShowHideParam(strFields, AlgoConstant.INDX_PRO_RATA, targetWin.panelProRata);
             // Pro-rata is hidden in MODIFY and DISPLAY whatever the field set says, so those modes
             // never spread POV.
             if (algoEntryMode == AlgoEntryMode.MODIFY || algoEntryMode == AlgoEntryMode.DISPLAY)
@@ -2039,7 +2039,7 @@ namespace AlgoPlugin
                 // In multi-line mode the check box starts unchecked when index 37 is optional and
                 // checked otherwise. OnProRataCheck_UnCheck is called directly because the setter
                 // does nothing when the value is unchanged.
-                chkProRata = AlgoDataHelper.IsOptionalField(strFields, 37) ? false : true;
+                chkProRata = AlgoDataHelper.IsOptionalField(strFields, AlgoConstant.INDX_PRO_RATA) ? false : true;
                 OnProRataCheck_UnCheck();
             }
 
@@ -2331,7 +2331,7 @@ namespace AlgoPlugin
         /// </summary>
         private void OpenAlgoEditor()
         {
-            if (!AlgoPluginStore.uftactions.IsRoleEnabled("AR_PLUGS_ALGOEDIT"))
+            if (!AlgoPluginStore.uftactions.IsRoleEnabled(AlgoConstant.PLUGIN_EDIT_ROLE))
                 return;
 
             if (AlgoPluginStore.algoOrdEntry.IsVisible)
@@ -2759,8 +2759,8 @@ namespace AlgoPlugin
                 if (string.IsNullOrEmpty(strFieldSet)) return;
                 var strFields = strFieldSet.Split(',');
                 if (strFields == null || (strFields != null && strFields.Length == 0)) return;
-                AlgoDataHelper.ShowHideParam(strFields, 8, targetWin.txtPovPerc);
-                AlgoDataHelper.ShowHideParam(strFields, 36, targetWin.txtMaxPovPerc);
+                AlgoDataHelper.ShowHideParam(strFields, AlgoConstant.INDX_POV_PERC, targetWin.txtPovPerc);
+                AlgoDataHelper.ShowHideParam(strFields, AlgoConstant.INDX_MAXPOV_PERC, targetWin.txtMaxPovPerc);
             }
         }
 
@@ -3412,7 +3412,7 @@ namespace AlgoPlugin
                     {
                         // For a FIXWO basket, the basket is accepted through the host before the
                         // line is created.
-                        if (curBluInfo.BasketLogic == "FIXWO")
+                        if (curBluInfo.BasketLogic == AlgoConstant.NT_FIX_WORKED)
                             AlgoPluginStore.uftactions.algoPlugin_Accept_FIXWO(curBluInfo.BasketId);
                         CreateAlgoLineOrUndLine(executor, algoInfo, curBluInfo.OwnerId);
                     }
@@ -3432,7 +3432,7 @@ namespace AlgoPlugin
                         PlaceLineOrUnderLine(executor, algoInfo);
                     else
                     {
-                        if (curBluInfo.BasketLogic == "FIXWO")
+                        if (curBluInfo.BasketLogic == AlgoConstant.NT_FIX_WORKED)
                             AlgoPluginStore.uftactions.algoPlugin_Accept_FIXWO(curBluInfo.BasketId);
                         CreateAlgoLineOrUndLine(executor, algoInfo, curBluInfo.OwnerId);
                     }
