@@ -939,8 +939,8 @@ namespace AlgoPlugin.Store
                 // shows as "12345678".
                 if (executorData.ShouldSerializeMaxOrdValue())
                 {
-                    var iTempQty = NorenPlugin.GeneralConvertor.ConvertPaisaToRupees(executorData.MaxOrdValue, scripData);
-                    itemData.MaxOrdValue = ((long)iTempQty).ToString();
+                    var dTempValue = NorenPlugin.GeneralConvertor.ConvertPaisaToRupees(executorData.MaxOrdValue, scripData);
+                    itemData.MaxOrdValue = ((long)dTempValue).ToString();
                 }
 
                 if (executorData.ShouldSerializeBasePrice())
@@ -1935,7 +1935,7 @@ namespace AlgoPlugin.Store
         /// empty string. An empty format falls back to GetTimeFormat, so the result follows the
         /// user's clock setting.
         /// </summary>
-        public static string algoUtil_GetTimeFromUnixTime(long lValue, string strFormt = null) {
+        public static string algoUtil_GetTimeFromUnixTime(long lValue, string strFormat = null) {
             
             string strTime = string.Empty;
             if (lValue <= 0) return strTime;
@@ -1943,10 +1943,10 @@ namespace AlgoPlugin.Store
             DateTime mTime = NorenPlugin.GeneralConvertor.FromUnixTime(lValue);
             mTime = TimeZoneInfo.ConvertTimeFromUtc(mTime, NorenPlugin.GeneralConvertor.INDIAN_ZONE);
 
-            if (string.IsNullOrEmpty(strFormt))
-                strFormt = GetTimeFormat();
+            if (string.IsNullOrEmpty(strFormat))
+                strFormat = GetTimeFormat();
 
-            return mTime.ToString(strFormt);
+            return mTime.ToString(strFormat);
         }
 
 
@@ -2575,31 +2575,31 @@ namespace AlgoPlugin.Store
             {
                 if (IsReqField(fSet, (int)OMSAlgoParams.GetItDonePrice, itemData.GetItDonePrice))
                 {
-                    if (!IsInPriceInRange(itemData.GetItDonePrice, dPrice, bluInfo.TransType))
+                    if (!IsPriceInRange(itemData.GetItDonePrice, dPrice, bluInfo.TransType))
                         listErr.Add($"GID Price 1 can not be {strOrdTyp} than Price: {dPrice}");
                 }
 
                 if (IsReqField(fSet, (int)OMSAlgoParams.GetItDonePrice2, itemData.GetItDonePrice2))
                 {
-                    if (!IsInPriceInRange(itemData.GetItDonePrice2, dPrice, bluInfo.TransType))
+                    if (!IsPriceInRange(itemData.GetItDonePrice2, dPrice, bluInfo.TransType))
                         listErr.Add($"GID Price 2 can not be {strOrdTyp} than Price: {dPrice}");
                 }
 
                 if (IsReqField(fSet, (int)OMSAlgoParams.BasePrice, itemData.BasePrice))
                 {
-                    if (!IsInPriceInRange(itemData.BasePrice, dPrice, bluInfo.TransType))
+                    if (!IsPriceInRange(itemData.BasePrice, dPrice, bluInfo.TransType))
                         listErr.Add($"Base Price can not be {strOrdTyp} than Price: {dPrice}");
                 }
 
                 if (IsReqField(fSet, (int)OMSAlgoParams.ExposrPrice, itemData.ExposrPrice))
                 {
-                    if (!IsInPriceInRange(itemData.ExposrPrice, dPrice, bluInfo.TransType))
+                    if (!IsPriceInRange(itemData.ExposrPrice, dPrice, bluInfo.TransType))
                         listErr.Add($"Exposure Price can not be {strOrdTyp} than Price: {dPrice}");
                 }
 
                 if (IsReqField(fSet, (int)OMSAlgoParams.TriggerPrice, itemData.TriggerPrice))
                 {
-                    if (!IsInPriceInRange(itemData.TriggerPrice, dPrice, bluInfo.TransType))
+                    if (!IsPriceInRange(itemData.TriggerPrice, dPrice, bluInfo.TransType))
                         listErr.Add($"Trigger Price can not be {strOrdTyp} than Price: {dPrice}");
                 }
 
@@ -2607,13 +2607,13 @@ namespace AlgoPlugin.Store
                 {
                     // Max POV Price must also differ from the reference price, so equality is
                     // rejected here.
-                    if (!IsInPriceInRange(itemData.MaxPovPrice, dPrice, bluInfo.TransType, false))
+                    if (!IsPriceInRange(itemData.MaxPovPrice, dPrice, bluInfo.TransType, false))
                         listErr.Add($"Max POV Price can not be {strOrdTyp} than or Equal to Price: {dPrice}");
                 }
 
                 if (IsReqField(fSet, (int)OMSAlgoParams.PausePrice, itemData.PausePrice))
                 {
-                    if (!IsInPriceInRange(itemData.PausePrice, dPrice, bluInfo.TransType))
+                    if (!IsPriceInRange(itemData.PausePrice, dPrice, bluInfo.TransType))
                         listErr.Add($"Pause Price can not be {strOrdTyp} than Price: {dPrice}");
                 }
 
@@ -2626,7 +2626,7 @@ namespace AlgoPlugin.Store
             {
                 if (IsReqField(fSet, (int)OMSAlgoParams.GetItDonePrice, itemData.GetItDonePrice))
                 {
-                    if (!IsInPriceInRange(itemData.GetItDonePrice, NorenPlugin.GeneralConvertor.GetDoubleValue(itemData.GetItDonePrice2), bluInfo.TransType, false))
+                    if (!IsPriceInRange(itemData.GetItDonePrice, NorenPlugin.GeneralConvertor.GetDoubleValue(itemData.GetItDonePrice2), bluInfo.TransType, false))
                         listErr.Add($"GID Price 1 can not be {strOrdTyp} than or Equal to GID Price 2");
                 }
 
@@ -2691,10 +2691,10 @@ namespace AlgoPlugin.Store
                 {
                     if (bValidPriceCompr)
                     {
-                        if (!IsInPriceInRange(itemData.FrmPrice1, dPrice, bluInfo.TransType))
+                        if (!IsPriceInRange(itemData.FrmPrice1, dPrice, bluInfo.TransType))
                             listErr.Add("Low Price1 can not be " + strOrdTyp + " than Price: " + dPrice);
 
-                        if (!IsInPriceInRange(itemData.ToPrice1, dPrice, bluInfo.TransType))
+                        if (!IsPriceInRange(itemData.ToPrice1, dPrice, bluInfo.TransType))
                             listErr.Add("High Price1 can not be " + strOrdTyp + " than Price: " + dPrice);
                     }
                     
@@ -2708,10 +2708,10 @@ namespace AlgoPlugin.Store
                 {
                     if (bValidPriceCompr)
                     {
-                        if (!IsInPriceInRange(itemData.FrmPrice2, dPrice, bluInfo.TransType))
+                        if (!IsPriceInRange(itemData.FrmPrice2, dPrice, bluInfo.TransType))
                             listErr.Add("Low Price2 can not be " + strOrdTyp + " than Price: " + dPrice);
 
-                        if (!IsInPriceInRange(itemData.ToPrice2, dPrice, bluInfo.TransType))
+                        if (!IsPriceInRange(itemData.ToPrice2, dPrice, bluInfo.TransType))
                             listErr.Add("High Price2 can not be " + strOrdTyp + " than Price: " + dPrice);
                     }
 
@@ -2725,10 +2725,10 @@ namespace AlgoPlugin.Store
                 {
                     if (bValidPriceCompr)
                     {
-                        if (!IsInPriceInRange(itemData.FrmPrice3, dPrice, bluInfo.TransType))
+                        if (!IsPriceInRange(itemData.FrmPrice3, dPrice, bluInfo.TransType))
                             listErr.Add("Low Price3 can not be " + strOrdTyp + " than Price: " + dPrice);
 
-                        if (!IsInPriceInRange(itemData.ToPrice3, dPrice, bluInfo.TransType))
+                        if (!IsPriceInRange(itemData.ToPrice3, dPrice, bluInfo.TransType))
                             listErr.Add("High Price3 can not be " + strOrdTyp + " than Price: " + dPrice);
                     }
 
@@ -2780,7 +2780,7 @@ namespace AlgoPlugin.Store
             // and a direction. A filled index price without a name gets the same message.
             if(IsReqField(fSet, (int) OMSAlgoParams.IndexName, itemData.IndexName))
             {
-                if (GetIndexExchToken(itemData.IndexName, out string strName, out string _))
+                if (GetIndexExchToken(itemData.IndexName, out string strIndexExch, out string _))
                 {
                     if (string.IsNullOrWhiteSpace(itemData.IndexPrice) || itemData.IndexUpDown == null)
                         listErr.Add("With Index Name : Index Price and Index Price Direction is mandate");
@@ -2801,7 +2801,7 @@ namespace AlgoPlugin.Store
         /// prices fail as well. For example, BUY with reference 100: 101 fails, and 100 passes
         /// unless equality is disallowed.
         /// </summary>
-        private static bool IsInPriceInRange(string strInputPrice, double dRefPrice, string transType, bool bAllowEqual = true)
+        private static bool IsPriceInRange(string strInputPrice, double dRefPrice, string transType, bool bAllowEqual = true)
         {
             double dInput = NorenPlugin.GeneralConvertor.GetDoubleValue(strInputPrice);
 
@@ -3046,16 +3046,16 @@ namespace AlgoPlugin.Store
             if (string.IsNullOrWhiteSpace(itemData.MaxOrdValue))
                 return;
 
-            long lEnterdVal = NorenPlugin.GeneralConvertor.GetLongValue(itemData.MaxOrdValue);
+            long lEnteredVal = NorenPlugin.GeneralConvertor.GetLongValue(itemData.MaxOrdValue);
 
             if (itemData.defSetMaxOrdValue > 0)
             {
-                if (lEnterdVal > itemData.defSetMaxOrdValue)
+                if (lEnteredVal > itemData.defSetMaxOrdValue)
                     listErr.Add("Max Value can not be greater than " + itemData.defSetMaxOrdValue.ToString("N0"));
             }
             else if(scripData.Exchange == "NSE" || scripData.Exchange == "BSE")
             {
-                if (lEnterdVal > 100000000)
+                if (lEnteredVal > 100000000)
                     listErr.Add("Max Value can not be greater than 10 CR");
             }
         }
@@ -3500,7 +3500,7 @@ namespace AlgoPlugin.Store
         /// '[' and ']' give "bad qty". Returns null when no left delimiter is found or the scan
         /// throws.
         /// </summary>
-        public static string GetErrorMsg(byte[] Payload, char LSeperator = '\"', char RSeperator = '\"')
+        public static string GetErrorMsg(byte[] Payload, char LSeparator = '\"', char RSeparator = '\"')
         {
             try
             {
@@ -3508,10 +3508,10 @@ namespace AlgoPlugin.Store
 
                 for (int i = 0; i < Payload.Length; i++)
                 {
-                    if (Payload[i] == LSeperator)
+                    if (Payload[i] == LSeparator)
                     {
                         int j = 0;
-                        while (Payload[++i] != RSeperator)
+                        while (Payload[++i] != RSeparator)
                         {
                             outArray[j] = (char)Payload[i];
                             j++;
@@ -3755,16 +3755,16 @@ namespace AlgoPlugin.Store
 
             try
             {
-                double dTemPrice = NorenPlugin.GeneralConvertor.GetDoubleValue(strSoft);
+                double dTempPrice = NorenPlugin.GeneralConvertor.GetDoubleValue(strSoft);
 
                 //NA
-                if (dTemPrice == 0)
+                if (dTempPrice == 0)
                     return string.Empty;
 
-                if (dTemPrice > 99999999 || dTemPrice < -99999999)
+                if (dTempPrice > 99999999 || dTempPrice < -99999999)
                     return string.Empty;
 
-                return dTemPrice.ToString();
+                return dTempPrice.ToString();
             }
             catch
             {

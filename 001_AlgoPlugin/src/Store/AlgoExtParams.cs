@@ -112,13 +112,13 @@ namespace AlgoPlugin.Store
             {
                 optionSrc = new ObservableCollection<string>();
                 optionLIB = new List<string>();
-                foreach (string abc in item.optionSrc)
+                foreach (string str in item.optionSrc)
                 {
-                    optionSrc.Add(abc);
+                    optionSrc.Add(str);
                 }
-                foreach (string abc in item.optionLIB)
+                foreach (string str in item.optionLIB)
                 {
-                    optionLIB.Add(abc);
+                    optionLIB.Add(str);
                 }
             }
         }        
