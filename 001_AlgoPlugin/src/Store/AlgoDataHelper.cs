@@ -1143,7 +1143,7 @@ namespace AlgoPlugin.Store
                 return;
 
             if (defVal.ShouldSerializeMaxOrdValue())
-                itemData.defSetMaxOrdValue = (long)defVal.MaxOrdValue;
+                itemData.defSetMaxOrdValue = defVal.MaxOrdValue;
 
             if (winMode == NorenPlugin.ApiConstants.AlgoEntryMode.FromExitRetry)
                 return;
@@ -1937,8 +1937,7 @@ namespace AlgoPlugin.Store
         /// </summary>
         public static string algoUtil_GetTimeFromUnixTime(long lValue, string strFormat = null) {
             
-            string strTime = string.Empty;
-            if (lValue <= 0) return strTime;
+            if (lValue <= 0) return string.Empty;
 
             DateTime mTime = NorenPlugin.GeneralConvertor.FromUnixTime(lValue);
             mTime = TimeZoneInfo.ConvertTimeFromUtc(mTime, NorenPlugin.GeneralConvertor.INDIAN_ZONE);
@@ -1956,7 +1955,6 @@ namespace AlgoPlugin.Store
         /// </summary>
         public static DateTime algoUtil_GetDTimeFromUnixTime(long lValue)
         {
-            string strTime = string.Empty;
             if (lValue <= 0) return DateTime.Now;
 
             DateTime mTime = NorenPlugin.GeneralConvertor.FromUnixTime(lValue);
