@@ -510,7 +510,7 @@ namespace AlgoPlugin.Store
             {
                 // The toast names the two accepted formats; returning false makes
                 // FillExecutionParam return null, so no order goes out with a bad time.
-                AlgoPluginStore.uftactions.ShowToastMessage(errPrefix + "Please Enter Valid Start/End Time\n(Expected Format : 12:00:00:PM or 14:00:00)", 3);
+                AlgoPluginStore.uftactions.ShowToastMessage(errPrefix + "Please Enter Valid Start/End Time" + AlgoConstant.TIME_ERRMSG, 3);
                 AlgoPluginStore.uftactions.NPlugShow_DebugMessage(ex);
                 AlgoPluginStore.uftactions.AddLog(errPrefix + "Failed to parse Time", string.Empty, NorenPlugin.ApiConstants.LogMsgType.Error);
                 return false;
@@ -536,7 +536,7 @@ namespace AlgoPlugin.Store
 
             try
             {
-                dtHolder = DateTime.ParseExact(strIn, "hh:mm:ss:tt", System.Globalization.CultureInfo.InvariantCulture);
+                dtHolder = DateTime.ParseExact(strIn, AlgoConstant.STD_TIME_FORMAT, System.Globalization.CultureInfo.InvariantCulture);
                 return dtHolder;
             }
             catch (Exception)
@@ -548,7 +548,7 @@ namespace AlgoPlugin.Store
                 fExit = false;
                 try
                 {
-                    dtHolder = DateTime.ParseExact(strIn, "HH:mm:ss", System.Globalization.CultureInfo.InvariantCulture);
+                    dtHolder = DateTime.ParseExact(strIn, AlgoConstant.STD_24HR_FORMAT, System.Globalization.CultureInfo.InvariantCulture);
                     return dtHolder;
                 }
                 catch (Exception)
@@ -608,7 +608,7 @@ namespace AlgoPlugin.Store
             algoExe.AlgoName = AlgoPluginStore.algoOrdEntryVm.selectedAlgoName;
             algoExe.AlgoVariant = itemData.GetExeType();
             // The "ext" source marks the message as an external algo.
-            algoExe.AlgoSource = "ext";            
+            algoExe.AlgoSource = AlgoConstant.MY_ALGO_SRC_EXT;            
             algoExe.BasketOrderId = NorenPlugin.GeneralConvertor.ConvertStringToUlong(bluInfo.BasketId);
             if (NorenPlugin.GeneralConvertor.GetLongValue(bluInfo.LineId) > 0)
                 algoExe.LineOrderId = NorenPlugin.GeneralConvertor.ConvertStringToUlong(bluInfo.LineId);
@@ -702,7 +702,7 @@ namespace AlgoPlugin.Store
                     }
                     catch (Exception ex)
                     {
-                        AlgoPluginStore.uftactions.ShowToastMessage(errPrefix + "Please Enter Valid " + exField.fieldName + " Time\n" + "(Expected Format : 12:00:00:PM or 14:00:00)", 3);
+                        AlgoPluginStore.uftactions.ShowToastMessage(errPrefix + "Please Enter Valid " + exField.fieldName + " Time" + AlgoConstant.TIME_ERRMSG, 3);
                         AlgoPluginStore.uftactions.NPlugShow_DebugMessage(ex);
                         AlgoPluginStore.uftactions.AddLog(errPrefix + "Failed to parse Time", string.Empty, NorenPlugin.ApiConstants.LogMsgType.Error);
                         return null;
@@ -748,7 +748,7 @@ namespace AlgoPlugin.Store
                 if(basketOrder.AlgoExeInfo != null && !string.IsNullOrEmpty(basketOrder.AlgoExeInfo.ExecVenue))
                     itemData.selectedExeVenue = AlgoDataHelper.ExeVenue_UI_Format(basketOrder.AlgoExeInfo.ExecVenue);
                 else
-                    itemData.selectedExeVenue = AlgoPluginStore.uftactions.NPlug_GetSettings("APLUG_DEFVEN", "ANY");
+                    itemData.selectedExeVenue = AlgoPluginStore.uftactions.NPlug_GetSettings(AlgoConstant.PREF_DEF_VENUE, "ANY");
             }
             else
             {
@@ -1160,7 +1160,7 @@ namespace AlgoPlugin.Store
             }
 
             // The default variant is applied only when the APLUG_DEFVARIN setting is empty.
-            if (String.IsNullOrEmpty(AlgoPluginStore.uftactions.NPlug_GetSettings("APLUG_DEFVARIN", string.Empty)))
+            if (String.IsNullOrEmpty(AlgoPluginStore.uftactions.NPlug_GetSettings(AlgoConstant.PREF_DEF_VARIN, string.Empty)))
             {
                 if (defVal.ShouldSerializeAlgoVariant())
                     itemData.SetExeType(defVal.AlgoVariant);
@@ -1464,7 +1464,7 @@ namespace AlgoPlugin.Store
                         if(!IsReqField(strFields, (int)OMSAlgoParams.StartTime))
                             return null;
 
-                        string strStartTime = AlgoPluginStore.uftactions.NPlug_GetSettings("APLUG_STARTIME", "00:00:00");
+                        string strStartTime = AlgoPluginStore.uftactions.NPlug_GetSettings(AlgoConstant.PREF_STARTIME, "00:00:00");
                         // "00:00:00" is the setting's way of saying no default start time.
                         if (strStartTime == "00:00:00")
                             return null;
@@ -1501,7 +1501,7 @@ namespace AlgoPlugin.Store
                         if (!IsReqField(strFields, (int)OMSAlgoParams.EndTime))
                             return null;
 
-                        string strEndTime = AlgoPluginStore.uftactions.NPlug_GetSettings("APLUG_ENDTIME", "00:05:00");
+                        string strEndTime = AlgoPluginStore.uftactions.NPlug_GetSettings(AlgoConstant.PREF_ENDTIME, "00:05:00");
                         // "00:00:00" turns off the default end time in the same way as for the
                         // start time.
                         if (strEndTime == "00:00:00")
@@ -1924,10 +1924,10 @@ namespace AlgoPlugin.Store
         /// </summary>
         public static string GetTimeFormat() {
             
-            if (AlgoPluginStore.uftactions.NPlug_GetSettings("APLUG_12HR", false))
-                return "HH:mm:ss";
+            if (AlgoPluginStore.uftactions.NPlug_GetSettings(AlgoConstant.PREF_TIME_FORM, false))
+                return AlgoConstant.STD_24HR_FORMAT;
             
-            return "hh:mm:ss:tt";
+            return AlgoConstant.STD_TIME_FORMAT;
         }
         
         /// <summary>
@@ -1995,7 +1995,7 @@ namespace AlgoPlugin.Store
             bool fExit = false;
             try
             {
-                mTime = DateTime.ParseExact(strIn, "hh:mm:ss:tt", System.Globalization.CultureInfo.InvariantCulture);
+                mTime = DateTime.ParseExact(strIn, AlgoConstant.STD_TIME_FORMAT, System.Globalization.CultureInfo.InvariantCulture);
             }
             catch (Exception)
             {
@@ -2006,7 +2006,7 @@ namespace AlgoPlugin.Store
                 fExit = false;
                 try
                 {
-                    mTime = DateTime.ParseExact(strIn, "HH:mm:ss", System.Globalization.CultureInfo.InvariantCulture);
+                    mTime = DateTime.ParseExact(strIn, AlgoConstant.STD_24HR_FORMAT, System.Globalization.CultureInfo.InvariantCulture);
                 }
                 catch (Exception)
                 {
@@ -2073,7 +2073,7 @@ namespace AlgoPlugin.Store
         /// True only when the text matches the format exactly; with the default, "02:30:00:PM"
         /// passes and "14:30:00" fails.
         /// </summary>
-        public static bool IsValidTime(string strTime, string strFormat = "hh:mm:ss:tt")
+        public static bool IsValidTime(string strTime, string strFormat = AlgoConstant.STD_TIME_FORMAT)
         {
             try
             {
@@ -2093,7 +2093,7 @@ namespace AlgoPlugin.Store
         /// Parses with the given format. Null or bad input returns the current time instead of
         /// throwing, so callers cannot tell a failure from a real value.
         /// </summary>
-        public static DateTime ToDateTime(string strTime, string strFormat = "hh:mm:ss:tt")
+        public static DateTime ToDateTime(string strTime, string strFormat = AlgoConstant.STD_TIME_FORMAT)
         {
             try
             {
@@ -3589,13 +3589,13 @@ namespace AlgoPlugin.Store
 
             if(bIsUI)
             {
-                if (strInput == "I")
-                    return "LMT IOC";
+                if (strInput == AlgoConstant.LIB_LIOC)
+                    return AlgoConstant.UI_LIOC;
             }
             else
             {
-                if (strInput == "LMT IOC")
-                    return "I";
+                if (strInput == AlgoConstant.UI_LIOC)
+                    return AlgoConstant.LIB_LIOC;
             }
 
             return strInput;
@@ -3788,7 +3788,7 @@ namespace AlgoPlugin.Store
         /// </summary>
         internal static bool IsFixAlgoSrc(string basketLogic)
         {
-            if (basketLogic == "FIXDMAL" || basketLogic == "FIX1TAL" || basketLogic == "FIXWOAL")
+            if (basketLogic == AlgoConstant.NT_FIX_DMA_ALGO || basketLogic == AlgoConstant.NT_FIX_1TOUCH_ALGO || basketLogic == AlgoConstant.NT_FIX_WORKED_ALGO)
                 return true;
 
             return false;
