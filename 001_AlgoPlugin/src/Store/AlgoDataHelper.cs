@@ -72,12 +72,12 @@ namespace AlgoPlugin.Store
             {
                 string strVal = strFields[iIndex];
 
-                if (strVal == "0")
+                if (strVal == AlgoConstant.INT_NOT_REQUIRED)
                 {
                     uIElement.Visibility = Visibility.Collapsed;
                     return 0;
                 }
-                else if (strVal == "2")
+                else if (strVal == AlgoConstant.INT_FIXEDVALUE)
                 {
                     uIElement.Visibility = Visibility.Visible;
                     uIElement.IsEnabled = false;
@@ -136,12 +136,12 @@ namespace AlgoPlugin.Store
             if (iIndex > strFields.Length - 1)
                 return;
 
-            if (strFields[iIndex] == "1")
+            if (strFields[iIndex] == AlgoConstant.INT_REQUIRED)
             {
                 timeCtrl.DateTime = DateTime.Now;
                 timeCtrl.NullText = string.Empty;
             }
-            else if(strFields[iIndex] == "3")
+            else if(strFields[iIndex] == AlgoConstant.INT_OPTIONAL)
             {
                 timeCtrl.NullText = "Optional";
                 // Resetting DateTime and then setting EditValue to an empty string leaves the
@@ -149,7 +149,7 @@ namespace AlgoPlugin.Store
                 timeCtrl.DateTime = new DateTime();
                 timeCtrl.EditValue = string.Empty;
             }
-            else if (strFields[iIndex] == "0")
+            else if (strFields[iIndex] == AlgoConstant.INT_NOT_REQUIRED)
             {
                 timeCtrl.DateTime = new DateTime();
                 timeCtrl.EditValue = string.Empty;
@@ -2947,7 +2947,7 @@ namespace AlgoPlugin.Store
                 if (fieldSet == null || indx >= fieldSet.Length)
                     return false;
 
-                if (fieldSet[indx] == "0")
+                if (fieldSet[indx] == AlgoConstant.INT_NOT_REQUIRED)
                     return false;
                 else if (value != 0)
                     return true;
@@ -3091,18 +3091,18 @@ namespace AlgoPlugin.Store
                     return false;
 
                 //NOT INCLUDED
-                if (fSet[iIndx] == "0" || fSet[iIndx] == "2")
+                if (fSet[iIndx] == AlgoConstant.INT_NOT_REQUIRED || fSet[iIndx] == AlgoConstant.INT_FIXEDVALUE)
                     return false;
 
                 //OPTIONAL BUT NOT ENTERED BY USER
-                if (string.IsNullOrWhiteSpace(strIn) && fSet[iIndx] == "3")
+                if (string.IsNullOrWhiteSpace(strIn) && fSet[iIndx] == AlgoConstant.INT_OPTIONAL)
                     return false;
 
                 double val = NorenPlugin.GeneralConvertor.GetDoubleValue(strIn);
                 bool isOptDS = scripData.OptionType == "DS" ? true : false;
 
                 //REQUIRED BUT INVALID VALUE ENTERED BY USER
-                if (fSet[iIndx] == "1")
+                if (fSet[iIndx] == AlgoConstant.INT_REQUIRED)
                 {
                     if (string.IsNullOrWhiteSpace(strIn))
                     {
@@ -3317,7 +3317,7 @@ namespace AlgoPlugin.Store
             {
                 if (fieldSet != null && iIndx < fieldSet.Length)
                 {
-                    if (fieldSet[iIndx] == "1" || fieldSet[iIndx] == "3")
+                    if (fieldSet[iIndx] == AlgoConstant.INT_REQUIRED || fieldSet[iIndx] == AlgoConstant.INT_OPTIONAL)
                         return true;
                 }
             }
@@ -3339,7 +3339,7 @@ namespace AlgoPlugin.Store
             {
                 if (fieldSet != null && iIndx < fieldSet.Length)
                 {
-                    if (fieldSet[iIndx] == "0")
+                    if (fieldSet[iIndx] == AlgoConstant.INT_NOT_REQUIRED)
                         return false;
 
                     if (!string.IsNullOrWhiteSpace(strInput))
@@ -3363,7 +3363,7 @@ namespace AlgoPlugin.Store
             {
                 if (fieldSet != null && iIndx < fieldSet.Length)
                 {
-                    if (fieldSet[iIndx] == "0")
+                    if (fieldSet[iIndx] == AlgoConstant.INT_NOT_REQUIRED)
                         return false;
 
                     if (bInput != null)
@@ -3387,7 +3387,7 @@ namespace AlgoPlugin.Store
             {
                 if (fieldSet != null && iIndx < fieldSet.Length)
                 {
-                    if (fieldSet[iIndx] == "0")
+                    if (fieldSet[iIndx] == AlgoConstant.INT_NOT_REQUIRED)
                         return false;
 
                     if (IsTimeIsSet(inDtTime))
@@ -3433,7 +3433,7 @@ namespace AlgoPlugin.Store
         {
             if (fieldSet != null && indx < fieldSet.Length)
             {
-                if (fieldSet[indx] == "1")
+                if (fieldSet[indx] == AlgoConstant.INT_REQUIRED)
                     return true;
             }
 
@@ -3446,7 +3446,7 @@ namespace AlgoPlugin.Store
         {
             if (fieldSet != null && indx < fieldSet.Length)
             {
-                if (fieldSet[indx] == "3")
+                if (fieldSet[indx] == AlgoConstant.INT_OPTIONAL)
                     return true;
             }
 
