@@ -665,7 +665,7 @@ namespace AlgoPlugin
                     // The first header must be exactly Exchange, case included, and at least 15
                     // headers are required; every failure here gets the same invalid-file log
                     // line.
-                    if (headerLine[0] != "Exchange")
+                    if (headerLine[0] != AlgoConstant.COL_EXCH)
                     {
                         AlgoPluginStore.uftactions.AddLog("AlgoImpErr:Algo File '" + OnlyFileName + "' is invalid");
                         continue;
@@ -774,7 +774,7 @@ namespace AlgoPlugin
             // places further right. iOldFrmt is that shift, so the owner column is 4 in the new
             // layout and 7 in the old one.
             int iOldFrmt = 0;
-            if (!listHeaders.Contains("Segment"))
+            if (!listHeaders.Contains(AlgoConstant.COL_SEG))
             {
                 iOldFrmt = 3;
             }
@@ -824,224 +824,224 @@ namespace AlgoPlugin
             // strOut is reused for every field; GetFieldData resets it to empty on each call, and
             // a false result leaves the target property unchanged.
             string strOut = string.Empty;
-            if (GetFieldData(strFields, 41, "MKT Type", listHeaders, LineOrder, ref strOut))
+            if (GetFieldData(strFields, AlgoConstant.INDX_MKT_TYPE, "MKT Type", listHeaders, LineOrder, ref strOut))
             {
                 curData.selectedMktType = strOut;
             }
 
             // Times are parsed by AlgoDataHelper.GetTime, which receives the current StartTime or
             // EndTime as its second argument.
-            if (GetFieldData(strFields, 15, "Start Time", listHeaders, LineOrder, ref strOut))
+            if (GetFieldData(strFields, AlgoConstant.INDX_START_TIME, "Start Time", listHeaders, LineOrder, ref strOut))
             {
                 curData.StartTime = AlgoDataHelper.GetTime(strOut, curData.StartTime);
             }
 
-            if (GetFieldData(strFields, 16, "End Time", listHeaders, LineOrder, ref strOut))
+            if (GetFieldData(strFields, AlgoConstant.INDX_END_TIME, "End Time", listHeaders, LineOrder, ref strOut))
             {
                 curData.EndTime = AlgoDataHelper.GetTime(strOut, curData.EndTime);
             }
 
-            if (GetFieldData(strFields, 21, "Slice Qty", listHeaders, LineOrder, ref strOut))
+            if (GetFieldData(strFields, AlgoConstant.INDX_SLICEORD_QTY, "Slice Qty", listHeaders, LineOrder, ref strOut))
             {
                 curData.SliceQty = strOut;
             }
-            if (GetFieldData(strFields, 7, "DiscQty %", listHeaders, LineOrder, ref strOut))
+            if (GetFieldData(strFields, AlgoConstant.INDX_DISC_PERC, "DiscQty %", listHeaders, LineOrder, ref strOut))
             {
                 curData.DiscQtyPerc = strOut;
             }
-            if (GetFieldData(strFields, 40, "Exposure Price", listHeaders, LineOrder, ref strOut))
+            if (GetFieldData(strFields, AlgoConstant.INDX_EXPOSR_PRICE, "Exposure Price", listHeaders, LineOrder, ref strOut))
             {
                 curData.ExposrPrice = strOut;
             }
-            if (GetFieldData(strFields, 19, "Trigger Price", listHeaders, LineOrder, ref strOut))
+            if (GetFieldData(strFields, AlgoConstant.INDX_TRIG_PRICE, "Trigger Price", listHeaders, LineOrder, ref strOut))
             {
                 curData.TriggerPrice = strOut;
             }
-            if (GetFieldData(strFields, 8, "POV %", listHeaders, LineOrder, ref strOut))
+            if (GetFieldData(strFields, AlgoConstant.INDX_POV_PERC, "POV %", listHeaders, LineOrder, ref strOut))
             {
                 curData.PovPerc = strOut;
             }
-            if (GetFieldData(strFields, 36, "Max POV %", listHeaders, LineOrder, ref strOut))
+            if (GetFieldData(strFields, AlgoConstant.INDX_MAXPOV_PERC, "Max POV %", listHeaders, LineOrder, ref strOut))
             {
                 curData.MaxPovPerc = strOut;
             }
-            if (GetFieldData(strFields, 6, "Price Spread", listHeaders, LineOrder, ref strOut))
+            if (GetFieldData(strFields, AlgoConstant.INDX_PRICE_SPREAD, "Price Spread", listHeaders, LineOrder, ref strOut))
             {
                 curData.PriceSpread = strOut;
             }
-            if (GetFieldData(strFields, 3, "Base Price", listHeaders, LineOrder, ref strOut))
+            if (GetFieldData(strFields, AlgoConstant.INDX_BASE_PRICE, "Base Price", listHeaders, LineOrder, ref strOut))
             {
                 curData.BasePrice = strOut;
             }
 
-            if (GetFieldData(strFields, 17, "Distribution", listHeaders, LineOrder, ref strOut))
+            if (GetFieldData(strFields, AlgoConstant.INDX_DISTRIBUTION, "Distribution", listHeaders, LineOrder, ref strOut))
             {
                 curData.Distribution = strOut;
             }
 
-            if (GetFieldData(strFields, 38, "Liquidity Qty", listHeaders, LineOrder, ref strOut))
+            if (GetFieldData(strFields, AlgoConstant.INDX_LIQUID_QTY, "Liquidity Qty", listHeaders, LineOrder, ref strOut))
             {
                 curData.LiquidQty = strOut;
             }
 
-            if (GetFieldData(strFields, 39, "Offset Qty", listHeaders, LineOrder, ref strOut))
+            if (GetFieldData(strFields, AlgoConstant.INDX_OFFSET_QTY, "Offset Qty", listHeaders, LineOrder, ref strOut))
             {
                 curData.OffsetQty = strOut;
             }
 
-            if (GetFieldData(strFields, 11, "Threshold Factor", listHeaders, LineOrder, ref strOut))
+            if (GetFieldData(strFields, AlgoConstant.INDX_THRESHOLD_PERC, "Threshold Factor", listHeaders, LineOrder, ref strOut))
             {
                 curData.ThresholdPerc = strOut;
             }
-            if (GetFieldData(strFields, 1, "Block Qty", listHeaders, LineOrder, ref strOut))
+            if (GetFieldData(strFields, AlgoConstant.INDX_BLOCK_ORD_QTY, "Block Qty", listHeaders, LineOrder, ref strOut))
             {
                 curData.BlockOrdQty = strOut;
             }
-            if (GetFieldData(strFields, 2, "Max Block Qty", listHeaders, LineOrder, ref strOut))
+            if (GetFieldData(strFields, AlgoConstant.INDX_MAX_BLOCK_ORD_QTY, "Max Block Qty", listHeaders, LineOrder, ref strOut))
             {
                 curData.MaxBlockOrdQty = strOut;
             }
-            if (GetFieldData(strFields, 4, "GID Price 1", listHeaders, LineOrder, ref strOut))
+            if (GetFieldData(strFields, AlgoConstant.INDX_GID_PRICE1, "GID Price 1", listHeaders, LineOrder, ref strOut))
             {
                 curData.GetItDonePrice = strOut;
             }
-            if (GetFieldData(strFields, 5, "GID Price 2", listHeaders, LineOrder, ref strOut))
+            if (GetFieldData(strFields, AlgoConstant.INDX_GID_PRICE2, "GID Price 2", listHeaders, LineOrder, ref strOut))
             {
                 curData.GetItDonePrice2 = strOut;
             }
-            if (GetFieldData(strFields, 12, "GID Partc %", listHeaders, LineOrder, ref strOut))
+            if (GetFieldData(strFields, AlgoConstant.INDX_GID_PERC, "GID Partc %", listHeaders, LineOrder, ref strOut))
             {
                 curData.GetItDonePricePartcPerc = strOut;
             }
-            if (GetFieldData(strFields, 22, "Pause Qty", listHeaders, LineOrder, ref strOut))
+            if (GetFieldData(strFields, AlgoConstant.INDX_PAUSEORD_QTY, "Pause Qty", listHeaders, LineOrder, ref strOut))
             {
                 curData.PauseOrdQty = strOut;
             }
-            if (GetFieldData(strFields, 0, "Max Qty", listHeaders, LineOrder, ref strOut))
+            if (GetFieldData(strFields, AlgoConstant.INDX_MAXORD_QTY, "Max Qty", listHeaders, LineOrder, ref strOut))
             {
                 curData.MaxOrdQty = strOut;
             }
-            if (GetFieldData(strFields, 35, "Max Value", listHeaders, LineOrder, ref strOut))
+            if (GetFieldData(strFields, AlgoConstant.INDX_MAX_ORD_VAL, "Max Value", listHeaders, LineOrder, ref strOut))
             {
                 curData.MaxOrdValue = strOut;
             }
-            if (GetFieldData(strFields, 49, "Arrival Price %", listHeaders, LineOrder, ref strOut))
+            if (GetFieldData(strFields, AlgoConstant.INDX_ARIVL_PERC, "Arrival Price %", listHeaders, LineOrder, ref strOut))
             {
                 curData.ArrivalPerc = strOut;
             }
-            if (GetFieldData(strFields, 50, "Min POV %", listHeaders, LineOrder, ref strOut))
+            if (GetFieldData(strFields, AlgoConstant.INDX_MINPOV_PERC, "Min POV %", listHeaders, LineOrder, ref strOut))
             {
                 curData.MinPovPerc = strOut;
             }
-            if (GetFieldData(strFields, 52, "Max POV1 %", listHeaders, LineOrder, ref strOut))
+            if (GetFieldData(strFields, AlgoConstant.INDX_MAX_POV1, "Max POV1 %", listHeaders, LineOrder, ref strOut))
             {
                 curData.MaxPovPerc1 = strOut;
             }
-            if (GetFieldData(strFields, 51, "Max POV Price", listHeaders, LineOrder, ref strOut))
+            if (GetFieldData(strFields, AlgoConstant.INDX_MAXPOV_PRICE, "Max POV Price", listHeaders, LineOrder, ref strOut))
             {
                 curData.MaxPovPrice = strOut;
             }
-            if (GetFieldData(strFields, 53, "Pause Price", listHeaders, LineOrder, ref strOut))
+            if (GetFieldData(strFields, AlgoConstant.INDX_PAUSE_PRICE, "Pause Price", listHeaders, LineOrder, ref strOut))
             {
                 curData.PausePrice = strOut;
             }
-            if (GetFieldData(strFields, 54, "Index Name", listHeaders, LineOrder, ref strOut))
+            if (GetFieldData(strFields, AlgoConstant.INDX_INDEX_NAME, "Index Name", listHeaders, LineOrder, ref strOut))
             {
                 curData.IndexName = strOut;
             }
-            if (GetFieldData(strFields, 56, "Index Price Direction", listHeaders, LineOrder, ref strOut))
+            if (GetFieldData(strFields, AlgoConstant.INDX_INDEX_CHANGE, "Index Price Direction", listHeaders, LineOrder, ref strOut))
             {
                 // Direction cells are converted through UpDownToBool instead of being stored as
                 // text; the same holds for the price and modify state columns below.
                 curData.IndexUpDown = AlgoDataHelper.UpDownToBool(strOut);
             }
-            if (GetFieldData(strFields, 55, "Index Price", listHeaders, LineOrder, ref strOut))
+            if (GetFieldData(strFields, AlgoConstant.INDX_INDEX_PRICE, "Index Price", listHeaders, LineOrder, ref strOut))
             {
                 curData.IndexPrice = strOut;
             }
 
             // The three low/high/POV bands are read as a group only when slot 20 of the field set
             // passes IsReqOrOptional, and each is looked up by header name alone.
-            if (AlgoDataHelper.IsReqOrOptional(strFields, 20))
+            if (AlgoDataHelper.IsReqOrOptional(strFields, AlgoConstant.INDX_PRICE_RANGE))
             {
-                if (GetFieldData("Low Price 1", listHeaders, LineOrder, ref strOut))
+                if (GetFieldData(AlgoConstant.COL_LOWPRICE1, listHeaders, LineOrder, ref strOut))
                 {
                     curData.FrmPrice1 = strOut;
                 }
-                if (GetFieldData("High Price 1", listHeaders, LineOrder, ref strOut))
+                if (GetFieldData(AlgoConstant.COL_HIGHPRICE1, listHeaders, LineOrder, ref strOut))
                 {
                     curData.ToPrice1 = strOut;
                 }
-                if (GetFieldData("POV % 1", listHeaders, LineOrder, ref strOut))
+                if (GetFieldData(AlgoConstant.COL_POVPERC1, listHeaders, LineOrder, ref strOut))
                 {
                     curData.Perc1 = strOut;
                 }
-                if (GetFieldData("Low Price 2", listHeaders, LineOrder, ref strOut))
+                if (GetFieldData(AlgoConstant.COL_LOWPRICE2, listHeaders, LineOrder, ref strOut))
                 {
                     curData.FrmPrice2 = strOut;
                 }
-                if (GetFieldData("High Price 2", listHeaders, LineOrder, ref strOut))
+                if (GetFieldData(AlgoConstant.COL_HIGHPRICE2, listHeaders, LineOrder, ref strOut))
                 {
                     curData.ToPrice2 = strOut;
                 }
-                if (GetFieldData("POV % 2", listHeaders, LineOrder, ref strOut))
+                if (GetFieldData(AlgoConstant.COL_POVPERC2, listHeaders, LineOrder, ref strOut))
                 {
                     curData.Perc2 = strOut;
                 }
-                if (GetFieldData("Low Price 3", listHeaders, LineOrder, ref strOut))
+                if (GetFieldData(AlgoConstant.COL_LOWPRICE3, listHeaders, LineOrder, ref strOut))
                 {
                     curData.FrmPrice3 = strOut;
                 }
-                if (GetFieldData("High Price 3", listHeaders, LineOrder, ref strOut))
+                if (GetFieldData(AlgoConstant.COL_HIGHPRICE3, listHeaders, LineOrder, ref strOut))
                 {
                     curData.ToPrice3 = strOut;
                 }
-                if (GetFieldData("POV % 3", listHeaders, LineOrder, ref strOut))
+                if (GetFieldData(AlgoConstant.COL_POVPERC3, listHeaders, LineOrder, ref strOut))
                 {
                     curData.Perc3 = strOut;
                 }
             }
-            if (GetFieldData(strFields, 42, "Initial Partc %", listHeaders, LineOrder, ref strOut))
+            if (GetFieldData(strFields, AlgoConstant.INDX_INIT_POV, "Initial Partc %", listHeaders, LineOrder, ref strOut))
             {
                 curData.InitPov = strOut;
             }
-            if (GetFieldData(strFields, 14, "Min Partc %", listHeaders, LineOrder, ref strOut))
+            if (GetFieldData(strFields, AlgoConstant.INDX_MIN_POV, "Min Partc %", listHeaders, LineOrder, ref strOut))
             {
                 curData.MinPov = strOut;
             }
-            if (GetFieldData(strFields, 13, "Max Partc %", listHeaders, LineOrder, ref strOut))
+            if (GetFieldData(strFields, AlgoConstant.INDX_MAX_POV, "Max Partc %", listHeaders, LineOrder, ref strOut))
             {
                 curData.MaxPov = strOut;
             }
-            if (GetFieldData(strFields, 45, "Price State 1", listHeaders, LineOrder, ref strOut))
+            if (GetFieldData(strFields, AlgoConstant.INDX_PRICE_DIR, "Price State 1", listHeaders, LineOrder, ref strOut))
             {
                 curData.PriceUpDown = AlgoDataHelper.UpDownToBool(strOut);
             }
-            if (GetFieldData(strFields, 10, "Price Change1 %", listHeaders, LineOrder, ref strOut))
+            if (GetFieldData(strFields, AlgoConstant.INDX_PRICECHANGE_PERC, "Price Change1 %", listHeaders, LineOrder, ref strOut))
             {
                 curData.PriceChangePerc = strOut;
             }
-            if (GetFieldData(strFields, 47, "Modify Partc State 1", listHeaders, LineOrder, ref strOut))
+            if (GetFieldData(strFields, AlgoConstant.INDX_MODPRICE_DIR, "Modify Partc State 1", listHeaders, LineOrder, ref strOut))
             {
                 curData.ModifyUpDown = AlgoDataHelper.UpDownToBool(strOut);
             }
-            if (GetFieldData(strFields, 9, "Modify Partc1 %", listHeaders, LineOrder, ref strOut))
+            if (GetFieldData(strFields, AlgoConstant.INDX_MODIFYPARTC_PERC, "Modify Partc1 %", listHeaders, LineOrder, ref strOut))
             {
                 curData.ModifyPartcPerc = strOut;
             }
-            if (GetFieldData(strFields, 46, "Price State 2", listHeaders, LineOrder, ref strOut))
+            if (GetFieldData(strFields, AlgoConstant.INDX_PRICE_DIR2, "Price State 2", listHeaders, LineOrder, ref strOut))
             {
                 curData.PriceUpDown2 = AlgoDataHelper.UpDownToBool(strOut);
             }
-            if (GetFieldData(strFields, 44, "Price Change2 %", listHeaders, LineOrder, ref strOut))
+            if (GetFieldData(strFields, AlgoConstant.INDX_PRICECHANGE_PERC2, "Price Change2 %", listHeaders, LineOrder, ref strOut))
             {
                 curData.PriceChangePerc2 = strOut;
             }
-            if (GetFieldData(strFields, 48, "Modify Partc State 2", listHeaders, LineOrder, ref strOut))
+            if (GetFieldData(strFields, AlgoConstant.INDX_MODPRICE_DIR2, "Modify Partc State 2", listHeaders, LineOrder, ref strOut))
             {
                 curData.ModifyUpDown2 = AlgoDataHelper.UpDownToBool(strOut);
             }
-            if (GetFieldData(strFields, 43, "Modify Partc2 %", listHeaders, LineOrder, ref strOut))
+            if (GetFieldData(strFields, AlgoConstant.INDX_MODIFYPARTC_PERC2, "Modify Partc2 %", listHeaders, LineOrder, ref strOut))
             {
                 curData.ModifyPartcPerc2 = strOut;
             }
@@ -1335,7 +1335,7 @@ namespace AlgoPlugin
             // headers exist, and they are read at positions 15 and 16 of the layout. A
             // SenderCompId must be valid and then requires a TargetSubId; a TargetSubId alone is
             // allowed and is what turns NoticeExec on.
-            if (listHeaders.Contains("TarSubId") && listHeaders.Contains("SenderCompId"))
+            if (listHeaders.Contains(AlgoConstant.COL_TRGTSUBID) && listHeaders.Contains(AlgoConstant.COL_SENDCOMP))
             {
                 if (!string.IsNullOrWhiteSpace(csvData[16 + iOldFrmt]))
                 {
