@@ -62,7 +62,7 @@ namespace AlgoPlugin
                 // Same values as the field initialisers of _selectedMktExch and _selectedMktType,
                 // so a new line and a parent-reset line agree.
                 selectedMktExch = "NSE";
-                selectedMktType = "Normal";
+                selectedMktType = AlgoConstant.STR_MKT_NORMAL;
 
                 // Hiding the venue choice is part of the parent reset only; selectedExeVenue
                 // itself keeps its value.
@@ -305,11 +305,11 @@ namespace AlgoPlugin
         internal void SetExeType(int iAlgoVariant)
         {
             if (iAlgoVariant == 0)
-                selectedExeType = "Aggressive";
+                selectedExeType = AlgoConstant.STR_AGGRESSIVE;
             else if (iAlgoVariant == 1)
-                selectedExeType = "Passive";
+                selectedExeType = AlgoConstant.STR_PASSIVE;
             else
-                selectedExeType = "Normal";
+                selectedExeType = AlgoConstant.STR_NORMAL;
         }
 
         /// <summary>
@@ -328,9 +328,9 @@ namespace AlgoPlugin
         /// </summary>
         internal int GetExeType()
         {
-            if (selectedExeType == "Aggressive")
+            if (selectedExeType == AlgoConstant.STR_AGGRESSIVE)
                  return 0;
-            else if (selectedExeType == "Passive")
+            else if (selectedExeType == AlgoConstant.STR_PASSIVE)
                 return 1;
             else
                 return 2;
@@ -356,10 +356,10 @@ namespace AlgoPlugin
         /// The initial values match what Reset(true) assigns for execution type, exchange and
         /// market type.
         /// </summary>
-        private string _selectedExeType = "Normal";
+        private string _selectedExeType = AlgoConstant.STR_NORMAL;
         private string _selectedUser;
         private string _selectedMktExch = "NSE";
-        private string _selectedMktType = "Normal";
+        private string _selectedMktType = AlgoConstant.STR_MKT_NORMAL;
         private bool _ShowExeVenue = false;
         /// <summary>
         /// Basket-order details; Copy reads its Exchange and algoWinMode, so both lines need one

@@ -92,7 +92,7 @@ namespace AlgoPlugin
             });
             //True means Applying Split on Total Order Qty
             //False means applying Split on Balance Qty Left to Place
-            bPercOnTotQty = AlgoPluginStore.uftactions.NPlug_GetSettings("APLUG_PERC_ON_TOTQTY", false);
+            bPercOnTotQty = AlgoPluginStore.uftactions.NPlug_GetSettings(AlgoConstant.PREF_DEF_PERC_ON_TOTQTY, false);
         }
 
         #region  UI Elements

@@ -186,17 +186,17 @@ namespace AlgoPlugin.Store
                     // The data type is found by a substring search of the line with pipes on both
                     // sides, tested in this order. An unknown or missing token falls through to
                     // text.
-                    if(_dataLine.Contains("|QTY|"))
+                    if(_dataLine.Contains(AlgoConstant.STR_QTY))
                         fieldType = AlgoConstant.extFieldDataType.Qty;
-                    else if(_dataLine.Contains("|INT|"))
+                    else if(_dataLine.Contains(AlgoConstant.STR_INT))
                         fieldType = AlgoConstant.extFieldDataType.Int;
-                    else if (_dataLine.Contains("|PRC|"))
+                    else if (_dataLine.Contains(AlgoConstant.STR_PRICE))
                         fieldType = AlgoConstant.extFieldDataType.Price;
-                    else if (_dataLine.Contains("|DBL|"))
+                    else if (_dataLine.Contains(AlgoConstant.STR_DBL))
                         fieldType = AlgoConstant.extFieldDataType.Dbl;
-                    else if (_dataLine.Contains("|PER|"))
+                    else if (_dataLine.Contains(AlgoConstant.STR_PERC))
                         fieldType = AlgoConstant.extFieldDataType.Perc;
-                    else if (_dataLine.Contains("|TIM|"))
+                    else if (_dataLine.Contains(AlgoConstant.STR_TIME))
                         fieldType = AlgoConstant.extFieldDataType.Time;
                     else
                         fieldType = AlgoConstant.extFieldDataType.text;
