@@ -735,8 +735,6 @@ namespace AlgoPlugin
             List<string> listHeaders,
             int iRowCount)
         {
-            AlgoItemData curData = null;
-
             if (string.IsNullOrWhiteSpace(strLine))
             {
                 return null;
@@ -788,7 +786,7 @@ namespace AlgoPlugin
                 return null;
             }
 
-            curData = new AlgoItemData();
+            AlgoItemData curData = new AlgoItemData();
 
             curData.AlgoName = strAlgoName;
             AlgoDataHelper.AlgoBsktOrdInfoToAlgoItemData(curData, iterBluInfo);
@@ -1112,12 +1110,9 @@ namespace AlgoPlugin
         /// </summary>
         public ScripData GetScripInfoForBasketItem(string strExch, string strInstr, string strSym, string strOpType, string strStrike, string strExpDate)
         {
-            ScripData outData = null;
-
             if (string.IsNullOrEmpty(strInstr))
             {
-                outData = AlgoPluginStore.uftactions.GetScripInfoFrmTrdSym(strExch, strSym);
-                return outData;
+                return AlgoPluginStore.uftactions.GetScripInfoFrmTrdSym(strExch, strSym);
             }
 
             // Expiry is uppercased, then either stripped of apostrophes when it starts with one
@@ -1148,7 +1143,7 @@ namespace AlgoPlugin
 
             // The database result is cached even when it is null, so a missing scrip is not
             // queried again for the lifetime of this view model.
-            outData = AlgoPluginStore.uftDb.GetScripInfo(strExch, strInstr, strSym, strOpType, strStrike, strExpDate);
+            ScripData outData = AlgoPluginStore.uftDb.GetScripInfo(strExch, strInstr, strSym, strOpType, strStrike, strExpDate);
 
             SqlSearchResMap.Add(strUniqueKey, outData);
 

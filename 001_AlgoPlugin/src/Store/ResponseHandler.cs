@@ -373,7 +373,7 @@ namespace AlgoPlugin.Store
                 {
                     // The status is read from Payload through ApiUtils.ProtoDeSerializer, not from
                     // Response, and the handler returns when either order id list is absent.
-                    AlgoExecutorStatus algoExeStatus = ApiUtils.ProtoDeSerializer<AlgoExecutorStatus>(Payload) as AlgoExecutorStatus;
+                    AlgoExecutorStatus algoExeStatus = ApiUtils.ProtoDeSerializer<AlgoExecutorStatus>(Payload);
                     if (algoExeStatus == null)
                         return;
 
