@@ -733,7 +733,7 @@ namespace AlgoPlugin
             string strLine,
             string strFileName, 
             List<string> listHeaders,
-            int iRowCount)
+            int iRowNum)
         {
             if (string.IsNullOrWhiteSpace(strLine))
             {
@@ -779,7 +779,7 @@ namespace AlgoPlugin
 
             // GetAlgoBasketInfo may overwrite cells of LineOrder in place (order type, price,
             // duration), and the reads below see those changed values.
-            AlgoBasketOrderInfo iterBluInfo = GetAlgoBasketInfo(listHeaders, LineOrder, strAlgoName, strFileName, iRowCount, iOldFrmt);
+            AlgoBasketOrderInfo iterBluInfo = GetAlgoBasketInfo(listHeaders, LineOrder, strAlgoName, strFileName, iRowNum, iOldFrmt);
 
             if (iterBluInfo == null || iterBluInfo.scripInfo == null)
             {
@@ -1465,7 +1465,7 @@ namespace AlgoPlugin
                 return;
             }
 
-            bool bWarningShown = false;
+            bool bShowWarning = false;
 
             // This loop only decides whether the warning is needed; it does not stop at the first
             // error row.
@@ -1473,11 +1473,11 @@ namespace AlgoPlugin
             {
                 if (!string.IsNullOrEmpty(iter.ValidationErr))
                 {
-                    bWarningShown = true;
+                    bShowWarning = true;
                 }
             }
 
-            if (bWarningShown)
+            if (bShowWarning)
             {
                 string msgText = "AlgoBaskets with Validation Errors will be excluded from Place.\n Do you want to continue?";
                 int mbRes = AlgoPluginStore.uftactions.ShowMessageBoxDailog(null, "Confirmation", msgText, MsgBoxButtons.OkCancel);
