@@ -1691,22 +1691,22 @@ namespace AlgoPlugin
         /// </summary>
         private void ToggleIntExtAlgo()
         {
-            if (ShowExtTogle != Visibility.Visible)
+            if (ShowExtToggle != Visibility.Visible)
                 return;
 
             bMyAlgo = !bMyAlgo;
         }
-        Visibility _ShowExtTogle = Visibility.Collapsed;
-        public Visibility ShowExtTogle
+        Visibility _ShowExtToggle = Visibility.Collapsed;
+        public Visibility ShowExtToggle
         {
-            get { return _ShowExtTogle; }
+            get { return _ShowExtToggle; }
             set
             {
-                if (_ShowExtTogle == value)
+                if (_ShowExtToggle == value)
                     return;
 
-                _ShowExtTogle = value;
-                this.OnPropertyChanged("ShowExtTogle");
+                _ShowExtToggle = value;
+                this.OnPropertyChanged("ShowExtToggle");
             }
         }
         /// <summary>
@@ -1908,10 +1908,10 @@ namespace AlgoPlugin
 
             var extAlgoAvail = AlgoPluginStore.algoHndl.LoadExtAlgos();
             if (extAlgoAvail)
-                ShowExtTogle = Visibility.Visible;
+                ShowExtToggle = Visibility.Visible;
             else
             {
-                ShowExtTogle = Visibility.Collapsed;
+                ShowExtToggle = Visibility.Collapsed;
                 // Leaving extern mode goes through the bMyAlgo setter, which refills srcAlgoName
                 // from the store's algo names.
                 if (bMyAlgo)
@@ -3215,9 +3215,9 @@ namespace AlgoPlugin
 
             // The same blanking is applied from the item's own times, after the window mode has
             // been set.
-            if (!AlgoDataHelper.IsTimeIsSet(itemData.StartTime))
+            if (!AlgoDataHelper.IsTimeSet(itemData.StartTime))
                 AlgoPluginStore.algoOrdEntry.timeCtrlStartTime.EditValue = string.Empty;
-            if (!AlgoDataHelper.IsTimeIsSet(itemData.EndTime))
+            if (!AlgoDataHelper.IsTimeSet(itemData.EndTime))
                 AlgoPluginStore.algoOrdEntry.timeCtrlEndTime.EditValue = string.Empty;
 
             bDisableAlgoLoad = false;

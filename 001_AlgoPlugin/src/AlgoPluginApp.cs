@@ -107,7 +107,7 @@ namespace AlgoPlugin
             AlgoRequestHndler.GetDistributionNames();
             AlgoRequestHndler.GetAlgoConfig();
             AlgoRequestHndler.GetIndexList();
-            AlgoPluginStore.algoOrdEntryVm.ShowExtTogle = AlgoPluginStore.algoHndl.LoadExtAlgos() ? Visibility.Visible : Visibility.Collapsed;
+            AlgoPluginStore.algoOrdEntryVm.ShowExtToggle = AlgoPluginStore.algoHndl.LoadExtAlgos() ? Visibility.Visible : Visibility.Collapsed;
         }
     }
 

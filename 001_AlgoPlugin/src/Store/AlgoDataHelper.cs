@@ -2828,10 +2828,10 @@ namespace AlgoPlugin.Store
         private static void IsStartTimeEndTimeValid(string[] fSet, DateTime startTime, DateTime endTime, List<string> listErr)
         {
             int iSetCount = 0;
-            if (IsReqOrOptional(fSet, (int)OMSAlgoParams.StartTime) && IsTimeIsSet(startTime))
+            if (IsReqOrOptional(fSet, (int)OMSAlgoParams.StartTime) && IsTimeSet(startTime))
                 iSetCount++;
 
-            if (IsReqOrOptional(fSet, (int)OMSAlgoParams.EndTime) && IsTimeIsSet(endTime))
+            if (IsReqOrOptional(fSet, (int)OMSAlgoParams.EndTime) && IsTimeSet(endTime))
                 iSetCount++;
 
             if (iSetCount == 2 && startTime >= endTime)
@@ -3075,7 +3075,7 @@ namespace AlgoPlugin.Store
                 // treat set times as entered.
                 if (dataType == AlgoConstant.extFieldDataType.Time)
                 {
-                    if (IsTimeIsSet((DateTime)objIn))
+                    if (IsTimeSet((DateTime)objIn))
                         strIn = "value";
                 }
                 else
@@ -3390,7 +3390,7 @@ namespace AlgoPlugin.Store
                     if (fieldSet[iIndx] == AlgoConstant.INT_NOT_REQUIRED)
                         return false;
 
-                    if (IsTimeIsSet(inDtTime))
+                    if (IsTimeSet(inDtTime))
                         return true;
                 }
             }
@@ -3406,7 +3406,7 @@ namespace AlgoPlugin.Store
         /// Midnight, 00:00:00.000, is the unset marker for times, so a real midnight time reads as
         /// not entered.
         /// </summary>
-        public static bool IsTimeIsSet(DateTime dateTime)
+        public static bool IsTimeSet(DateTime dateTime)
         {
             if (dateTime.TimeOfDay == new DateTime().TimeOfDay)
                 return false;
