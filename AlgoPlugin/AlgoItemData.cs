@@ -43,7 +43,7 @@ namespace AlgoPlugin
                 OrdQty = "0";
 
                 SoftPrice = string.Empty;
-                UnAlocQty = string.Empty; ;
+                UnAlocQty = string.Empty;
                 ResidualQty = string.Empty;
                 LinePrice = string.Empty;
                 AlgoPrice = string.Empty;
@@ -79,7 +79,7 @@ namespace AlgoPlugin
             // not null, so a line whose fields were never set still raises notifications here,
             // because an ordinal comparison treats null and empty as different.
             MaxOrdQty = string.Empty;
-            PauseOrdQty = string.Empty; ;
+            PauseOrdQty = string.Empty;
             LiquidQty = string.Empty;
             OffsetQty = string.Empty;
             SliceQty = string.Empty;

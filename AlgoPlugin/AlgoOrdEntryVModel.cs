@@ -1724,7 +1724,7 @@ namespace AlgoPlugin
             }
             else if (strFrom == "P2")
             {
-                algoInfo.PriceUpDown2 = ToggleState(algoInfo.PriceUpDown2); ;
+                algoInfo.PriceUpDown2 = ToggleState(algoInfo.PriceUpDown2);
             }
             else if (strFrom == "M1")
             {
